@@ -1,0 +1,153 @@
+namespace Melremex.TTU.Data
+{
+    #region Using Directives
+
+    using System;
+
+    #endregion
+
+    /// <summary>
+    /// Universal hardware types in Controller.
+    /// </summary>
+    public enum TUC600TUniversalHwType
+    {
+        /// <summary>
+        /// Input is connected with Resistive Sensor type.
+        /// </summary>
+        [TSupportedDimensions("-1",19)]
+        [TEnumDescriptionAttribute("Enum_HWType_Resistive")]
+        Resistive = 1,
+
+        /// <summary>
+        /// Input is connected with Thermister type.
+        /// </summary>
+        [TSupportedDimensions("1,2")]
+        [TEnumDescriptionAttribute("Enum_HWType_Thermister")]
+        Thermister,
+
+        /// <summary>
+        /// Input is connected with ThumbWheel type.
+        /// </summary>
+        [TSupportedDimensions("1,2",1)]
+        [TEnumDescriptionAttribute("Enum_HWType_Thumbweel")]
+        Thumbwheel,
+
+        /// <summary>
+        /// Input is connected with Voltage Sensor type.
+        /// </summary>
+        [TSupportedDimensions("-1", 25)]
+        [TEnumDescriptionAttribute("Enum_HWType_Voltage")]
+        Voltage,
+
+        /// <summary>
+        /// Input is connected with Current Sensor type.
+        /// </summary>
+        [TSupportedDimensions("-1", 25)]
+        [TEnumDescriptionAttribute("Enum_HWType_Current")]
+        Current,
+
+        /// <summary>
+        /// Input is connected with BinaryInput   type.
+        /// </summary>
+        [TEnumDescriptionAttribute("s100010")]
+        Binary_Input,
+
+        /// <summary>
+        /// Input is connected with Pulse Accumulator Sensor type.
+        /// </summary>
+        [TSupportedDimensions("-1", 14)]
+        [TEnumDescriptionAttribute("Enum_HWType_PulseAccumulator")]
+        Pulse_Accumulator,
+
+        /// <summary>
+        /// Input is connected with RTD_375.
+        /// </summary>
+        [TSupportedDimensions("1,2")]
+        [TEnumDescriptionAttribute("Enum_HWType_RTD_375")]
+        RTD375,
+
+        /// <summary>
+        /// Input is connected with RTD_385.
+        /// </summary>
+        [TSupportedDimensions("1,2")]
+        [TEnumDescriptionAttribute("Enum_HWType_RTD_385")]
+        RTD385,
+
+        /// <summary>
+        /// Input is connected with RTD_672.
+        /// </summary>
+        [TSupportedDimensions("1,2")]
+        [TEnumDescriptionAttribute("Enum_HWType_RTD_672")]
+        RTD672,
+
+        /// <summary>
+        /// Input is connected with RTD_Balco_500.
+        /// </summary>
+        [TSupportedDimensions("1,2")]
+        [TEnumDescriptionAttribute("Enum_HWType_RTD_Balco")]
+        RTDBalco,
+
+        /// <summary>
+        /// Input is connected with 2.252kOhm_@_25deg_Thermister
+        /// </summary>
+        [TSupportedDimensions("1,2")]
+        [TEnumDescriptionAttribute("Enum_HWType_Thermister_2252")]
+        Thermistor2252,
+
+        /// <summary>
+        /// Input is connected with 20kOhm_@_25deg_Thermister
+        /// </summary>
+        [TSupportedDimensions("1, 2")]
+        [TEnumDescriptionAttribute("Enum_HWType_Thermister_20")]
+        Thermistor20,
+
+        /// <summary>
+        /// Input is connected with 100kOhm_@_25deg_Thermister
+        /// </summary>
+        [TSupportedDimensions("1,2")]
+        [TEnumDescriptionAttribute("Enum_HWType_Thermister_100")]
+        Thermistor100,
+
+        /// <summary>
+        /// Input is connected with Thermister_10_TypeIII
+        /// </summary>
+        [TSupportedDimensions("1,2")]
+        [TEnumDescriptionAttribute("Enum_HWType_Thermister_10_TypeIII")]
+        Thermistor10 = 16,
+
+        /// <summary>
+        /// Output connected with Voltage Sensor Type
+        /// </summary>
+        [TSupportedDimensions("-1", 25)]
+        [TEnumDescriptionAttribute("Enum_HWType_Voltage_Output")]
+        Voltage_Output = 32,
+
+        /// <summary>
+        /// Output connected with Current Sensor Type
+        /// </summary>
+        [TSupportedDimensions("-1", 25)]
+        [TEnumDescriptionAttribute("Enum_HWType_Current_Output")]
+        Current_Output,
+
+        /// <summary>
+        /// Output connected with PWM Sensor Type
+        /// </summary>
+        [TSupportedDimensions("25")]
+        [TEnumDescriptionAttribute("Enum_HWType_PWM_Output")]
+        PWM_Output,
+
+        /// <summary>
+        /// Input not used.
+        /// </summary>
+        [TSupportedDimensions("0")]
+        [TEnumDescriptionAttribute("s100040")]
+        NotUsed = 255,
+
+        /// <summary>
+        /// Unknown input
+        /// </summary>
+        [TSupportedDimensions("0")]
+        [TEnumDescriptionAttribute("s100034")]
+        Unknown = 0
+    }
+}

@@ -1,0 +1,13 @@
+using TObjectModel.TObjectMgr;
+using TOPBase;
+
+namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TEncoderDecoder
+{
+    /// <summary>
+    /// Uses the base class behaviour unchanged for obj elements.
+    /// </summary>
+    internal class TObixObjEncoderDecoder : TObixEncoderDecoder
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace Melremex.TTU.Data.Config
+{
+	/// <summary>
+	/// Signals that a device's dimension data changed; carries no arguments.
+	/// </summary>
+	internal delegate void DeviceDimensionChangedHandler();
+}
