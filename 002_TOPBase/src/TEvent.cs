@@ -104,9 +104,9 @@ namespace TOPBase
 
         #region Data Members
         /// <summary>
-        /// The layer starts as null until it is assigned.
+        /// The layer starts as UNKNOWN until it is assigned.
         /// </summary>
-        private TLayer m_nLayer = null;
+        private TLayer m_nLayer = TLayer.UNKNOWN;
         private byte m_nComponentId = 0;
         private short m_nSource = 0;
         private short m_nMsgId = 0;

@@ -25,6 +25,8 @@ namespace TOPBase {
         Idle = 17,
         CompleteWithErrors = 18,
         EOF = 19,
-        DateOutOfRange = 20
+        DateOutOfRange = 20,
+        ParameterNotFound = 21,
+        Ns = 22
     }
 } //namespace TOPBase
