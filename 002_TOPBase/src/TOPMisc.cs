@@ -32,7 +32,16 @@ namespace TOPBase {
         REFERENCER = 6,
         CAST_AS_BOOL = 7,
         APPLICATION_CHOICE = 8,
-        PRIVATE_TRANSFER = 9
+        PRIVATE_TRANSFER = 9,
+        CombinedString = 10,
+        SingleSource = 11,
+        Constant = 12,
+        CurrentDate = 13,
+        CurrentTime = 14,
+        Calculation = CALCULATION,
+        Condition = CONDITION,
+        Cast = CAST_AS_BOOL,
+        AppChoice = APPLICATION_CHOICE
     }
 
     public enum TTimestampEnumeration {
@@ -46,12 +55,16 @@ namespace TOPBase {
         Undefined = 0,
         BlankNames = 1,
         ByNamePrefix = 2,
-        ByInstance = 3
+        ByInstance = 3,
+        BlankName = BlankNames,
+        Prefix = ByNamePrefix,
+        Instance = ByInstance
     }
 
     /// <summary>
     /// Members after UNKNOWN count up from 0, so BACnet is 1 and EVOX is 4; COUNT is 5, one past
-    /// the last real protocol, and can size arrays indexed by this enum.
+    /// the last real protocol, and can size arrays indexed by this enum. The members after COUNT
+    /// are other spellings of the ones above or the link kinds of the communication kernel.
     /// </summary>
     public enum TProtocolType {
         UNKNOWN = 0,
@@ -59,7 +72,17 @@ namespace TOPBase {
         BMN,
         LON,
         EVOX,
-        COUNT
+        COUNT,
+        PROTOCOL_IP,
+        TCPIP_CHIL_INTERNAL,
+        ASYNCHRONOUS,
+        NONE = UNKNOWN,
+        PROTOCOL_NONE = UNKNOWN,
+        PROTOCOL_NULL = UNKNOWN,
+        BACNET = BACnet,
+        eProtocol_EVOX = EVOX,
+        ETOBIX = EVOX,
+        PROTOCOL_OBIX = EVOX
     } //enum TProtocolType
 
     public enum TServiceType {

@@ -3,7 +3,7 @@ using System.Reflection;
 using System.Configuration;
 using System.Diagnostics;
 
-namespace Functions
+namespace Functions.Utilities
 {
     public static class Utilities_App
     {

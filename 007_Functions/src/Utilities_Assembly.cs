@@ -7,7 +7,7 @@ using System.Resources;
 using Functions;
 using System.Deployment.Application;
 
-namespace Functions
+namespace Functions.Utilities
 {
     public static class Utilities_Assembly
     {

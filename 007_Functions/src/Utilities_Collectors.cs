@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections;
 using System.Collections.ObjectModel;
 
-namespace Functions
+namespace Functions.Utilities
 {
     public static class Utilities_Collectors
     {

@@ -4,7 +4,7 @@ using System.Data;
 using System.Windows.Forms;
 using System.IO;
 
-namespace Functions
+namespace Functions.Utilities
 {
     public static class Utilities_DataGrid
     {

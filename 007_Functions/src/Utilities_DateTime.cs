@@ -1,6 +1,6 @@
 using System;
 
-namespace Functions
+namespace Functions.Utilities
 {
     public static class Utilities_DateTime
     {

@@ -222,7 +222,7 @@ namespace SkinControls
             }
         }
 
-        TextBox deviceEditBox = new TextBox();
+        System.Windows.Forms.TextBox deviceEditBox = new System.Windows.Forms.TextBox();
         int _childAlarmCount = 0;
         [Browsable(false),
         Description("sets the number of child  devices with alarm including itself")]

@@ -45,7 +45,9 @@ namespace SkinControls
 
         public int Compare(string x, string y)
         {
-            return StrCmpLogicalW(x, y);
+            // shlwapi.dll exists only on Windows; elsewhere names compare ordinally, ignoring case.
+            try { return StrCmpLogicalW(x, y); }
+            catch (DllNotFoundException) { return string.Compare(x, y, StringComparison.OrdinalIgnoreCase); }
         }
     }
 }

@@ -1310,7 +1310,8 @@ namespace Functions.Utilities
 		}
 
 		/// <summary>
-		/// Method returns the Documentation Help file directory path.
+		/// Method returns the Documentation Help file directory path, where the help validator
+		/// unpacks the .chm files.
 		/// </summary>
 		public static string HelpDirectory
 		{
@@ -1318,7 +1319,7 @@ namespace Functions.Utilities
 			{
 				if (string.IsNullOrEmpty(m_HelpDirectory))
 				{
-					m_HelpDirectory = string.Format("{0}\\Documentation\\Help\\", StartupDirectory);
+					m_HelpDirectory = string.Format("{0}\\Tracer TU\\Documentation\\Help\\", MyDocumentFolderPath);
 				}
 				return m_HelpDirectory;
 			}

@@ -13,11 +13,18 @@ namespace Melremex.TracerTU.Enums
         Graphing,
 		[TEnumInfo(ToolTipTextID = "Hover_Controller")]
         Settings,
+        Controller = Settings,
+        SETTINGS = Settings,
         [TEnumInfo(ToolTipTextID = "Hover_Equipment")]
         Equipment,
         /// <summary>
         /// None carries no attribute, so it has an empty tooltip and displays as its name.
         /// </summary>
-        None
+        None,
+        Undefined = None,
+        /// <summary>
+        /// A category no panel lists.
+        /// </summary>
+        Archive
     };
 }

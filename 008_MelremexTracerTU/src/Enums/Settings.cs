@@ -12,6 +12,8 @@ namespace Melremex.TracerTU.Enums
 		[TEnumInfo(DisplayTextID = "s100605", ToolTipTextID = "Hover_AnalogSettings")]
         Override,
         [TEnumInfo(DisplayTextID = "s100382", ToolTipTextID = "Hover_ControllerSettings")]
-        Controller
+        Controller,
+        CONTROLLER = Controller,
+        None
 	}
 }

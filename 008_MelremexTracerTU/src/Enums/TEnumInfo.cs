@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Melremex.TracerTU.Strings;
 
 namespace Melremex.TracerTU.Enums
@@ -50,8 +51,10 @@ namespace Melremex.TracerTU.Enums
         {
             object[] returnVal = null;
             // Combined flag values or undefined numbers do not name a single member, so no member
-            // is found and the fallbacks apply.
-            var enumMembers = a_Enum.GetType().GetMember(a_Enum.ToString());
+            // is found and the fallbacks apply. Of the names sharing the value, the one carrying
+            // the attribute is taken, whichever name ToString gives.
+            var enumMembers = Array.FindAll(a_Enum.GetType().GetFields(BindingFlags.Public | BindingFlags.Static),
+                f => a_Enum.Equals(f.GetValue(null)) && f.IsDefined(typeof(TEnumInfo), false));
             if ((null != enumMembers) && (0 < enumMembers.Length))
             {
                 returnVal = enumMembers[0].GetCustomAttributes(typeof(TEnumInfo), false);

@@ -10,6 +10,12 @@ namespace Melremex.TracerTU.Help
     	/// </summary>
     	Chiller,
 		Controls,
-		Connect
+		Connect,
+		/// <summary>
+		/// The plug-ins' and the application's help topics live in the controls help.
+		/// </summary>
+		Contents = Controls,
+		Content = Controls,
+		Instructional = Controls
 	}
 }

@@ -3,6 +3,8 @@ using System.Windows.Forms;
 
 namespace SkinControls.TimeSpan
 {
+	using TextBox = System.Windows.Forms.TextBox;
+
 	public partial class TimeSpanControl : UserControl
 	{
 		/// <summary>

@@ -5,6 +5,7 @@ using System.Drawing;
 namespace SkinControls.TimeSpan
 {
     using TimeSpan = System.TimeSpan;
+    using TextBox = System.Windows.Forms.TextBox;
 
     /// <summary>
     /// Duration input box built from separate digit fields. Value is the single source of truth,

@@ -1,0 +1,312 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using FenraNor;
+using SkinControls;
+using SkinControls.TimeSpan;
+using Xunit;
+
+namespace TTU.Tests
+{
+    /// <summary>
+    /// SkinControls (013) and FenraNor (014) controls, on a shown form under a display (Xvfb).
+    /// </summary>
+    public class SkinControlsTests
+    {
+        /// <summary>
+        /// Runs the body on its own STA thread with a shown form, as a WinForms program would.
+        /// </summary>
+        static void OnForm(Action<Form> body)
+        {
+            Exception error = null;
+            var t = new Thread(() =>
+            {
+                try
+                {
+                    using (var form = new Form { Width = 600, Height = 500 })
+                    {
+                        form.Show();
+                        body(form);
+                        form.Close();
+                    }
+                }
+                catch (Exception ex) { error = ex; }
+            });
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+            t.Join();
+            if (error != null)
+                throw new Exception("UI thread failed", error);
+        }
+
+        /// <summary>
+        /// Calls a control's protected On... method, as the user's click or key would.
+        /// </summary>
+        static void Raise(Control c, string method, EventArgs e)
+        {
+            c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
+            Application.DoEvents();
+        }
+
+        static T Find<T>(Control root) where T : Control
+        {
+            foreach (Control c in root.Controls)
+            {
+                if (c is T) return (T)c;
+                T inner = Find<T>(c);
+                if (inner != null) return inner;
+            }
+            return null;
+        }
+
+        const string TreeXml =
+            "<site>" +
+            "<controller><unitType>SC</unitType><commState>Normal</commState><alarmState>None</alarmState><overrideState>None</overrideState>" +
+            "<linkList><link><linkType>BACnet</linkType><deviceList>" +
+            "<device><unitType>UC400</unitType><commState>Normal</commState><alarmState>High</alarmState><overrideState>None</overrideState></device>" +
+            "<device><unitType>UC400</unitType><commState>Failed</commState><alarmState>None</alarmState><overrideState>None</overrideState></device>" +
+            "<device><unitType>UC400</unitType><commState>Normal</commState><alarmState>None</alarmState><overrideState>None</overrideState></device>" +
+            "</deviceList></link></linkList></controller>" +
+            "<controller><unitType>SC</unitType><commState>Normal</commState><alarmState>None</alarmState><overrideState>None</overrideState>" +
+            "<linkList><link><linkType>BACnet</linkType><deviceList>" +
+            "<device><unitType>UC400</unitType><commState>Normal</commState><alarmState>None</alarmState><overrideState>Yes</overrideState></device>" +
+            "</deviceList></link></linkList></controller>" +
+            "</site>";
+
+        /// <summary>
+        /// Builds site, controllers, links and devices from TreeXml the way the node classes read it.
+        /// </summary>
+        static Dictionary<string, DeviceTreeDeviceUC> BuildTree(DeviceTree tree, XmlDocument doc, string[][] names, List<DeviceTreeDeviceSC> controllers)
+        {
+            var icon = new Bitmap(16, 16);
+            tree.DeviceIconCollection["SC"] = new DeviceTreeDeviceIcons(icon, icon, icon);
+            tree.DeviceIconCollection["UC400"] = new DeviceTreeDeviceIcons(icon, icon, icon);
+            var site = new DeviceTreeSite { facilityID = "Site" };
+            site.DeviceTreeNodeXml = doc.DocumentElement;
+            tree.DeviceTreeNode = site;
+            var devices = new Dictionary<string, DeviceTreeDeviceUC>();
+            XmlNodeList scNodes = doc.SelectNodes("site/controller");
+            for (int i = 0; i < scNodes.Count; i++)
+            {
+                DeviceTreeDeviceSC sc = site.AddSCDeviceNode("SC" + (i + 1));
+                sc.DeviceTreeNodeXml = scNodes[i];
+                DeviceTreeLink link = sc.AddLink("BACnet");
+                link.DeviceTreeNodeXml = scNodes[i].SelectSingleNode("linkList/link");
+                XmlNodeList devNodes = scNodes[i].SelectNodes("linkList/link/deviceList/device");
+                for (int d = 0; d < devNodes.Count; d++)
+                {
+                    var uc = new DeviceTreeDeviceUC();
+                    uc.DeviceTreeNodeXml = devNodes[d];
+                    uc.buildDeviceTreeNodes(names[i][d]);
+                    Assert.True(sc.AddDeviceToLink(uc, "BACnet", false));
+                    devices[names[i][d]] = uc;
+                }
+                controllers.Add(sc);
+            }
+            site.setAllDeviceTreeRoot();
+            foreach (DeviceTreeDeviceSC sc in controllers)
+            {
+                sc.setAllDeviceTreeRoot();
+                foreach (Control c in sc.Controls[0].Controls)
+                    if (c is DeviceTreeLink) ((DeviceTreeLink)c).setAllDeviceTreeRoot();
+            }
+            foreach (DeviceTreeDeviceUC uc in devices.Values)
+            {
+                uc.setAllDeviceTreeRoot();
+                tree.DeviceTreeNode.deviceAlarmChanged(uc.DeviceTreeNodeXml);
+                tree.DeviceTreeNode.deviceOverrideChanged(uc.DeviceTreeNodeXml);
+            }
+            return devices;
+        }
+
+        [Fact]
+        public void DeviceTreeShowsFiltersSortsAndSelectsDevices()
+        {
+            OnForm(form =>
+            {
+                var tree = new DeviceTree { Dock = DockStyle.Fill };
+                form.Controls.Add(tree);
+                var doc = new XmlDocument();
+                doc.LoadXml(TreeXml);
+                var controllers = new List<DeviceTreeDeviceSC>();
+                var dev = BuildTree(tree, doc, new[] { new[] { "Bravo", "alpha", "Charlie" }, new[] { "Delta" } }, controllers);
+                tree.expandAll();
+                Application.DoEvents();
+
+                // Every controller and device row shows.
+                Assert.All(controllers, sc => Assert.True(sc.isVisible()));
+                Assert.All(dev.Values, uc => Assert.True(uc.isVisible()));
+                // A device under a normal controller keeps its own lost comm state.
+                Assert.Equal(DeviceTreeDisplayCommState.CommsLost, dev["alpha"].getCommState());
+
+                // Alarm filter: only the controller and device in alarm stay.
+                tree.filterDeviceTree(DeviceTreeFilterType.Alarm, "");
+                tree.expandAll();
+                Application.DoEvents();
+                var header = Find<DeviceTreeHeaderRow>(tree);
+                Assert.True(header.Visible);
+                Assert.True(controllers[0].isVisible());
+                Assert.False(controllers[1].isVisible());
+                Assert.True(dev["Bravo"].isVisible());
+                Assert.False(dev["alpha"].isVisible());
+                Assert.False(dev["Delta"].isVisible());
+
+                // Override filter: the other way round.
+                tree.filterDeviceTree(DeviceTreeFilterType.Override, "");
+                tree.expandAll();
+                Application.DoEvents();
+                Assert.False(controllers[0].isVisible());
+                Assert.True(controllers[1].isVisible());
+                Assert.True(dev["Delta"].isVisible());
+                Assert.False(dev["Bravo"].isVisible());
+
+                // Clicking the sort header orders the devices by name, then reverses them.
+                Func<string, int> pos = n => dev[n].Parent.Controls.GetChildIndex(dev[n]);
+                Raise(header, "OnClick", EventArgs.Empty);
+                Assert.Equal(DeviceTreeSortMode.Ascending, header.SortMode);
+                Assert.True(pos("alpha") < pos("Bravo") && pos("Bravo") < pos("Charlie"));
+                Raise(header, "OnClick", EventArgs.Empty);
+                Assert.True(pos("Charlie") < pos("Bravo") && pos("Bravo") < pos("alpha"));
+
+                // Back to all rows; clicking a device row raises DeviceSelected with its XML.
+                tree.filterDeviceTree(DeviceTreeFilterType.All, "");
+                tree.expandAll();
+                Application.DoEvents();
+                Assert.False(header.Visible);
+                Assert.True(dev["Delta"].isVisible() && dev["alpha"].isVisible());
+                IDeviceTreeNode selected = null;
+                DeviceTreeClickEventArgs args = null;
+                tree.DeviceSelected += (s, e) => { selected = s; args = e; };
+                Raise(Find<DeviceTreeDisplayRow>(dev["Charlie"]).displayRowIcon, "OnClick", EventArgs.Empty);
+                Assert.Same(dev["Charlie"], selected);
+                Assert.Equal(DeviceTreeDisplayClickType.Select, args.ClickSourceType);
+                Assert.Same(dev["Charlie"].DeviceTreeNodeXml, args.NodeXml);
+                Assert.True(dev["Charlie"].isSelected());
+            });
+        }
+
+        [Fact]
+        public void TimeSpanControlsTurnTypedTextIntoTimeSpanAndBack()
+        {
+            OnForm(form =>
+            {
+                var ts = new TimeSpanControl();
+                var ext = new TimeSpanExtControl();
+                form.Controls.Add(ts);
+                form.Controls.Add(ext);
+                Func<Control, string, System.Windows.Forms.TextBox> box = (c, n) => (System.Windows.Forms.TextBox)c.Controls.Find(n, true)[0];
+
+                // Value to fields and text.
+                ts.Value = new System.TimeSpan(1, 2, 3, 4);
+                Assert.Equal("02", box(ts, "txtHrs").Text);
+                Assert.Equal("01:02:03:04", ts.GetFormattedValue(ts.Value));
+
+                // Typed fields to Value: 90 minutes carry into the hours.
+                int changes = 0;
+                ts.ValueChanged += (s, e) => changes++;
+                box(ts, "txtMins").Text = "90";
+                Assert.Equal(new System.TimeSpan(1, 3, 30, 4), ts.Value);
+                Assert.True(changes > 0);
+
+                // A letter is swallowed; a day count past Int32 keeps the previous value.
+                var key = new KeyPressEventArgs('x');
+                Raise(box(ts, "txtDays"), "OnKeyPress", key);
+                Assert.Equal('\0', key.KeyChar);
+                box(ts, "txtDays").Text = "99999999999";
+                Assert.Equal(new System.TimeSpan(1, 3, 30, 4), ts.Value);
+
+                // The extended control shows minutes, seconds and tenths, and caps typed seconds.
+                ext.Value = new System.TimeSpan(0, 0, 2, 5, 700);
+                Assert.Equal("05", box(ext, "txtSecs").Text);
+                Assert.Equal("7", box(ext, "txtMilliSecs").Text);
+                box(ext, "txtSecs").Text = "75";
+                Assert.Equal("59", box(ext, "txtSecs").Text);
+                Assert.Equal(new System.TimeSpan(0, 0, 2, 59, 700), ext.Value);
+                key = new KeyPressEventArgs('-');
+                Raise(box(ext, "txtSecs"), "OnKeyPress", key);
+                Assert.Equal('\0', key.KeyChar);
+            });
+        }
+
+        [Fact]
+        public void FenraNorControlsCreateLayOutAndRaiseTheirEvents()
+        {
+            OnForm(form =>
+            {
+                // CollapsablePanel: a header click collapses it to 65 px and hides its children.
+                var panel = new CollapsablePanel { Title = "Panel", Width = 300 };
+                var child = new Button { Height = 200 };
+                panel.Controls.Add(child);
+                form.Controls.Add(panel);
+                int stateChanges = 0;
+                panel.PanelStateChanged += (s, e) => stateChanges++;
+                Raise(panel, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 20, 20, 0));
+                Assert.Equal(CollapsablePanelState.Collapsed, panel.PanelState);
+                Assert.Equal(65, panel.Height);
+                Assert.False(child.Visible);
+                Raise(panel, "OnKeyDown", new KeyEventArgs(Keys.Space));
+                Assert.Equal(CollapsablePanelState.Expanded, panel.PanelState);
+                Assert.True(child.Visible);
+                Assert.Equal(2, stateChanges);
+                using (var bmp = new Bitmap(300, 300))
+                    panel.DrawToBitmap(bmp, new Rectangle(0, 0, 300, 300));
+
+                // CustomTabControl: paints its tabs; a mnemonic selects its page.
+                var tabs = new CustomTabControl { UseMnemonic = true, Size = new Size(400, 200) };
+                tabs.TabPages.Add(new CustomTabPage { Text = "&Alpha" });
+                tabs.TabPages.Add(new CustomTabPage { Text = "&Beta" });
+                form.Controls.Add(tabs);
+                Application.DoEvents();
+                int selections = 0;
+                tabs.SelectedIndexChanged += (s, e) => selections++;
+                using (var bmp = new Bitmap(400, 200))
+                    tabs.DrawToBitmap(bmp, new Rectangle(0, 0, 400, 200));
+                Assert.True((bool)typeof(CustomTabControl).GetMethod("ProcessMnemonic", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tabs, new object[] { 'b' }));
+                Assert.Equal(1, tabs.SelectedIndex);
+                Assert.Equal(1, selections);
+
+                // StackedDataGridView: one collapsable section per table under the shared header.
+                var grid = new StackedDataGridView { Size = new Size(500, 300) };
+                form.Controls.Add(grid);
+                grid.Columns.Add(new StackedDataGridColumn { ColumnHeading = "Name", BoundColumn = "Name", Width = 120 });
+                grid.Columns.Add(new StackedDataGridColumn { ColumnHeading = "Value", BoundColumn = "Value" });
+                var table = new DataTable();
+                table.Columns.Add("Name");
+                table.Columns.Add("Value");
+                table.Rows.Add("Temp", "21");
+                table.Rows.Add("Flow", "3");
+                grid.Tables.Add(new StackedDataGridTable { DataTable = table, DataTableName = "Points" });
+                Application.DoEvents();
+                Assert.Equal(2, grid.HeaderGrid.Columns.Count);
+                Assert.Single(grid.DataGrids);
+                Assert.Equal(2, grid.DataGrids[0].Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+                int rowSelects = 0;
+                grid.RowSelectChanged += (s, e) => rowSelects++;
+                grid.DataGrids[0].Rows[1].Selected = true;
+                Assert.True(rowSelects > 0);
+                var section = (CollapsablePanelSimple)grid.DataGrids[0].Parent;
+                grid.collapseAll();
+                Assert.Equal(CollapsablePanelState.Collapsed, section.PanelState);
+                grid.expandAll();
+                Assert.Equal(CollapsablePanelState.Expanded, section.PanelState);
+
+                // ColorBox: a silver and a white frame around its colour.
+                var box = new ColorBox { BackColor = Color.Red };
+                form.Controls.Add(box);
+                using (var bmp = new Bitmap(21, 21))
+                {
+                    box.DrawToBitmap(bmp, new Rectangle(0, 0, 21, 21));
+                    Assert.Equal(Color.Silver.ToArgb(), bmp.GetPixel(0, 0).ToArgb());
+                    Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(1, 1).ToArgb());
+                    Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(10, 10).ToArgb());
+                }
+            });
+        }
+    }
+}
