@@ -68,7 +68,7 @@ namespace TMetadata
           // cached; other rules are stored and evaluated on each request.
           if (!rule.HasParameters && !rule.HasReferences) // full result rule
           {
-            if (rule.Result(ref m_values[n], (Hashtable)null) != TStatus.OK)
+            if (rule.Result(out m_values[n], (Hashtable)null) != TStatus.OK)
             {
               TMetadataManager.Trace(new TMetadataTrace(TMetadataTrace.TraceTypes.Error, "TBACnetMetadata.Set()", nAttrib.ToString() + " rule result failed"));
               return TStatus.Fail;
@@ -116,7 +116,7 @@ namespace TMetadata
             {
               object obj = null;
               // Rules stored in a slot are evaluated now against the request parameters.
-              status = (req.Rule as TRule).Result(ref obj, req.Parameters);
+              status = (req.Rule as TRule).Result(out obj, req.Parameters);
               req.Value = obj;
             }
             else
@@ -287,7 +287,7 @@ namespace TMetadata
       // An attribute bound to a fixed value has no variables; that returns OK with a null list.
       if (m_values[(int)attrib] != null && Utility.IsRuleType(m_values[(int)attrib]))
       {
-        return (m_values[(int)attrib] as TRule).GetParameters(ref listVars);
+        return (m_values[(int)attrib] as TRule).GetParameters(out listVars);
       }
 
       // no vars determined from an unbound value

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using TOPBase;
 using System.Diagnostics.CodeAnalysis;
 
@@ -16,8 +17,8 @@ namespace TMetadata
 	{
 		#region Member variables
 
-        //List used to define names used in the TMetadataRequest.Attrib enum
-        static string[] AttribNames = Enum.GetNames(typeof(TMetadataRequest.Attrib));
+        //List used to define names used in the TMetadataRequest.Attrib enum, one per value (the name TBACnetMetadata reads back)
+        static string[] AttribNames = Enumerable.Range(0, (int)TMetadataRequest.Attrib.COUNT + 1).Select(n => ((TMetadataRequest.Attrib)n).ToString()).ToArray();
 
         /// <summary>
         /// This table is exposed through Rules but nothing in this class fills it; every rule goes
@@ -111,7 +112,7 @@ namespace TMetadata
 			(
 				//populate TMetadata structure & move to Rule repository
 				addRule("const",
-						AttribNames[(int)TMetadataRequest.Attrib.LinkType], m_od.ObjectType) &&
+						AttribNames[(int)TMetadataRequest.Attrib.ObjectType], m_od.ObjectType) &&
 				addRule("const",
 						AttribNames[(int)TMetadataRequest.Attrib.Version], m_od.ObjectVersion) &&
 				addRule("const",

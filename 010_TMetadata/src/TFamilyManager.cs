@@ -38,7 +38,7 @@ namespace TMetadata
 
                         Int32 idx = 0;
 
-                        if (Utility.EnumNametoValue(typeof(TFamilyType), fd.idx, ref idx))
+                        if (Utility.EnumNametoValue(typeof(TFamilyType), fd.idx, out idx))
                         {
                             // Files whose name starts with "PCas" get an offset of 100; for
                             // example, family value 5 is stored at key 105.
@@ -118,7 +118,7 @@ namespace TMetadata
 
                 // The name is upper-cased with the invariant culture before matching, so callers
                 // can pass it in any case.
-                if (Utility.EnumNametoValue(typeof(TFamilyType), a_FamilyTypeName.ToUpper(System.Globalization.CultureInfo.InvariantCulture), ref a_FamilyType))
+                if (Utility.EnumNametoValue(typeof(TFamilyType), a_FamilyTypeName.ToUpper(System.Globalization.CultureInfo.InvariantCulture), out a_FamilyType))
                 {
                     result = ReloadFamilyDef((TFamilyType)a_FamilyType, a_IsProgammableController);
                 }

@@ -94,7 +94,7 @@ namespace TMetadata
                 }
                 nBranchType = (TOPBase.TFamilyType)Enum.Parse(typeof(TOPBase.TFamilyType), tokens[tokens.Count - 2].ToUpper(System.Globalization.CultureInfo.InvariantCulture));
                 nNodeType = Convert.ToInt32(tokens[tokens.Count - 1].Substring(0, tokens[tokens.Count - 1].Length - 4));
-                m_CacheKey = new TUIMetadataKey(nProto, nUnitType, nBranchType, nNodeType);
+                m_CacheKey = new TUIMetadataKey(nProto, 0, nUnitType, nBranchType, nNodeType);
                 nStat = TOPBase.TStatus.NONE;
             }
             return nStat;

@@ -23,8 +23,9 @@ namespace TMetadata
         {
             get
             {
-                return TMetadataData.Path + "\\" +
-                    TProtocolType.eProtocol_EVOX.ToString();
+                // nameof: the protocol value has other names, whose ToString would pick any one.
+                return System.IO.Path.Combine(TMetadataData.Path,
+                    nameof(TProtocolType.eProtocol_EVOX));
             }
         }
         private TMetadataEVOX()

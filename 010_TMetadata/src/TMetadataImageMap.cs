@@ -9,7 +9,6 @@ using System.Xml.Serialization;
 
 using TOPBase;
 using TOPBase.TLogMgr;
-using TBuildingObjects;
 #endregion Using Directives
 namespace TMetadata
 {

@@ -221,7 +221,7 @@ namespace TMetadata
                 if (m_key == null)
                     m_key = "///";
 
-                if (Utility.Detokenize(m_key, ref tokens, m_keyDelim) == TStatus.Ok)
+                if (Utility.Detokenize(m_key, out tokens, m_keyDelim) == TStatus.Ok)
                 {
                     int count = tokens.Count;
                     int index = (int)nComp;
@@ -255,7 +255,7 @@ namespace TMetadata
                     }
 
                     string key = null;
-                    if (Utility.Tokenize(tokens, ref key, m_keyDelim[0]) == TStatus.Ok)
+                    if (Utility.Tokenize(tokens, out key, m_keyDelim[0]) == TStatus.Ok)
                     {
                         m_key = key;
                         // When Version is the last component, a trailing '/' is appended. For
@@ -319,7 +319,7 @@ namespace TMetadata
             List<string> tokens = null;
             // An empty key counts as zero components, so it fails the minimum count in IsValid.
             if (sKey.Length == 0 || 
-                (Utility.Detokenize(sKey, ref tokens, m_keyDelim) != TStatus.Ok))
+                (Utility.Detokenize(sKey, out tokens, m_keyDelim) != TStatus.Ok))
                 return 0;
 
             return tokens.Count;
@@ -339,12 +339,12 @@ namespace TMetadata
             // through the catch below.
             try
             {
-                if (Utility.Detokenize(sKey, ref tokens, m_keyDelim) == TStatus.Ok)
+                if (Utility.Detokenize(sKey, out tokens, m_keyDelim) == TStatus.Ok)
                 {
                     if (nComp == Component.Protocol)
                     {
                         int nvalue = 0;
-                        if (Utility.EnumNametoValue(typeof(TProtocolType), tokens[0], ref nvalue))
+                        if (Utility.EnumNametoValue(typeof(TProtocolType), tokens[0], out nvalue))
                             return nvalue;
                     }
                     else

@@ -190,7 +190,7 @@ namespace TMetadata
             // This is NotFound only when the definition is missing. A serialization failure
             // returns the serializer's status without a trace.
             if (GetFamilyDef(type, out fd) == TStatus.Ok)
-                return Utility.SerializeObjectToXmlString(fd, ref buffer);
+                return Utility.SerializeObjectToXmlString(fd, out buffer);
 
             TMetadataData.Trace(TMetadataTrace.TraceTypes.Error,
                                 "TMetadataManager.GetFamilyDef",

@@ -111,6 +111,35 @@ namespace TMetadata
             /// Stays equal to the number of members before it while it remains the last entry.
             /// </summary>
             COUNT,
+            // Other names the rule builder and callers use; each shares the value of the member
+            // it stands for.
+            Version = ObjectVersion,
+            ProtocolType = LinkType,
+            HasCommunicationLimit = CommunicationStateId,
+            Description = Name,
+            IsBCP = IsBuildingControlPanel,
+            ObjectNameRule = ObjectName,
+            LoopControllerPresentRule = HasLoopController,
+            UnusedObjectsRule = UnusedObjects,
+            ForcedRotationRule = ForcedRotation,
+            ListOfChildrenRule = ListOfChildren,
+            PropertyIndex = PropertyId,
+            PropertyIDRule = Read,
+            DataTypeIndex = DataType,
+            GlobalDataType = ProtocolDataType,
+            SegmentID = PropertySegment,
+            IsWriteable = IsWritable,
+            IsTESUIConfiguration = IsPropertyTESUIConfigurable,
+            IsolatedIO = HasIsolatedIO,
+            UploadLimit = UploadLimitValues,
+            UserDefinedUnits = Units,
+            ElementsUsedRule = ElementsUsed,
+            EnumStringRule = EnumString,
+            ExceptionRule = IsException,
+            ValidationRule = IsValid,
+            VirtualRule = Value,
+            ATTRIB_PROPERTY_RULE = Value,
+            Parameters = Value,
         };
         #endregion
 
