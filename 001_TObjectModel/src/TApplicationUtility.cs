@@ -1,7 +1,6 @@
 #region Using Directives
 using System;
 using TMetadata;
-using TMetadata.TValueMgr;
 using TOPBase;
 using System.Diagnostics.CodeAnalysis;
 
@@ -89,7 +88,7 @@ namespace TObjectModel
             }
 
             // Example: type 8 and instance 81080 give (8 << 22) + 81080 = 33635448.
-            return ((uint)(((int)TBACnetObjectType.DEVICE << OBJECT_TYPE_SHIFT_BITS) + a_deviceInstance));
+            return ((uint)((TObjectType.Device << OBJECT_TYPE_SHIFT_BITS) + a_deviceInstance));
         }
 
         /// <summary>
@@ -155,7 +154,7 @@ namespace TObjectModel
         {
             IMetadata metadata = null;
 
-            TStatus status = TMetadataManager.Get(uri, ref metadata);
+            TStatus status = TMetadataManager.Get(uri, out metadata);
 
             // A missing key is reported as not found; any other failure status is reported as
             // metadata not being initialised.

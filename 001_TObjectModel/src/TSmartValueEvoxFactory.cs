@@ -33,7 +33,7 @@ namespace TObjectModel
                 m_metaRef = a_evoxMeta;
                 if ( null != a_evoxMeta )
                 {
-                    m_strMetaName = a_evoxMeta.Name;
+                    m_strMetaName = ((IPropertyAttributes)a_evoxMeta).Name;
                 }
             }
 
@@ -87,10 +87,10 @@ namespace TObjectModel
                 IEvoxMetadata srcChild = srcChilds[icSrcChilds];
                 if ( null == srcChild )
                     continue;
-                if ( null == srcChild.Name )
+                if ( null == ((IPropertyAttributes)srcChild).Name )
                     continue;
 
-                TEvoxMetaDataHolder dstChild = a_DestMetaHolder.FindChildByName( srcChild.Name );
+                TEvoxMetaDataHolder dstChild = a_DestMetaHolder.FindChildByName( ((IPropertyAttributes)srcChild).Name );
                 // A child with the same name as an existing one is merged into it instead of being
                 // added a second time.
                 if ( null != dstChild )
@@ -345,7 +345,7 @@ namespace TObjectModel
             TSmartValue returnVal = CreateSmartValueForMetaElementType( a_metaHolder.m_metaRef );
 
             // extra bits of housekeeping..assuming mixin was done already
-            returnVal.Name =  a_metaHolder.m_metaRef.Name;
+            returnVal.Name =  ((IPropertyAttributes)a_metaHolder.m_metaRef).Name;
             returnVal.Metadata = a_metaHolder.m_metaRef;
 
             InitializeWithMetaDefault( ref returnVal );

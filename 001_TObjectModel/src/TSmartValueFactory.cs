@@ -26,11 +26,11 @@ namespace TObjectModel
             // Each enum member maps to its numeric value as text; for example a member with value
             // 9 maps to "9".
             Dictionary<TBACnetDataType, string> retVals = new Dictionary<TBACnetDataType, string>();
-            // Enum.GetValues returns one entry per member name, so two names sharing one number
-            // would make Add throw during type initialization.
+            // Enum.GetValues returns one entry per member name; names sharing one number set the
+            // same entry again.
             foreach (TBACnetDataType dataType in Enum.GetValues(typeof(TBACnetDataType)))
             {
-                retVals.Add(dataType, ((int)dataType).ToString());
+                retVals[dataType] = ((int)dataType).ToString();
             }
             return retVals;
         }
@@ -976,13 +976,13 @@ namespace TObjectModel
                         break;
                     }
                 case TDataType.Integer:
-                case TDataType.SignedInteger:
+                // TDataType.SignedInteger shares the value of Integer.
                     {
                         value = new TSmartInteger();
                         break;
                     }
                 case TDataType.String:
-                case TDataType.CharacterString:
+                // TDataType.CharacterString shares the value of String.
                     {
                         value = new TSmartString();
                         break;

@@ -13,22 +13,6 @@ using Melremex.TTU.TTUFramework.Interface;
 namespace Melremex.TTU.Data
 {
     /// <summary>
-    /// Selects what a UC400 configuration session does.
-    /// </summary>
-    public enum UC400_Configurator_Type
-    {
-        PROTOCOL_CONFIGURATOR,
-        FACTORY_UNLOCKER
-    }
-
-    public enum SCVersion
-    {
-        V14,
-        V20,
-        V30
-    }
-
-    /// <summary>
     /// A device that holds points. It joins point, configuration, data log and unit access
     /// together.
     /// </summary>

@@ -24,6 +24,11 @@ namespace Melremex.TTU.Data
         /// <summary>
         /// Version3
         /// </summary>
-        Version3
+        Version3,
+
+        v1 = Version1,
+        v2 = Version2,
+        v3 = Version3,
+        UC800P
     }
 }

@@ -13,7 +13,7 @@ namespace Melremex.TTU.Data
     /// appropriate Text Attribute value may be specified, and then the GetDescription() method
     /// may be used to look up the localized value for various languages.
     /// </summary>
-    public sealed class TEnumDescription : Attribute
+    public sealed class TEnumDescriptionAttribute : Attribute
     {
         private string _text;
 
@@ -45,7 +45,7 @@ namespace Melremex.TTU.Data
         /// }
         /// </code>
         /// </example>
-        public TEnumDescription(string text)
+        public TEnumDescriptionAttribute(string text)
         {
             _text = text;
         }
@@ -71,10 +71,10 @@ namespace Melremex.TTU.Data
             {
                 // Only the first TEnumDescription found is used. Inherited attributes are not
                 // searched.
-                object[] attrs = memInfo[0].GetCustomAttributes(typeof(TEnumDescription), false);
+                object[] attrs = memInfo[0].GetCustomAttributes(typeof(TEnumDescriptionAttribute), false);
 
                 if (attrs != null && attrs.Length > 0)
-                    return ((TEnumDescription)attrs[0]).Text;
+                    return ((TEnumDescriptionAttribute)attrs[0]).Text;
             }
 
             // This is the fallback when a value has no description attribute: the plain member
@@ -82,6 +82,9 @@ namespace Melremex.TTU.Data
             return en.ToString();
         }
     }
+
+    /// <summary>Callers' name for <see cref="TEnumDescriptionAttribute.GetDescription"/>.</summary>
+    public static class TEnumDescription { public static string GetDescription(Enum en) => TEnumDescriptionAttribute.GetDescription(en); }
 
     #region PointDisplayValues
     /// <summary>

@@ -33,6 +33,10 @@ namespace Melremex.TTU.Data
         /// <summary>
         /// VAV Cotroller
         /// </summary>
-        VAV = 5
+        VAV = 5,
+
+        UC400_BlowerCoil = 6,
+        UC400_Evalution = 7,
+        WSHP = 8
     }
 }

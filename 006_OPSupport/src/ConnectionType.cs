@@ -29,5 +29,26 @@ namespace OPSupport
         /// Connection is not defined.
         /// </summary>
         Undefined,
+
+        Serial,
+        Simulator,
+        Box2,
+        RemoteTAV,
+        SITEOPTIONSERVER,
+        UC,
+
+        // Other names for the types above.
+        Local = USB,
+        Direct = IP,
+        OFFLINE = Offline,
+        File = Offline,
+        FILE = Offline,
+        ConnectionOfflineConfig = Offline,
+        LocalPort = Offline,
+        eNone = Offline,
+        COM = Serial,
+        SERIAL = Serial,
+        eSerial = Serial,
+        SIMULATOR = Simulator,
     };
 }

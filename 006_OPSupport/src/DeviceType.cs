@@ -50,6 +50,50 @@ namespace OPSupport
         /// <summary>
         /// Controller Type is UC210
         /// </summary>
-        UC210
+        UC210,
+
+        OTHER,
+        ChillerTGP,
+        AirSideCtrl,
+        UC800Computer,
+        BalancerReversing,
+        eB3DX,
+        eXM,
+        Controllers,
+        HardwareControl,
+        EvX_MPC,
+        LonRD,
+        LonWorksPablo,
+        BacnetPablo,
+        BtuC300,
+        CCM,
+        CGM,
+        CIODEVICE,
+        SLTD7,
+
+        // Other names for the types above.
+        UC = UC800,
+        CVLegacyUC800 = UC800,
+        TUC400 = UC400,
+        eUC400 = UC400,
+        PointDevice = UC400,
+        UC400_MSTP = UC400,
+        UC400MSTP = UC400,
+        UC400PeerToPeer = UC400,
+        UC400_MBTCPIP = UC400,
+        EvX_UC400l = UC400,
+        SpaceCommander = SC,
+        TRACER_SC = SC,
+        None = Undefined,
+        Unknown = Undefined,
+        Unkown = Undefined,
+        TUC600 = UC600,
+        UC600_Series = UC600,
+        UC600_MSTP = UC600,
+        Wtu = WTU,
+        eTD7 = TD7,
+        OperatorDisplay_TD7 = TD7,
+        OperatorDisplay_TD12 = TD12,
+        OTHER_BACNET_DEVICE = OTHER
     };
 }

@@ -4,7 +4,6 @@ namespace OPSupport
     using TOPBase;
     using TOPKernel;
     using TObjectModel;
-    using TObjectModel.TAtomClasses;
     using TMetadata;
 
     /// <summary>

@@ -4,9 +4,7 @@ namespace OPSupport
     using System.Diagnostics.CodeAnalysis;
     using TOPBase;
     using TOPKernel;
-    using TDataAccess;
     using TMetadata;
-    using TObjectModel.TMO;
     using TObjectModel;
 
     /// <summary>

@@ -3,14 +3,9 @@ namespace OPSupport
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
-    using TProfileAccess;
     using TOPBase;
     using TOPKernel;
     using TObjectModel;
-    using TObjectModel.TAtomClasses;
-    using TComponentSync;
-    using TComponentSyncBase;
-    using TObjectModel.TExceptions;
 
     /// <summary>
     /// Trend log access for one device; points come from GetTrendingPointsList.

@@ -8,17 +8,9 @@ namespace OPSupport
     using System.ServiceProcess;
     using System.IO;
     using System.Diagnostics.CodeAnalysis;
-    using TAppConfig;
-    using TAppSupport;
-    using TCommLogViewer;
-    using TConnectorUI;
     using TOPBase;
     using TOPKernel;
     using TObjectModel;
-    using TObjectModel.TAtomClasses;
-    using TTools;
-    using TTypeDescription;
-    using TObjectModel.TCriterion;
 
     /// <summary>
     /// Logs chosen points from a device during a session and reads archived logs back.

@@ -6,11 +6,6 @@ namespace OPSupport
     using TOPBase;
     using TMetadata;
     using TObjectModel;
-    using TObjectModel.TCriterion;
-    using TObjectModel.TExceptions;
-    using TObjectModel.TMO;
-    using TObjectModel.TAtomClasses;
-    using TObjectModel.TSortedValue;
 
     /// <summary>
     /// A unit given by a contract string; a value in it turns into the base unit as value times

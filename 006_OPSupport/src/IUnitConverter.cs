@@ -3,15 +3,10 @@ namespace OPSupport
     using System.Collections;
     using System.Collections.Generic;
     using TOPBase;
-    using TObjectModel.TMO;
     using TObjectModel;
-    using TObjectModel.TOxUnit;
-    using TObjectModel.TOxUnitConverter;
-    using TObjectModel.TSortedValue;
-    using TObjectModel.TAtomClasses;
+    using TObjectMgr = TObjectModel.TObjectMgr;
     using TMetadata;
     using ToBIX;
-    using TObjectModel.TExceptions;
     using System.Diagnostics.CodeAnalysis;
     using System.Xml.Serialization;
 

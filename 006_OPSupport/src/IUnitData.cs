@@ -3,7 +3,6 @@ namespace OPSupport
     using System.Diagnostics.CodeAnalysis;
     using TOPBase;
     using TOPKernel;
-    using TDataAccess;
     using TMetadata;
     using TObjectModel;
 

@@ -3,7 +3,7 @@ namespace OPSupport
     /// <summary>
     /// Reported through TGP2ProgramStatus along with the program name.
     /// </summary>
-    public enum TGP2ProgramState { Saved, Deleted, Restored };
+    public enum TGP2ProgramState { Saved, Deleted, Restored, Original };
 
     public delegate void TGP2ProgramStatus(string a_TGP2ProgramName, TGP2ProgramState a_programState);
 
@@ -14,7 +14,10 @@ namespace OPSupport
     {
         FactorySealed = 0,           // the controller was put back in the box the same way as QA sent it out
         FactoryFieldModified = 1,    // the controller program was modified in the factory after QA
-        FieldApplied = 2             // the program was modified in the field
+        FieldApplied = 2,            // the program was modified in the field
+        ProgramNotExisit = 3,
+        BuildPackage = 4,
+        PreviouslyInstalledPackage = 5
     }
 
     /// <summary>
@@ -37,6 +40,10 @@ namespace OPSupport
         FailedValidation = 4,
 
         //Compress
-        CompressionFailed = 5
+        CompressionFailed = 5,
+
+        UpToDate = 6,
+        UpdateAvailable = 7,
+        UpdateNotAvailable = 8
     }
 }

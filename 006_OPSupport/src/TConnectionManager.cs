@@ -219,7 +219,7 @@ namespace OPSupport
          string strOBIXPath = GetGeneralPluginsFolderPath() + OBIXDLLPATH;
          TOPBase.TLogMgr.TLogManager.UniqueInstance.WriteToSystemLog("Stack Path: " + strOBIXPath);
 
-         IDictionary protocolPluginsTable = new Hashtable();
+         IDictionary<string, string> protocolPluginsTable = new Dictionary<string, string>();
 
          protocolPluginsTable.Add("TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TObixProtocolControllerAgent", strOBIXPath);
 
@@ -252,10 +252,8 @@ namespace OPSupport
       private static string GetGeneralPluginsFolderPath()
       {
          string strOPSupportDllPath = Assembly.GetExecutingAssembly().Location;
-         // Location always contains a backslash-separated file name, so this strips the file name
-         // and keeps its folder.
-         int lastIndex = strOPSupportDllPath.LastIndexOf("\\");
-         strOPSupportDllPath = strOPSupportDllPath.Substring(0, lastIndex);
+         // Strips the file name and keeps its folder.
+         strOPSupportDllPath = Path.GetDirectoryName(strOPSupportDllPath);
          if (!strOPSupportDllPath.EndsWith("Plugins"))
          {
             string domainPath = "";

@@ -3,21 +3,11 @@ namespace OPSupport
     using System;
     using System.Collections;
     using System.ComponentModel;
-    using TAbout;
-    using TAppSupport;
-    using TDataAccess;
     using TMetadata;
     using TOPBase;
     using TOPKernel;
-    using TUnitData;
     using TObjectModel;
-    using TObjectModel.TMO;
-    using TObjectModel.TAtomClasses;
-    using TObjectModel.TSmartProfileData;
-    using TObjectModel.TAppClasses;
-    using TObjectModel.TProperty;
-    using TObjectModel.TSortedValue;
-    using TObjectModel.TSmartDataMemberClasses;
+    using TObjectMgr = TObjectModel.TObjectMgr;
     using System.Diagnostics.CodeAnalysis;
     using System.Windows.Forms;
 

@@ -21,7 +21,6 @@ using TOPKernel.TCommunicationMgr;
 using OPSupport.App;
 using OPSupport;
 
-using ToBIX.TOBIXParsing;
 using ToBIX;
 
 namespace OPSupport

@@ -23,6 +23,26 @@ namespace OPSupport
         Remote_No_Security = 3,         // remote SC is not running Security
         Remote_No_Safety = 4,           // remote SF is not running Safety
         Remote_No_LON = 5,              // remote SC is not running LON
-        Remote_No_NonMelremex = 6          // remote SC is not running NonMelremex
+        Remote_No_NonMelremex = 6,         // remote SC is not running NonMelremex
+        NotSupported,
+        GATEWAY_CONNECTION,
+        GatewaySelf,
+        LAST_USED,
+        NO_DISCOVERY_EXISTS,
+        NotConnected,
+        Possibly,
+        AlreadyConnected,
+        UC400,
+        UC600,
+        Unknown,
+        eConfiguredB3dx,
+        eRouterXmNotConfigured,
+        eRouterXmNotFound,
+        eRouterXmXm,
+
+        // Other names for the members above.
+        REMOTE_CONNECTION_SUPPORTED = Remote_OK,
+        eOk = Remote_OK,
+        UNSUPPORTED_CONNECTION = NotSupported
     }
 }

@@ -7,11 +7,6 @@ namespace OPSupport
     using TOPBase;
     using TMetadata;
     using TObjectModel;
-    using TObjectModel.TCriterion;
-    using TObjectModel.TExceptions;
-    using TObjectModel.TMO;
-    using TObjectModel.TAtomClasses;
-    using TObjectModel.TSortedValue;
 
     public delegate void UserDimensionsChangedHandler();
 

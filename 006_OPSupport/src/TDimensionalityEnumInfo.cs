@@ -131,12 +131,15 @@ namespace OPSupport
         private static object[] GetCustomAttributes(Enum a_Enum)
         {
             object[] attributes = null;
-            // The member is looked up by the enum's ToString(). A value that is not a defined
-            // member, or a combination of flags, matches no member, and this returns null.
-            System.Reflection.MemberInfo[] memInfo = a_Enum.GetType().GetMember(a_Enum.ToString());
-            if (memInfo != null && memInfo.Length > 0)
+            // Other names share a member's value, so the member that carries the attribute is
+            // looked up by value. A value that is not a defined member matches none, and this
+            // returns null.
+            foreach (System.Reflection.FieldInfo field in a_Enum.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
             {
-                attributes = memInfo[0].GetCustomAttributes(typeof(TDimensionalityEnumInfo), false);
+                if (field.GetValue(null).Equals(a_Enum) && field.IsDefined(typeof(TDimensionalityEnumInfo), false))
+                {
+                    attributes = field.GetCustomAttributes(typeof(TDimensionalityEnumInfo), false);
+                }
             }
             return attributes;
         }

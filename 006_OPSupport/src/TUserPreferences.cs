@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Honeywell.TOP.UOMServices.OPDocs;
 using System.Xml;
 using System.Windows.Forms;
 using System.IO;

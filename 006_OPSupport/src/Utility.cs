@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Honeywell.TOP.Platform.HTCL;
 
 namespace OPSupport
 {

@@ -1,8 +1,6 @@
 namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
 {
     using TOPBase;
-    using TOPKernel.TDataChangeMgr;
-    using TOPKernel.TEntityMgr;
 
     /// <summary>
     /// This class is a implementation of the 'TReadFileCommand' class.

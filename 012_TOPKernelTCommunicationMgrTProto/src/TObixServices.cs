@@ -9,6 +9,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
     using System.Xml;
 
     using TOPBase;
+    using TLogMgr = TOPBase.TLogMgr;
     using TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TEncoderDecoder;
     using TObjectModel;
     using TObjectModel.TObjectMgr;

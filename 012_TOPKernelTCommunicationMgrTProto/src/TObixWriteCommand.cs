@@ -1,8 +1,6 @@
 namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
 {
     using TOPBase;
-    using TOPKernel.TEntityMgr;
-    using TOPKernel.TTableMgr;
 
     /// <summary>
     /// This class is a implementation of the 'TWriteCommand' class.

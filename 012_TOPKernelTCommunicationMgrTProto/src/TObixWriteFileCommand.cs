@@ -2,8 +2,6 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
 {
     using TOPBase;
     using TObjectModel;
-    using TOPKernel.TDataChangeMgr;
-    using TOPKernel.TEntityMgr;
 
     /// <summary>
     /// This class is a implementation of the 'TWriteFileCommand' class.

@@ -1,7 +1,8 @@
 using System;
 using TOPBase;
 using TOPKernel.TCommunicationMgr;
-using TOPKernel.TObjectModel;
+using TObjectModel;
+using TObjectMgr = TObjectModel.TObjectMgr;
 
 namespace TOPKernel
 {

@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using System.Diagnostics; // conditional attribute
 
 using TOPBase;
-using TOPBase.Interfaces;
 using TOPKernel.TCommunicationMgr;
 using TOPKernel.TCommunicationMgr.TProtocols;
-using TOPKernel.TObjectModel;
-using TOPKernel.TInterpretation;
+using TObjectModel;
 
 namespace TOPKernel
 {

@@ -3,8 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Threading;
 using TOPBase;
-using TOPBase.Exceptions;
-using TOPKernel.TObjectModel;
+using TObjectModel;
 
 namespace TOPKernel
 {
@@ -51,7 +50,13 @@ namespace TOPKernel
             Operation,
             PrivateTransfer,
             AckAlarm,
-            Composite //Maps to all resuse within a network handler
+            Composite, //Maps to all resuse within a network handler
+            CT_READ = Read, READ = Read, eTypeRead = Read, eReadCommand = Read,
+            CT_WRITE = Write, WRITE = Write, eTypeWrite = Write,
+            CT_READ_FILE = ReadFile,
+            CT_WRITE_FILE = WriteFile,
+            CT_OPERATION = Operation, OPERATION = Operation, INVOKE = Operation, eTypeOperation = Operation,
+            CT_COMPOSITE = Composite, COMPOSITE = Composite
         }
 
         public enum Mode

@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 using System.Net;
 
 using TOPBase;
-using TOPBase.Interfaces;
 
 using BrilaLio;
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using TOPBase;
-using TOPKernel.TObjectModel;
+using TObjectMgr = TObjectModel.TObjectMgr;
 
 namespace TOPKernel
 {

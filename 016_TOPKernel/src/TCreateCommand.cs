@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using TOPBase;
-using TOPKernel.TObjectModel;
-using TOPKernel.TObjectModel.TTrendLogRecords;
 
 namespace TOPKernel
 {

@@ -1,5 +1,5 @@
 using TOPBase;
-using TOPKernel.TObjectModel;
+using TObjectMgr = TObjectModel.TObjectMgr;
 
 namespace TOPKernel
 {

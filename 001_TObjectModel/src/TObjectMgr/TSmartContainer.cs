@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using TObjectModel.TObjectMgr.DeviceObject;
-using TObjectModel.TSerializationWrappers;
 using TOPBase;
 using System.Diagnostics.CodeAnalysis;
 

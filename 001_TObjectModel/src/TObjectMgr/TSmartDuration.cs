@@ -1,6 +1,4 @@
 using System;
-using TObjectModel.TSerializationWrappers;
-using TObjectModel.TObjectMgr.DeviceObject;
 using System.Diagnostics.CodeAnalysis;
 
 namespace TObjectModel.TObjectMgr

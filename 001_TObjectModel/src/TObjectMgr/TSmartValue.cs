@@ -31,7 +31,24 @@ namespace TObjectModel.TObjectMgr
             VALUE_NOMINAL,
             ON_LINE_ERROR,
             OPTIONAL_PROPERTY_NOT_SUPPORTED,
-            VALUE_DEFAULT
+            VALUE_DEFAULT,
+            /// <summary>
+            /// The value is null: the oBIX encoders write null="true" and no val for it.
+            /// </summary>
+            NULL,
+
+            // Names the parts use for the states above.
+            Invalid = VALUE_NOT_EXIST,
+            Finalized = VALUE_REFRESHED, m_REMOTE = VALUE_REFRESHED, ePROPERTY_LOCAL = VALUE_REFRESHED,
+            CUSTOM = VALUE_REFRESHED, Valid = VALUE_REFRESHED, VALID = VALUE_REFRESHED, GOOD = VALUE_REFRESHED,
+            BeingReadSucceeded = VALUE_REFRESHED, OUT_OF_SERVICE = VALUE_REFRESHED,
+            ERROR = ON_LINE_ERROR, InError = ON_LINE_ERROR, Fail = ON_LINE_ERROR,
+            NOT_SUPPORTED = OPTIONAL_PROPERTY_NOT_SUPPORTED,
+            Default = VALUE_DEFAULT,
+            Null = NULL, m_NULL = NULL, ePROPERTY_NONE = NULL, NoStatus = NULL, Undefined = NULL, NotDefined = NULL,
+            Uninitialized = NULL, NOT_INITIALIZED = NULL, notInitialised = NULL, NotInstantiated = NULL, NotRead = NULL,
+            ValueNotSet = NULL, notPresent = NULL, enMissing = NULL, eNOT_AVAILABLE = NULL, pstNotLoaded = NULL,
+            Unconfigured = NULL, NotUsed = NULL, Unused = NULL, READONLY = NULL
         }
 
 

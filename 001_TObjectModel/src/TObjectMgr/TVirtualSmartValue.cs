@@ -99,7 +99,7 @@ namespace TObjectModel.TObjectMgr
                     // A dependency of the form "name.index" refers to a constituant of the named value.
                     if (rawDependency.IndexOf(m_propIndexDelim[0]) != -1)
                     {
-                        if (Utility.Detokenize(rawDependency, ref tokens, m_propIndexDelim) == TStatus.GOOD)
+                        if (Utility.Detokenize(rawDependency, out tokens, m_propIndexDelim) == TStatus.GOOD)
                         {
                             // Exactly one delimiter is allowed: "a.1" is accepted, while "a.1.2"
                             // raises a metadata error.

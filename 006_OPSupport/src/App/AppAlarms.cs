@@ -9,18 +9,6 @@ using TObjectModel.TObjectMgr;
 namespace OPSupport.App
 {
     /// <summary>
-    /// Lower nonzero values mean more severe alarms: None is 0, Critical is 1 and Low is 4.
-    /// </summary>
-    public enum AlarmSevierity
-    {
-        None,
-        Critical,
-        High,
-        Medium,
-        Low
-    }
-
-    /// <summary>
     /// Reads notification classes and active alarms from the server at ServerAddress. The lists it
     /// fills only grow across calls, because nothing here clears them.
     /// </summary>

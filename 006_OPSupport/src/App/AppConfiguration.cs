@@ -529,7 +529,7 @@ namespace OPSupport.App
 		            }
 		            else
 		            {
-		                si = SmartValueManager.CreateSmartValue("obix:int") as TSmartInteger;
+		                si = TSmartValueFactory.CreateSmartValue("obix:int") as TSmartInteger;
 		            }
 
 		            // The device is only written when the value differs from the current one.

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using TOPBase;
 
 using TObjectModel;
+using TObjectMgr = TObjectModel.TObjectMgr;
 using TObjectModel.TObjectMgr;
 
 namespace OPSupport.App

@@ -216,6 +216,24 @@ namespace OPSupport.App
             return status;
         }
 
+        /// <summary>Performs the operation set up in the properties, with no worker.</summary>
+        public TStatus PerformOperation()
+        {
+            return PerformOperation(null, null);
+        }
+
+        /// <summary>Performs the operation at a relative location, with no input or output value.</summary>
+        public TStatus PerformOperation(String a_strRelativeLocation)
+        {
+            return PerformOperation(a_strRelativeLocation, null, null, null, null);
+        }
+
+        /// <summary>Performs the operation at a relative location, with no worker.</summary>
+        public TStatus PerformOperation(String a_strRelativeLocation, TSmartValue a_InputSV, TSmartValue a_OutputSV)
+        {
+            return PerformOperation(a_strRelativeLocation, a_InputSV, a_OutputSV, null, null);
+        }
+
           #endregion
 
         #endregion

@@ -17,10 +17,6 @@ using TOPKernel;
 using TObjectModel;
 using TObjectModel.TObjectMgr;
 using TOPKernel.TCommunicationMgr.TProtocols.ToBIX;
-using OPSupport.TApplicationMgr.Parameter;
-using OPSupport.App.Interface;
-using OPSupport.TMetadataServixes;
-using TMetadata.Read;
 
 namespace OPSupport.App
 {

@@ -11,11 +11,7 @@ using TMetadata;
 using TObjectModel;
 using TObjectModel.TObjectMgr;
 
-using OPSupport.Model;
 using OPSupport.Exceptions;
-using OPSupport.ExtendedClasses;
-using OPSupport.Enums;
-using OPSupport.NodeReplication;
 using System.Linq;
 
 

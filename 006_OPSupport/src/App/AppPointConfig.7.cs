@@ -10,7 +10,6 @@ using OPSupport.Exceptions;
 using TObjectModel;
 using TObjectModel.TObjectMgr;
 using TOPBase;
-using TOPKernel.TCommunicationMgr.TConnection;
 using TOPKernel.TCommunicationMgr.TProtocols.ToBIX;
 using TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TEncoderDecoder;
 using System.Linq;

@@ -13,7 +13,6 @@ using TOPBase;
 using TOPKernel;
 using TObjectModel;
 using ToBIX;
-using OPSupport.AppEventArgs;
 using TSmartValue = TObjectModel.TObjectMgr.TSmartValue;
 
 namespace OPSupport.App

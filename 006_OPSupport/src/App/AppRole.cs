@@ -28,7 +28,8 @@ namespace OPSupport.App
         {
             UC800,
             UC400,
-            SystemController
+            SystemController,
+            Chiller = UC800
         }
 
         /// <summary>

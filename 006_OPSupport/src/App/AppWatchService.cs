@@ -406,7 +406,7 @@ namespace OPSupport.App
             // add, remove and poll target "/evox/watchService/" unless the href is set again.
             WatchAtomRelativeLocation = WATCH_SERVICE;
             TSmartValue SmartVlaue = ReadWatch();
-            IDictionaryEnumerator oEnumerator = ((TSmartValues)SmartVlaue.ConstituantSmartValues).GetEnumerator();
+            IDictionaryEnumerator oEnumerator = ((TSmartValueDictionary)SmartVlaue.ConstituantSmartValues).GetEnumerator();
             while (oEnumerator.MoveNext())
             {
                 String WatchAtomSmartValueType = string.Empty;
@@ -428,7 +428,7 @@ namespace OPSupport.App
                     {
                         if (0 < watchAtomValue.ConstituantSmartValues.Count)
                         {
-                            IDictionaryEnumerator oEnum = ((TSmartValues)watchAtomValue.ConstituantSmartValues).GetEnumerator();
+                            IDictionaryEnumerator oEnum = ((TSmartValueDictionary)watchAtomValue.ConstituantSmartValues).GetEnumerator();
                             while (oEnum.MoveNext())
                             {
                                 TSmartValue watchValue = oEnum.Value as TSmartValue;
@@ -1042,7 +1042,7 @@ namespace OPSupport.App
             // The change list is cleared before parsing, so an output with no items leaves it
             // empty.
             m_changedUriList.Clear();
-            IDictionaryEnumerator oEnumerator = ((TSmartValues)a_smartValues.ConstituantSmartValues).GetEnumerator();
+            IDictionaryEnumerator oEnumerator = ((TSmartValueDictionary)a_smartValues.ConstituantSmartValues).GetEnumerator();
             while (oEnumerator.MoveNext())
             {
                 TSmartValue Value = oEnumerator.Value as TSmartValue;
@@ -1050,7 +1050,7 @@ namespace OPSupport.App
                 // list-like children supply items.
                 if ((Value != null) && 0 < Value.ConstituantSmartValues.Count)
                 {
-                    IDictionaryEnumerator oEnum = ((TSmartValues)Value.ConstituantSmartValues).GetEnumerator();
+                    IDictionaryEnumerator oEnum = ((TSmartValueDictionary)Value.ConstituantSmartValues).GetEnumerator();
                     while (oEnum.MoveNext())
                     {
                         TSmartValue tempValue = oEnum.Value as TSmartValue;

@@ -15,9 +15,16 @@ namespace OPSupport.App
         /// <returns>returns the enum description</returns>
         public static string GetDescription(Enum a_Enum)
         {
-            // GetField returns null for a value that is not a named member, such as a combined
-            // flags value, so this line then throws NullReferenceException.
-            DescriptionAttribute[] attributes = (DescriptionAttribute[])a_Enum.GetType().GetField(a_Enum.ToString()).GetCustomAttributes(typeof(DescriptionAttribute), false);
+            // Other names share a member's value, so the member that carries the description is
+            // looked up by value; a value with no described member gives its name.
+            DescriptionAttribute[] attributes = new DescriptionAttribute[0];
+            foreach (System.Reflection.FieldInfo field in a_Enum.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+            {
+                if (field.GetValue(null).Equals(a_Enum) && field.IsDefined(typeof(DescriptionAttribute), false))
+                {
+                    attributes = (DescriptionAttribute[])field.GetCustomAttributes(typeof(DescriptionAttribute), false);
+                }
+            }
             if (attributes.Length > 0)
             {
                 // Only the first DescriptionAttribute is used.

@@ -74,6 +74,9 @@ namespace OPSupport.App
         CustomReports = 8,
         Security = 9,       // Pt Config File section for User Accounts
         TD7HomePageSettings = 10,
+        PTCONFIGINFO_DIM = DimensionList,
+        TPtConfig_ODPreferences = TD7DisplaySettings,
+        TPtConfig_HomePage = TD7HomePageSettings,
     }
 
     /// <summary>
@@ -104,7 +107,21 @@ namespace OPSupport.App
         [System.ComponentModel.Description("WCI")]
         WCI = 13790901, // "WCI."
         [System.ComponentModel.Description("XM")]
-        Undefined = 13790902 // "XM"
+        Undefined = 13790902, // "XM"
+        Unsupported,
+        ECMEngMdl,
+        XM520_BI,
+        XM520_BO,
+        expansion,
+
+        // Other names for the members above.
+        Xm30 = XM30,
+        Xm32 = XM32,
+        Xm70 = XM70,
+        Ecm = ECM,
+        Unknown = Undefined,
+        INVALID = Undefined,
+        standard = XM70
     }
 
 

@@ -9,7 +9,10 @@ namespace OPSupport.App
         ServiceRequired,
         Warning,
         Information,
-        None
+        None,
+        High = ServiceRequired,
+        Medium = Warning,
+        Low = Information
     }
 
     /// <summary>

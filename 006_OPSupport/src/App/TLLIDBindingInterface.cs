@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using System.Xml.XPath;
 using TObjectModel;
+using TObjectMgr = TObjectModel.TObjectMgr;
 
 namespace OPSupport.App
 {

@@ -819,6 +819,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.BinaryObixXmlReaderWriter
         private byte[] EncodeObixStatus(ObixObjFacet oof)
         {
             byte[] outBytes = new byte[1];
+            byte moreBit = (byte)(oof.Code & ObixEncoding.TypeElement);
             switch (oof.Value)
             {
                 case ("disabled"):
@@ -853,7 +854,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.BinaryObixXmlReaderWriter
             {
                 throw new InvalidOperationException("Invalid OBIX status facet value sent: " + oof.Value);
             }
-            outBytes[0] = oof.Code;
+            outBytes[0] = (byte)(oof.Code | moreBit);
             return outBytes;
         }
         /// <summary>

@@ -6,7 +6,7 @@ using TObjectModel;
 using TObjectModel.TObjectMgr;
 using TMetadata;
 using TPluginInterface;
-using TOPKernel.TCommand;
+using static TOPKernel.TCommand;
 
 
 

@@ -11,7 +11,6 @@ using TObjectModel.TObjectMgr;
 using TOPKernel.TCommunicationMgr.TProtocols.ToBIX.BinaryObixXmlReaderWriter;
 
 using TMetadata;
-using TOPKernel.TMetaModelMgr;
 
 namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TEncoderDecoder
 {

@@ -14,6 +14,17 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TEncoderDecoder
     /// </summary>
     public class TObixEncoderDecoderMappings
     {
+        public const String PropertyConstValue_NAME = TObix.s_Name;
+        public const String PropertyConstValue_HREF = TObix.s_Href;
+        public const String PropertyConstValue_VAL = TObix.s_Val;
+        public const String PropertyConstValue_NULL = TObix.s_Null;
+        public const String PropertyConstValue_OF = "of";
+        public const String PropertyConst_IS = TObix.s_Is;
+        public const String ObjTypeName_Obj = TObix.s_ObixNameSpacePrefix + TObix.s_Colon + TObix.s_Obj;
+        public const String NaN = "NaN";
+        public const String Inf = "INF";
+        public const String MinusInf = "-INF";
+
         private static object m_syncRoot = new object();
 
         private static TObixEncoderDecoderMappings m_pUniqueInstance = null;

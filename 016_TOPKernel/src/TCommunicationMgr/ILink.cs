@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using TOPBase;
+using TObjectModel;
 using TPluginInterface;
 using BrilaLio;
 

@@ -732,7 +732,7 @@ namespace TOPKernel.TCommunicationMgr
         {
             e.Link.OnLinkStateChange -= link_OnLinkStateChange;
             
-            if ( e.EventType != LinkStateChangeEventArgs.State.Connected )
+            if ( e.EventType != LinkStateChangeEventArgs.ChangeType.Connected )
             {
                 e.Link.Disconnect();
                 e.Link.Destroy();

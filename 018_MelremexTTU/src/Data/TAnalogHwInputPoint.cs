@@ -6,7 +6,7 @@ using TOPBase;
 using TObjectModel;
 using TObjectModel.TObjectMgr;
 using Functions;
-using Lattice.Framework.Resources;
+using Utilities = Functions.Utilities;
 
 namespace Melremex.TTU.Data
 {

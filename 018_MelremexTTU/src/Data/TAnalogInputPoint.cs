@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TOPBase;
-using Melremex.ToBIX;
 using OPSupport;
 using TObjectModel;
 using TObjectModel.TObjectMgr;

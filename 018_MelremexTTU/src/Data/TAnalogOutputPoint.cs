@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Melremex.OPDataModel;
-using Melremex.OPDataModel.CGM;
-using Melremex.Utility;
 using Melremex.TTU.Data;
 
 using TObjectModel;
@@ -12,6 +9,8 @@ using OPSupport;
 using Functions;
 using Melremex.TTU.Helper;
 using System.Globalization;
+using TObjectMgr = TObjectModel.TObjectMgr;
+using Utilities = Functions.Utilities;
 
 namespace Melremex.TTU.Data
 {

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Melremex.OPDataModel;
-using Melremex.OPDataModel.CGM;
-using Melremex.Utility;
 using Melremex.TTU.Data;
 using Melremex.TTU.Helper;
 using TObjectModel;
@@ -10,6 +7,8 @@ using TOPBase;
 using OPSupport;
 using Functions;
 using System.Globalization;
+using TObjectMgr = TObjectModel.TObjectMgr;
+using Utilities = Functions.Utilities;
 
 namespace Melremex.TTU.Data
 {

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Melremex.OPDataModel;
-using Melremex.OPDataModel.CGM;
 using Melremex.TTU.Data;
 using Melremex.TTU;
-using Melremex.Utility;
 
 using TObjectModel;
 using TOPBase;
@@ -14,6 +11,8 @@ using System.Resources;
 using Melremex.TTU.Helper;
 using Functions;
 using System.Globalization;
+using TObjectMgr = TObjectModel.TObjectMgr;
+using Utilities = Functions.Utilities;
 
 namespace Melremex.TTU.Data
 {

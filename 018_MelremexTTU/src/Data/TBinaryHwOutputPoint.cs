@@ -1,8 +1,4 @@
 using Melremex.TTU;
-using Melremex.TTU.Functions;
-using Melremex.TTU.Metadata;
-using Melremex.TTU.Resources;
-using Melremex.TTU.Support;
 using System;
 using System.Linq;
 

@@ -1,9 +1,7 @@
 using System;
-using EvolutionLite;
 using OPSupport;
 using TObjectModel.TObjectMgr;
 using TOPBase;
-using TPointsEditor;
 
 namespace Melremex.TTU.Data {
     /// <summary>

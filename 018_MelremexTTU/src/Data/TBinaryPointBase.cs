@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
-using EvolutionLite;
 using Functions.Utilities;
 using OPSupport;
 using TObjectModel;
 using TObjectModel.TObjectMgr;
 using TOPBase;
-using TPointsEditor;
 
 namespace Melremex.TTU.Data {
 

@@ -6,6 +6,7 @@ using OPSupport.App;
 using TMetadata;
 using TObjectModel;
 using System.Text.RegularExpressions;
+using TObjectMgr = TObjectModel.TObjectMgr;
 
 namespace Melremex.TTU.Data
 {

@@ -7,6 +7,7 @@ namespace Melremex.TTU.Data
 	using System.IO;
 	using Melremex.TTU.TTUFramework;
 	using OPSupport;
+	using TDevice = Melremex.TTU.TTUFramework.TDevice;
 
 	/// <summary>
 	/// Periodically logs points specified in the .LOG file (for the matching configuration) to a comma delimited .CSV file
@@ -43,7 +44,7 @@ namespace Melremex.TTU.Data
 		/// <summary>
 		/// Returns the parent device associated with this dataLogger.
 		/// </summary>
-		public IDevice Device { get { return m_ParentDevice; } }
+		public OPSupport.IDevice Device { get { return m_ParentDevice; } }
 
         /// <summary>
         /// Gets/sets the sample rate for the SessionDataLogger

@@ -3,11 +3,9 @@ namespace Melremex.TTU.Data
     using System;
     using System.Collections.Generic;
     using Functions.Utilities;
-    using TObjectModel.TFramework;
     using TObjectModel.TObjectMgr;
     using TOPBase;
     using Melremex.TTU.Helper;
-    using Melremex.TTU.Proxies;
 
     /// <summary>
     /// Common base for hardware points. Keeps the reference URI, the modified flag and the list of

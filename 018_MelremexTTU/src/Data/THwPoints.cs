@@ -3,14 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using OPSupport;
-using Melremex.TTU.FrameworkContracts;
 using Melremex.TTU.TTUFramework;
 using Melremex.TTU.TTUFramework.WirelessSensors;
 using TObjectModel;
 using TObjectModel.TObjectMgr;
 using TOPBase;
 using TOPKernel;
-using TOPKernel.PointConfigurationStrategy;
 
 namespace Melremex.TTU.Data
 {

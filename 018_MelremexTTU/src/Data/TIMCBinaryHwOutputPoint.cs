@@ -1,8 +1,6 @@
 using System;
 using TObjectModel.TObjectMgr;
-using TMetadata.TTU625;
 using OPSupport.App;
-using Metadata;
 using Melremex.TTU.TTUFramework.Interface;
 
 namespace Melremex.TTU.Data

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using Metadata = Melremex.TTU.Metadata;
 using TObjectModel.TObjectMgr;
 using OPSupport;
 

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using Functions.Utilities;
 using OPSupport.App;
-using Melremex.TTU.Functions;
 using TObjectModel;
 using TObjectModel.TObjectMgr;
 

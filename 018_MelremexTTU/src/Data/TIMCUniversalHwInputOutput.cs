@@ -2,10 +2,8 @@ using System;
 using System.Globalization;
 using Functions.Utilities;
 using OPSupport.App;
-using Melremex.TTU.Functions;
 using TObjectModel;
 using TObjectModel.TObjectMgr;
-using Melremex.TTU.Data.TYP200;
 using Functions;
 
 namespace Melremex.TTU.Data

@@ -3,7 +3,6 @@ using System.Globalization;
 using Melremex.TTU.Helper;
 using TObjectModel;
 using TObjectModel.TObjectMgr;
-using TTUFramework;
 
 namespace Melremex.TTU.Data
 {
@@ -535,7 +534,7 @@ namespace Melremex.TTU.Data
                 // cast to succeed. A NotUsed sensor is written back without conversion unless an
                 // analog input software point references it.
                 if ((m_parentHwPoint.HwPointType.Equals(THwPointTypes.HwInput)
-                    && ((TAnalogHwInputPoint)m_parentHwPoint).ConnectedSensorType != THwAnalogInputType.NotUsed)
+                    && ((TAnalogHwInputPoint)m_parentHwPoint).ConnectedSensorType != THwInputType.NotUsed)
                     || m_parentHwPoint.ReferencingSwPointType.Equals(TPointType.AnalogInput))
                 {
                     y1Val = TUnitsHelper.GetValueForDevice(dimenstionality, Y1);
@@ -577,7 +576,7 @@ namespace Melremex.TTU.Data
             {
                 double y2Val = Y2;
                 if ((m_parentHwPoint.HwPointType.Equals(THwPointTypes.HwInput)
-                    && ((TAnalogHwInputPoint)m_parentHwPoint).ConnectedSensorType != THwAnalogInputType.NotUsed)
+                    && ((TAnalogHwInputPoint)m_parentHwPoint).ConnectedSensorType != THwInputType.NotUsed)
                     || m_parentHwPoint.ReferencingSwPointType.Equals(TPointType.AnalogInput))
                 {
                     y2Val = TUnitsHelper.GetValueForDevice(dimenstionality, Y2);

@@ -5,7 +5,6 @@ using Functions.Utilities;
 using OPSupport;
 using TOPBase;
 using Melremex.TTU.Helper;
-using TTUFramework;
 
 using TObjectModel.TObjectMgr;
 

@@ -5,10 +5,9 @@ using Functions;
 using Melremex.TTU.Data;
 using TObjectModel;
 using TOPBase;
-using TOPBase.XsdIntf;
 using System.Globalization;
-using Melremex.TTU.Data.Utilities;
 using LogType = Functions.Utilities.LogType;
+using TObjectMgr = TObjectModel.TObjectMgr;
 
 namespace Melremex.TTU.Data
 {

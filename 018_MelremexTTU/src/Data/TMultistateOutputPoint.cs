@@ -6,9 +6,8 @@ using Functions;
 using Melremex.TTU.Data;
 using TObjectModel;
 using TOPBase;
-using TOPBase.XsdIntf;
-using Melremex.TTU.Data.Utilities;
 using LogType = Functions.Utilities.LogType;
+using TObjectMgr = TObjectModel.TObjectMgr;
 
 namespace Melremex.TTU.Data
 {

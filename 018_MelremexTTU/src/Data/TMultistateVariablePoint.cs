@@ -7,8 +7,6 @@ using OPSupport;
 using TOPBase;
 using TObjectModel;
 using TObjectModel.TObjectMgr;
-using TResources;
-using Melremex.TTU.Interfaces;
 using TPointDevice = Melremex.TTU.Data.TPointDevice;
 
 #endregion

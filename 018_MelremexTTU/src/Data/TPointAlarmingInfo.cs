@@ -3,7 +3,6 @@ using OPSupport;
 using TObjectModel.TObjectMgr;
 using TOPBase;
 using Functions;
-using Melremex.TTU.Interfaces;
 
 namespace Melremex.TTU.Data
 {

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Windows.Forms;
 using OPSupport;
-using Melremex.Utility;
 using TObjectModel.TObjectMgr;
 using OPSupport.App;
 using System.Reflection;
-using TOPBase.Point;
 using TOPBase;
 using System.Text.RegularExpressions;
 

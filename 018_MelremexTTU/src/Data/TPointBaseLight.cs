@@ -6,12 +6,11 @@ namespace Melremex.TTU.Data
     using System.Threading;
     using System.Windows.Forms;
 
-    using Melremex.Functions.Utilities;
-    using Melremex.OPSupport.App;
-    using Melremex.TOPBase;
-    using Melremex.TObjectModel;
-    using Melremex.TObjectModel.TObjectMgr;
-    using Melremex.Melremex_NetUtil;
+    using Functions.Utilities;
+    using OPSupport.App;
+    using TOPBase;
+    using TObjectModel;
+    using TObjectModel.TObjectMgr;
 
     /// <summary>
     /// Defines methods and properties for the point data lightweight object. 
@@ -1021,6 +1020,19 @@ namespace Melremex.TTU.Data
         {
            // The base has nothing extra to load and reports success.
            return TStatus.OK;
+        }
+
+        /// <summary>
+        /// Hooks of LoadAdditionalStatusInfo: the URIs to read, then what was read. The base adds none.
+        /// </summary>
+        protected virtual TStatus LoadAdditionalStatusInfo_Before(ref System.Collections.ArrayList a_dataUri)
+        {
+            return TStatus.OK;
+        }
+
+        protected virtual TStatus LoadAdditionalStatusInfo_After(ref System.Collections.ArrayList a_dataUriList, ref TSmartData a_dataSV)
+        {
+            return TStatus.OK;
         }
         
         /// <summary>

@@ -6,7 +6,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using Functions;
-using Functions.Interfaces;
 using Functions.Utilities;
 using OPSupport;
 using OPSupport.App;
@@ -15,8 +14,6 @@ using TObjectModel.TObjectMgr;
 using TOPBase;
 using TOPBase.TLogMgr;
 using TOPKernel;
-using Melremex.EvoX.MemDevice;
-using Melremex.TracerTU.Lib;
 using Melremex.TracerTU.Logger;
 using Melremex.TracerTU.Strings;
 using Melremex.TTU.Data.Config;
@@ -25,6 +22,7 @@ using Melremex.TTU.Data.UC400;
 using Melremex.TTU.Helper;
 using Melremex.TTU.TTUFramework;
 using IConfig = Melremex.TTU.Data.Config.IConfig;
+using TDevice = Melremex.TTU.TTUFramework.TDevice;
 
 namespace Melremex.TTU.Data
 {

@@ -14,7 +14,6 @@ namespace Melremex.TTU.Data
     using TObjectModel;
 
     using Functions.Utilities;
-    using Melremex.TTU.Transfer.Interface;
     using System.Resources;
     using System.Globalization;
     using System.Xml;

@@ -11,6 +11,7 @@ namespace Melremex.TTU.Data
     using Melremex.TTU.Helper;
     using System.Globalization;
     using System.Threading;
+    using TOPBase;
 
 	/// <summary>
 	/// Class used to manage point overides (CSSPM-5805)

@@ -11,6 +11,7 @@ namespace Melremex.TTU.Data
     using OPSupport;
     using OPSupport.App;
     using TTUFramework;
+    using TObjectMgr = TObjectModel.TObjectMgr;
 
     /// <summary>
     /// This class is used to read a point configuration file and send it to the device

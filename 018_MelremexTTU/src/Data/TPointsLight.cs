@@ -3,15 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using OPSupport;
-using OPSupport.Properties;
 using OPSupport.App;
-using OPSupport.ServerComponents;
 using TObjectModel;
 using TObjectModel.TObjectMgr;
 using System.Windows.Forms;
 using System.Drawing;
-using Functions.Logging;
-using TResources;
 using TOPBase;
 
 

@@ -6,7 +6,6 @@ using OPSupport;
 using TObjectModel.TObjectMgr;
 using TOPBase;
 using Melremex.TTU.Helper;
-using TTUFramework;
 
 namespace Melremex.TTU.Data
 {

@@ -6,8 +6,8 @@ namespace Melremex.TTU.Data
     using System.Collections.Generic;
     using OPSupport;
     using OPSupport.App;
-    using Melremex.TTU.Support;
     using System;
+    using TObjectMgr = TObjectModel.TObjectMgr;
 
     /// <summary>
     /// Holds a device's cached name and a map from point-name URI to point name.

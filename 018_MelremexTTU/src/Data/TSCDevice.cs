@@ -10,7 +10,6 @@ namespace Melremex.TTU.Data
 	using System.Xml;
 	using Functions.Utilities;
 	using OPSupport;
-	using Functions.Utilities.Exceptions;
 	using Melremex.TTU.TTUFramework.Interface;
 	using TObjectModel.TObjectMgr;
 	using TOPBase;

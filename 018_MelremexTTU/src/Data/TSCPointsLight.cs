@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using OPSupport.App;
 using TObjectModel.TObjectMgr;
-using TObjectModel.DeviceType;
 using TOPBase;
 
 namespace Melremex.TTU.Data

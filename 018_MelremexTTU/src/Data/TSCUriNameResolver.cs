@@ -6,8 +6,6 @@ using TOPBase;
 using OPSupport;
 using TObjectModel.TObjectMgr;
 using OPSupport.App;
-using TObjectModel.DeviceType;
-using TTUFramework;
 using System.Collections;
 
 namespace Melremex.TTU.Data

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using TObjectModel.TObjectMgr;
 using Melremex.TTU.Helper;
-using TTUFramework;
 namespace Melremex.TTU.Data
 {
     /// <summary>

@@ -13,22 +13,15 @@ using Functions.Utilities;
 using OPSupport.App;
 using OPSupport;
 
-using TResources;
-using ToBIX.TObjectModel;
-using TOPKernel.BACnetTable;
 using TOPKernel;
 
-using ShrdDocMgr = OPSupport.GuiActions.ApplicationDocumentMgr;
-using ShrdWorkBook = Functions.Utilities.Utilities_Excel.TApplicationWorkbook;
-using ShrdWorkSheet = Functions.Utilities.Utilities_Excel.TApplicationWorkSheet;
-using ShrdAppUtil = Functions.Utilities.Utilities_Applications;
 using ShrdFileUtil = Functions.Utilities.Utilities_Files;
 using Melremex.TTU.TTUFramework.PointDevice;
-using Melremex.TTU.DippingPoints;
 using Melremex.TTU.Data.UC400;
 using Melremex.TTU.TTUFramework.Interface;
 using System.Globalization;
 using Melremex.TTU.Helper;
+using TOPBase;
 
 namespace Melremex.TTU.Data
 {

@@ -8,10 +8,7 @@ using System.Collections.Generic;
 using Functions.Utilities;
 using OPSupport;
 using OPSupport.App;
-using Melremex.TTU.Core;
-using Melremex.TTU.TTUFramework.Utility;
 using TOPBase;
-using Melremex.TTU.Data.BacNet;
 using Melremex.TTU.Data.Config;
 using Melremex.TTU.Data.UC400;
 

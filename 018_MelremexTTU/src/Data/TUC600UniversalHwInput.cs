@@ -10,8 +10,6 @@ using OPSupport;
 using System.Globalization;
 using TOPBase;
 using TOPKernel;
-using Microsoft.Practices.Unity;
-using TResources;
 using TSmartValue = TObjectModel.TObjectMgr.TSmartValue;
 
 namespace Melremex.TTU.Data

@@ -5,9 +5,6 @@ using OPSupport;
 using TObjectModel.TObjectMgr;
 using TOPBase;
 
-using Melremex.TTU.Metadata;
-using Melremex.TTU.Metadata.ActionParameters;
-using Melremex.TTU.Metadata.Operations;
 
 namespace Melremex.TTU.Data
 {
@@ -321,7 +318,7 @@ namespace Melremex.TTU.Data
 				{
 					// With several handlers on a multicast delegate only the last handler's return
 					// value is seen here, though each handler also records its own broken rule.
-					status = this.validate(new THardwarePointBase.ValidationEventArgs()) == true ? TStatus.eOK : TStatus.eERR;
+					status = this.validate(new ValidationEventArgs()) == true ? TStatus.eOK : TStatus.eERR;
 				}
 
 				//if broke rules exist, some validation rules were broken
@@ -376,7 +373,7 @@ namespace Melremex.TTU.Data
 		/// <summary>
 		/// Checked only for PWM points; the allowed peak voltage is 0 to 10 inclusive.
 		/// </summary>
-		private bool OnIsValidPWMVoltage(THardwarePointBase.ValidationEventArgs e)
+		private bool OnIsValidPWMVoltage(ValidationEventArgs e)
 		{
 			bool retValue = true;
 
@@ -417,7 +414,7 @@ namespace Melremex.TTU.Data
 		}
 
 
-		private bool OnIsValidPWMFrequency(THardwarePointBase.ValidationEventArgs e)
+		private bool OnIsValidPWMFrequency(ValidationEventArgs e)
 		{
 			bool retValue = true;
 

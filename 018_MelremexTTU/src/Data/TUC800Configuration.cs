@@ -9,8 +9,6 @@ using OPSupport;
 
 using TOPBase;
 
-using Melremex.TTU.Metadata.Devices;
-using Melremex.TTU.Metadata.Operations;
 
 
 

@@ -11,8 +11,6 @@ using OPSupport.App;
 
 using TObjectModel.TObjectMgr;
 
-using Melremex.TTU.Metadata;
-using Melremex.TTU.Metadata.Operations;
 
 using TOPBase;
 

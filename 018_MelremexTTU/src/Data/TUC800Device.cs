@@ -19,6 +19,7 @@ using Melremex.TTU.TTUFramework.Interface;
 using TOPBase;
 using System.Globalization;
 using System.Reflection;
+using TDevice = Melremex.TTU.TTUFramework.TDevice;
 
 namespace Melremex.TTU.Data
 {

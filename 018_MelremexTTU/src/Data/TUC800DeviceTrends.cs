@@ -10,6 +10,7 @@ using Melremex.TTU.TTUFramework;
 using TObjectModel.TObjectMgr;
 using TMetadata;
 using System.Collections;
+using TDevice = Melremex.TTU.TTUFramework.TDevice;
 
 namespace Melremex.TTU.Data
 {
@@ -29,7 +30,7 @@ namespace Melremex.TTU.Data
         /// <summary>
         /// The parent device.
         /// </summary>
-        public IDevice ParentDevice
+        public OPSupport.IDevice ParentDevice
         {
             get
             {

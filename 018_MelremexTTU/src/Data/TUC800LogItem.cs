@@ -12,7 +12,6 @@ using TOPBase;
 
 using System.ComponentModel;
 
-using TObjectModel.TObjectMgr.ToBIX_MODULE;
 
 using Functions.Utilities;
 

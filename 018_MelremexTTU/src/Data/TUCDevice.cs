@@ -5,19 +5,15 @@ using System.ComponentModel;
 using System.Linq;
 using Functions;
 using Functions.Utilities;
-using Melremex.Object.Modifier;
 using Melremex.TracerTU.Logger;
 using Melremex.TTU.Helper;
 using Melremex.TTU.TTUFramework;
 using Melremex.TTU.TTUFramework.Interface;
-using Melremex.TTU.TTUFramework.Point;
 using OPSupport;
 using OPSupport.App;
 using TOPBase;
 using TObjectModel;
-using TResources;
 using TMetadata;
-using XMLSupport;
 using TObjectModel.TObjectMgr;
 
 namespace Melremex.TTU.Data

@@ -3,7 +3,6 @@ using Functions.Utilities;
 using TOPBase;
 using TObjectModel;
 using TObjectModel.TObjectMgr;
-using TObjectModel.TUpgrade;
 
 namespace Melremex.TTU.Data
 {

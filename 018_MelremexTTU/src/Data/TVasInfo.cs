@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using TObjectModel.TObjectMgr;
-using Schedule;
 using Functions.Utilities;
-using Microsoft.Practices.Unity;
 
 namespace Melremex.TTU.Data
 {

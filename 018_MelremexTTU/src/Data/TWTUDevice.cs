@@ -5,6 +5,7 @@ using OPSupport.App;
 using Functions;
 using TObjectModel.TObjectMgr;
 using Melremex.TTU.TTUFramework;
+using TDevice = Melremex.TTU.TTUFramework.TDevice;
 
 namespace Melremex.TTU.Data
 {

@@ -6,6 +6,7 @@ using OPSupport;
 using OPSupport.App;
 using Functions;
 using Melremex.TTU.TTUFramework.Interface;
+using Utilities = Functions.Utilities;
 
 
 namespace Melremex.TTU.Data

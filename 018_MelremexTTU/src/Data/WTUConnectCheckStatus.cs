@@ -5,6 +5,7 @@ using System.Threading;
 using OPSupport.App;
 using TOPBase;
 using TObjectModel;
+using TObjectMgr = TObjectModel.TObjectMgr;
 
 namespace Melremex.TTU.Data
 {

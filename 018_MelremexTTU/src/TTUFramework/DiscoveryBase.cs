@@ -3,6 +3,7 @@ using System.ComponentModel;
 using Melremex.TTU.Data;
 using System.Threading;
 using OPSupport;
+using IDevice = Melremex.TTU.Data.IDevice;
 
 namespace Melremex.TTU.TTUFramework
 {

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using OPSupport;
 using OPSupport.App;
 using OPSupport.App.BACNet;
-using OPSupport.AppDevices;
 using Melremex.TTU.Data;
 using TOPBase;
 

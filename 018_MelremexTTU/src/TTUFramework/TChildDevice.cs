@@ -1,7 +1,7 @@
 using OPSupport.App;
 using OPSupport;
-using TOPKernel.DataExchange;
 using Melremex.TTU.Data;
+using IDevice = Melremex.TTU.Data.IDevice;
 
 namespace Melremex.TTU.TTUFramework
 {

@@ -5,23 +5,18 @@ using System.Globalization;
 using System.IO;
 using OPSupport;
 using OPSupport.App;
-using OPSupport.Objects;
 using TMetadata;
 using TOPBase;
 using TObjectModel.TObjectMgr;
 using Melremex.TTU.Data;
 using Melremex.TTU.TTUFramework.Interface;
 using Functions.Utilities;
-using OPSupport.Objects.FileTransfer.EventArgs;
 using System.Xml;
 using TOPBase.TLogMgr;
 using System.Text.RegularExpressions;
 using System.Linq;
 using System.Windows.Forms;
 using Melremex.TTU.Data.Config;
-using OPKernel;
-using Melremex.TTU.Data.keywords;
-using Melremex.TTU.Data.XMLDataFrameWork;
 using IDevice = Melremex.TTU.Data.IDevice;
 
 namespace Melremex.TTU.TTUFramework

@@ -35,7 +35,7 @@ namespace Melremex.TTU.TTUFramework
 
             //Add all member of the enum
             foreach (DeviceType l_deviceType in Enum.GetValues(typeof(DeviceType)))
-                m_Factories.Add(l_deviceType,null);
+                m_Factories[l_deviceType] = null;
 
             //Assign potential factories
             IDeviceFactory l_FactoryInstance;

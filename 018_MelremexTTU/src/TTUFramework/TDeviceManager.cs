@@ -4,13 +4,9 @@ using System.Linq;
 using System.Threading;
 using OPSupport;
 using OPSupport.App;
-using OPSupport.AppDevices;
-using OPSupport.AppDevices.OCDT;
 using Melremex.TTU.Data;
 using TOPBase.Threading;
-using TOPKernel.TPP;
 using IDevice = Melremex.TTU.Data.IDevice;
-using TObject = OPSupport.TObject;
 
 namespace Melremex.TTU.TTUFramework
 {

@@ -6,15 +6,14 @@ using System.Text;
 using System.Xml;
 using OPSupport;
 using OPSupport.App;
-using OPSupport.TAbout;
+using static OPSupport.TAbout;
 using Melremex.TTU.Data;
 using Melremex.TTU.Data.Config;
 using Melremex.TTU.TTUFramework.Interface;
 using TOPBase;
 using TOPKernel;
-using TOPKernel.GP2;
-using TOPKernel.UTGP2;
 using Utilities = Functions.Utilities.Utilities_Files;
+using IDevice = Melremex.TTU.Data.IDevice;
 
 
 namespace Melremex.TTU.TTUFramework

@@ -1,5 +1,5 @@
 using OPSupport;
-using OPSupport.TAbout;
+using static OPSupport.TAbout;
 using TOPBase;
 
 namespace Melremex.TTU.TTUFramework

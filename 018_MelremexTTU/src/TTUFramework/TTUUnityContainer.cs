@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using IUnityContainer = Unity.IUnityContainer;
 
 namespace Melremex.TTU.TTUFramework
 {

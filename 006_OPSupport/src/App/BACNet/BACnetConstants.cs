@@ -18,6 +18,7 @@ namespace OPSupport.App.BACNet
         MultistateValue = 19,
         NotificationClass = 15,
         Schedule = 17,
+        BacnetDevice = Device,
     }
 
     /// <summary>
@@ -25,6 +26,7 @@ namespace OPSupport.App.BACNet
     /// </summary>
     public enum BACNetProperty
     {
+        ModelName = 70,
         Name = 77,
         VendorID = 120,
         VendorName = 121,

@@ -11,7 +11,6 @@ using System.Collections;
 using System.Text;
 using TOPBase;
 using OPSupport.App;
-using OPSupport.Utils;
 using TOPKernel.TCommunicationMgr.TProtocols.ToBIX;
 using TMetadata;
 

@@ -4,6 +4,7 @@ using System.ComponentModel;
 
 using TOPBase;
 using TObjectModel;
+using TObjectModel.TObjectMgr;
 
 namespace OPSupport.Roles.Documents
 {

@@ -11,18 +11,9 @@ using System.Collections;
 using System.Text.RegularExpressions;
 using System.Collections;
 using System.ComponentModel;
-using Melremex.TTU.Common;
-using Melremex.TTU.Metadata.Abstraction;
-using Melremex.TTU.Metadata.Common;
-using Melremex.TTU.Metadata.Proxy;
-using Melremex.TTU.Metadata.Mapping;
-using Melremex.TTU.BusinessSql;
 using Melremex.TTU.Data;
-using Melremex.TTU.Tools;
-using Melremex.TTU.Resources;
 using TObjectModel;
-using TResources;
-using Melremex.TTU.Resource.Localization.TResourceManager;
+using TObjectMgr = TObjectModel.TObjectMgr;
 
 
 namespace Melremex.TTU.Data.Config

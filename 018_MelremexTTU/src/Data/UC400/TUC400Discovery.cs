@@ -1,8 +1,6 @@
 namespace Melremex.TTU.Data.UC400
 {
    using System;
-   using OPSupport.UC400;
-   using Functions.TLanguage;
    using Melremex.TTU.Data.Config;
 
    /// <summary>

@@ -1,5 +1,6 @@
 using Melremex.TTU.Data;
 using OPSupport;
+using IDevice = Melremex.TTU.Data.IDevice;
 
 namespace Melremex.TTU.TTUFramework.NonEvox
 {

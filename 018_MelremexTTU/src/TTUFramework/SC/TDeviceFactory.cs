@@ -1,6 +1,7 @@
 using Melremex.TTU.Data;
 using Melremex.TTU.TTUFramework;
 using OPSupport;
+using IDevice = Melremex.TTU.Data.IDevice;
 
 namespace Melremex.TTU.TTUFramework.SC
 {
