@@ -918,7 +918,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
                 IMetadata theMetadata = null;
                 // A contract without registered metadata is not specialized; the caller keeps its
                 // original value.
-                if (TStatus.cOK == TMetadataManager.Get(a_xmlContractName, ref theMetadata) && null != theMetadata)
+                if (TStatus.cOK == TMetadataManager.Get(a_xmlContractName, out theMetadata) && null != theMetadata)
                 {
                     // Existing SV specialized with data in xml.
                     newSV = TSmartValueFactory.CreateSmartValue(a_xmlContractName);
@@ -1094,7 +1094,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
                     if (false == string.IsNullOrEmpty(attVal))
                     {
                         IMetadata md = null;
-                        if (TStatus.cOK == TMetadataManager.Get(attVal, ref md) && null != md)
+                        if (TStatus.cOK == TMetadataManager.Get(attVal, out md) && null != md)
                         {
                             // The value is created from the 'is' contract only when metadata is
                             // registered for it; otherwise the element name decides.

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using TMetadata;
+using TObjectModel;
 using TObjectModel.TObjectMgr;
 using TOPBase;
+using TLogMgr = TOPBase.TLogMgr;
 
 namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TEncoderDecoder
 {
