@@ -150,7 +150,7 @@ namespace OPSupport
                 {
                     // The controller is only polled while no other live connection is reported.
                     // This avoids extra reads while normal traffic already proves the link is up.
-                    if (!OPSupport.App.ConnectionLiveStatus.IsConnectionAlive)
+                    if (!OPSupport.ConnectionLiveStatus.IsConnectionAlive)
                                 CheckStatus();
                 }
 

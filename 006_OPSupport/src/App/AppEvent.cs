@@ -89,7 +89,7 @@ namespace OPSupport.App
             AppOperation EventStatusOperation = new AppOperation() { ServerAddress =  this.ServerAddress};
             EventStatusOperation.RelativeLocation = a_EvoxUri;
             // A null input is replaced with a fresh obix:int.
-            EventStatusOperation.InputValue = (a_InputSV == null) ? SmartValueManager.CreateSmartValue("obix:int") : a_InputSV;
+            EventStatusOperation.InputValue = (a_InputSV == null) ? TSmartValueFactory.CreateSmartValue("obix:int") : a_InputSV;
             EventStatusOperation.OutputValue = a_OutputSV;
 
             if (TStatus.BAD_OK == EventStatusOperation.PerformOperation(null, null) && !EventStatusOperation.HasOutputError())

@@ -10,6 +10,7 @@ namespace OPSupport.App
     using TObjectModel.TObjectMgr;
     using TOPBase;
     using TOPKernel;
+    using TCommunicationMgr = TOPKernel.TCommunicationMgr;
     using TMetadata;
 
     /// <summary>

@@ -476,7 +476,7 @@ namespace OPSupport.App
 			appObjWrite.ServerAddress = ServerAddress;
 			appObjWrite._DeviceType = this._DeviceType;
 			ArrayList currentInstancesList;
-			TObjectMgr.TSmartData newInstancesList = TSmartDataFactory.CreateSmartData();
+			TSmartData newInstancesList = TSmartDataFactory.CreateSmartData();
 			bool doIMCRestart = a_DoIMCRestart;
 			double progressBarPos = 10;
 
@@ -584,7 +584,7 @@ namespace OPSupport.App
 				else
 				{
 					// Modify the config only if the device types are not same else just write back the same value
-					if (a_DeviceInstanceList[instancekey] != this.GetIMCDeviceType(imcConfigValue))
+					if (a_DeviceInstanceList[instancekey] != GetIMCDeviceType(imcConfigValue))
 					{
 						TObjectMgr.TSmartValue nvData = imcConfigValue.GetSmartValue("nvData");
 						if (nvData != null)
@@ -763,7 +763,7 @@ namespace OPSupport.App
 			
 			if (!m_IMCDevicesReferenceList.ContainsKey(a_IMCUri))
 			{
-				m_IMCDevicesReferenceList.Add(a_IMCUri, this.GetIMCDeviceType(a_SVIMCDeviceConfig));
+				m_IMCDevicesReferenceList.Add(a_IMCUri, GetIMCDeviceType(a_SVIMCDeviceConfig));
 			}
 			else
 			{

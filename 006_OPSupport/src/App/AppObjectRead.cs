@@ -173,6 +173,12 @@ namespace OPSupport.App
             }
         }
 
+        /// <summary>Reads every added URI, with no worker.</summary>
+        public TStatus Read()
+        {
+            return Read(null, null);
+        }
+
         /// <summary>
         /// Reads every added URI. An empty collection returns OK at once and does not touch the
         /// connection-alive status. Offline mode goes to ReadOffline, which always throws.

@@ -239,6 +239,12 @@ namespace OPSupport.App
             }
         }
 
+        /// <summary>Writes every added value, with no worker.</summary>
+        public TStatus Write()
+        {
+            return Write(null, null);
+        }
+
         /// <summary>
         /// Unlike Read, this holds the lock across both the offline check and the send. An empty
         /// collection is still sent. Offline mode goes to WriteOffline, which always throws.

@@ -198,6 +198,12 @@ namespace OPSupport.App {
             }
         }
 
+        /// <summary>Writes the value, with no worker.</summary>
+        public TStatus Write()
+        {
+            return Write(null, null);
+        }
+
         /// <summary>Write the value to the parameter. This method creates network traffic and blocks until it completes,
         /// therefore, it should be called on a background thread. A worker thread can be
         /// provided here via the BackgroundWorker parameter.</summary>

@@ -831,7 +831,7 @@ namespace OPSupport.App
         /// </summary>
         public ArrayList GetUsedHardwarePointsFromDevice()
         {
-            if (_TDevice.ConnectionInfo.ConnectionType == OPSupport.Enums.ConnectionType.Offline)
+            if (_TDevice.ConnectionInfo.ConnectionType == OPSupport.ConnectionType.Offline)
             {
                 // Offline, the capture file is parsed only while the list is still null, and the
                 // cached list is returned after that.

@@ -461,7 +461,7 @@ namespace OPSupport.App
             // The value read from the point type URI is expected to list instance ids under
             // "instances"; otherwise null is returned, unlike a failed batch read, which returns
             // an empty result.
-            if (this.IsValidSmartValue(sv))
+            if (IsValidSmartValue(sv))
             {
                 TSmartValue objSV;
                 if (sv.ConstituantSmartValues.Contains("instances"))
@@ -534,7 +534,7 @@ namespace OPSupport.App
             {
                 return null;
             }
-            if (this.IsValidSmartValue(sv))
+            if (IsValidSmartValue(sv))
             {
                 string relaURI = sv.RelativeURI;
                 ArrayList uriList = new ArrayList();
@@ -665,14 +665,14 @@ namespace OPSupport.App
             {
                 if (this.m_swPtData.ConstituantSmartValueKeys.Contains(ptUri))
                 {
-                    if (this.m_swPtData.SetSmartValue(ptUri, this.ConvertToSmartValue(ptData)))
+                    if (this.m_swPtData.SetSmartValue(ptUri, ConvertToSmartValue(ptData)))
                     {
                         return TStatus.OK;
                     }
                 }
                 else
                 {
-                    this.m_swPtData.AddSmartValue(ptUri, this.ConvertToSmartValue(ptData));
+                    this.m_swPtData.AddSmartValue(ptUri, ConvertToSmartValue(ptData));
                 }
             }
             // A newly added point still returns BAD_PARAMETER here; only a successful update of an
@@ -775,14 +775,14 @@ namespace OPSupport.App
         {
             if (this.m_hwPtData.ConstituantSmartValueKeys.Contains(ptUri))
             {
-                if (this.m_hwPtData.SetSmartValue(ptUri, this.ConvertToSmartValue(ptData)))
+                if (this.m_hwPtData.SetSmartValue(ptUri, ConvertToSmartValue(ptData)))
                 {
                     return TStatus.OK;
                 }
             }
             else
             {
-                this.m_hwPtData.AddSmartValue(ptUri, this.ConvertToSmartValue(ptData));
+                this.m_hwPtData.AddSmartValue(ptUri, ConvertToSmartValue(ptData));
             }
             return TStatus.BAD_PARAMETER;
         }
@@ -833,7 +833,7 @@ namespace OPSupport.App
             {
                 return null;
             }
-            if (this.IsValidSmartValue(ptDataSV))
+            if (IsValidSmartValue(ptDataSV))
             {
                 if (ptName.Contains("/point/"))
                 {
@@ -969,7 +969,7 @@ namespace OPSupport.App
             {
                 return res;
             }
-            if (this.IsValidSmartValue(sd))
+            if (IsValidSmartValue(sd))
             {
                 // Each point type is listed with and without a trailing slash because the href may
                 // come in either form; any other child of "/evox/point" is skipped.
@@ -1019,7 +1019,7 @@ namespace OPSupport.App
                 foreach (string item in uriList)
                 {
                     TSmartValue sv = dataObj.GetSmartValue(item);
-                    if (this.IsValidSmartValue(sv))
+                    if (IsValidSmartValue(sv))
                     {
                         if (sv.ConstituantSmartValues.Contains("instances"))
                         {

@@ -47,7 +47,7 @@ namespace OPSupport.App
             // Creation is a two-step call: the operation returns only a relative uri of the new
             // schedule, which is then read back to hand the caller the full object.
             bool l_IsScheduleCreated = false;
-            TSmartValue l_OutputSV = SmartValueManager.CreateSmartValue("obix:uri");
+            TSmartValue l_OutputSV = TSmartValueFactory.CreateSmartValue("obix:uri");
             if (this.ExecuteOperation(a_EvoxUri, a_InputSV, ref l_OutputSV))
             {
                 string l_AbsoluteUri = l_OutputSV.GetValue().ToString();
@@ -354,7 +354,7 @@ namespace OPSupport.App
             l_AppOperation.ConnectionInfo = this.m_ConnectionInfo;
             l_AppOperation.RelativeLocation = a_EvoxUri;
             // A null input is replaced with obix:Nil, so the operation always receives a value.
-            l_AppOperation.InputValue = a_InputSV ?? SmartValueManager.CreateSmartValue("obix:Nil");
+            l_AppOperation.InputValue = a_InputSV ?? TSmartValueFactory.CreateSmartValue("obix:Nil");
             l_AppOperation.OutputValue = TSmartValueFactory.CreateSmartValue("obix:Nil");
             if (l_AppOperation.PerformOperation(null, null) == TStatus.OK
                 && !l_AppOperation.HasOutputError())
