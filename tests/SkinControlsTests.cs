@@ -10,6 +10,7 @@ using System.Xml;
 using FenraNor;
 using SkinControls;
 using SkinControls.TimeSpan;
+using SkinControls.User_Controls;
 using Xunit;
 
 namespace TTU.Tests
@@ -306,6 +307,140 @@ namespace TTU.Tests
                     Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(1, 1).ToArgb());
                     Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(10, 10).ToArgb());
                 }
+            });
+        }
+
+        /// <summary>
+        /// Shows the box modally over the owner, as TMessageBox does; once painted, looks at it and clicks a button.
+        /// </summary>
+        static DialogResult Answer(TCustomMessagebox box, Form owner, string button, Action<TCustomMessagebox> look)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            int ticks = 0;
+            Exception error = null;
+            timer.Tick += (s, e) =>
+            {
+                var btn = (Button)box.Controls.Find(button, true)[0];
+                if (btn.DialogResult != DialogResult.None || ++ticks > 100)
+                {
+                    timer.Stop();
+                    try { look(box); }
+                    catch (Exception ex) { error = ex; }
+                    btn.PerformClick();
+                }
+            };
+            timer.Start();
+            DialogResult answer = box.ShowDialog(owner);
+            if (error != null)
+                throw error;
+            return answer;
+        }
+
+        [Fact]
+        public void CustomMessageboxLaysOutItsButtonsAndIconAndReturnsTheClickedAnswer()
+        {
+            OnForm(form =>
+            {
+                Func<TCustomMessagebox, string, Control> part = (b, n) => b.Controls.Find(n, true)[0];
+                // Yes, No, Cancel run leftward from the right; the message sits right of the icon.
+                var box = new TCustomMessagebox { MessageText = "Save?", Title = "Controller", TMessageBoxButtons = MessageBoxButtons.YesNoCancel, TMessageBoxIcon = MessageBoxIcon.Question };
+                var answer = Answer(box, form, "btn1", b =>
+                {
+                    Assert.Equal(new[] { "Yes", "No", "Cancel" }, new[] { "btn3", "btn2", "btn1" }.Select(n => part(b, n).Text));
+                    Assert.True(part(b, "btn3").Left < part(b, "btn2").Left && part(b, "btn2").Left < part(b, "btn1").Left);
+                    Assert.True(part(b, "picMsgIcon").Visible);
+                    Assert.Equal(new Point(72, 25), part(b, "lblMessage").Location);
+                });
+                Assert.Equal(DialogResult.Cancel, answer);
+                Assert.True(box.IsDisposed);
+
+                // One OK button and no icon: the message takes the icon's place.
+                box = new TCustomMessagebox { MessageText = "Done" };
+                answer = Answer(box, form, "btn1", b =>
+                {
+                    Assert.Equal("OK", part(b, "btn1").Text);
+                    Assert.False(part(b, "btn2").Visible || part(b, "btn3").Visible || part(b, "picMsgIcon").Visible);
+                    Assert.Equal(part(b, "picMsgIcon").Location, part(b, "lblMessage").Location);
+                });
+                Assert.Equal(DialogResult.OK, answer);
+            });
+        }
+
+        [Fact]
+        public void ConnectInfoLaysOutAndRaisesItsClicks()
+        {
+            OnForm(form =>
+            {
+                var info = new ctlConnectInfo { Dock = DockStyle.Top, ConnectedToValue = "Building 1", ModelName = "UC600", PageHelpVisible = true };
+                form.Controls.Add(info);
+                Application.DoEvents();
+                Func<string, Control> part = n => info.Controls.Find(n, true)[0];
+
+                // The name and model take the left 70%; expand, collapse and help sit in the right part.
+                Assert.Equal(form.ClientSize.Width, info.Width);
+                Assert.True(part("customPanel2").Width > 2 * part("customPanel1").Width);
+                foreach (string n in new[] { "lblExpandAll", "lblCollapseAll", "pageHelpButton" })
+                    Assert.True(part(n).Visible && part(n).Right <= part("customPanel1").ClientSize.Width, n);
+
+                // A click with no listener is dropped; each listener gets the clicked control.
+                Raise(part("lblExpandAll"), "OnClick", EventArgs.Empty);
+                var clicks = new List<string>();
+                info.ExpandAllClick += (s, e) => clicks.Add("expand:" + ((Control)s).Name);
+                info.CollapseAllClick += (s, e) => clicks.Add("collapse:" + ((Control)s).Name);
+                info.PageHelpButtonClick += (s, e) => clicks.Add("help:" + ((Control)s).Name);
+                Raise(part("lblExpandAll"), "OnClick", EventArgs.Empty);
+                Raise(part("lblCollapseAll"), "OnClick", EventArgs.Empty);
+                Raise(part("pageHelpButton"), "OnClick", EventArgs.Empty);
+                Assert.Equal(new[] { "expand:lblExpandAll", "collapse:lblCollapseAll", "help:pageHelpButton" }, clicks);
+            });
+        }
+
+        [Fact]
+        public void PageHeaderNameCheckReportsOnlyAChangedName()
+        {
+            OnForm(form =>
+            {
+                // Set up as the plug-ins' designers do.
+                var header = new TUPageHeaderControl { ConnectedToText = "Connected to:", ConnectedToValue = "--", ReadOnlyTextBox = true, SetMaxLength = 64 };
+                form.Controls.Add(header);
+                int updates = 0, unchanged = 0;
+                header.UpdateControllerName += (s, e) => updates++;
+                header.NoChangeToController += (s, e) => unchanged++;
+                header.ConnectedToValue = "AHU-1";
+                var label = header.Controls.Find("lblConnectedToValue", true)[0];
+                var box = (System.Windows.Forms.TextBox)header.Controls.Find("txtConnectedCtrl_Name", true)[0];
+
+                // A double-click opens the box on the current name, which is no change.
+                Raise(label, "OnDoubleClick", EventArgs.Empty);
+                Assert.True(box.Visible && box.Enabled && !label.Visible);
+                Assert.Equal("AHU-1", box.Text);
+                Assert.Equal(0, updates);
+                Assert.Equal(1, unchanged);
+
+                // A new name is reported and shown; typed back to the old one, it is not reported again.
+                box.Text = "AHU-2";
+                Assert.Equal(1, updates);
+                Assert.Equal("AHU-2", header.ConnectedToValue);
+                Assert.True(header.ConnectionValueChanged);
+                box.Text = "AHU-1";
+                Assert.Equal(1, updates);
+                Assert.Equal(2, unchanged);
+
+                // Typing stops at 64 characters.
+                box.Text = new string('x', 63);
+                box.SelectionStart = 63;
+                var wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+                for (int i = 0; i < 2; i++)
+                    wndProc.Invoke(box, new object[] { Message.Create(box.Handle, 0x0102, (IntPtr)'y', IntPtr.Zero) });
+                Assert.Equal(new string('x', 63) + "y", box.Text);
+
+                // Locked again: the label is back and the flag cleared; as the plug-ins set it, a double-click no longer opens the box.
+                header.DisableTextbox();
+                Assert.True(label.Visible && !box.Visible);
+                Assert.False(header.ConnectionValueChanged);
+                header.DisableMouseHover = true;
+                Raise(label, "OnDoubleClick", EventArgs.Empty);
+                Assert.False(box.Visible);
             });
         }
     }
