@@ -2,7 +2,6 @@ namespace Melremex.TTU.Data
 {
     using System;
 
-    using FunctionsTtu.Data;
 
     using TObjectModel;
     using TObjectModel.TObjectMgr;

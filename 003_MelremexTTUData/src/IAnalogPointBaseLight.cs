@@ -1,6 +1,5 @@
 namespace Melremex.TTU.Data
 {
-    using FunctionsTtu.Data;
 
     /// <summary>
     /// Lightweight live status of an analog point. ActualValue is read-only, while Dimensionality

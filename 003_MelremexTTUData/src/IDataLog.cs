@@ -33,6 +33,7 @@ namespace Melremex.TTU.Data
         /// </summary>
         bool StopWhenFull { get; set; }
         ITriggerLog TriggeredLog { get; set; }
+        bool HasRegisteredStateText { get; }
 
         #endregion Properties
 

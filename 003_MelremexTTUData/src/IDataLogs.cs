@@ -26,6 +26,8 @@ namespace Melremex.TTU.Data
 
         IDataLog GetDataLog(int a_logIndex);
 
+        bool GetRegisteredStateText(int a_logIndex);
+
         /// <summary>
         /// Replaces the caller's reference with the log loaded for the point.
         /// </summary>

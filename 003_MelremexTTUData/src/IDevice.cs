@@ -4,8 +4,6 @@ namespace Melremex.TTU.Data
     using System.Collections.Generic;
     using System.ComponentModel;
 
-    using FunctionsTtu.Data;
-    using FunctionsTtu.TTUFramework.Interface;
 
     using OPSupport;
     using OPSupport.App;

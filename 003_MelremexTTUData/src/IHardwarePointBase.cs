@@ -3,7 +3,6 @@ namespace Melremex.TTU.Data
     using System;
     using System.Collections.Generic;
 
-    using FunctionsTtu.Data;
 
     /// <summary>
     /// Common contract for hardware points, covering editing with Save and RevertChanges,

@@ -1,5 +1,4 @@
 using System;
-using Melremex.TTU.Data.Entities.Points;
 
 namespace Melremex.TTU.Data
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using OPSupport;
+using OPSupport.App;
 using OPSupport.Roles.Documents;
 using TOPBase;
 using TObjectModel.TObjectMgr;

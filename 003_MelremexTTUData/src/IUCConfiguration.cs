@@ -24,7 +24,7 @@ namespace Melremex.TTU.Data
         /// Gets the list of dimensions supported
         /// </summary>
         /// <value>The dimensions.</value>
-        ICollection<TDimension> Dimensions { get; }
+        ICollection<OPSupport.TDimension> Dimensions { get; }
 
         /// <summary>
         /// Gets the Protocol specific Information.

@@ -23,6 +23,7 @@ namespace Melremex.TTU.Data
         /// <summary>
         /// Warm up
         /// </summary>
-        WarmUp = 3
+        WarmUp = 3,
+        Sequence = 4
     }
 }

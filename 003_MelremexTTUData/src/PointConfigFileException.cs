@@ -26,7 +26,15 @@ namespace Melremex.TTU.Data
             /// UC600InvalidData lets a caller tell bad data for that device apart from the general
             /// InvalidData case.
             /// </summary>
-            UC600InvalidData
+            UC600InvalidData,
+
+            UNSUPPORTED_DEVICE_SW,
+
+            TEUpgradeRequired,
+
+            FILE_FORMAT_INVALID = InvalidFile,
+
+            DEVICE_TYPE_NOT_MATCHING = DeviceMismatch
         }
 
         /// <summary>

@@ -15,6 +15,8 @@ namespace Melremex.TTU.Data
         Cpc = 2,
 
         /// <summary>Unknown</summary>
-        Unknown = 3
+        Unknown = 3,
+        CPC = Cpc,
+        None = Unknown
     }
 }

@@ -26,6 +26,7 @@ namespace Melremex.TTU.Data
         /// NoBASParent is configured
         /// </summary>
         [TEnumDescriptionAttribute("NoBASParent")]
-        NoParentConfigured = 3
+        NoParentConfigured = 3,
+        Unknown = 0
     }
 }

@@ -8,15 +8,17 @@ namespace Melremex.TTU.Data
         IMC,
         Wireless,
         OperatorDisplay,
+        XM70,
+        UNKNOWN = Undefined, REFERENCE = IMC, WCI = Wireless
     }
 
     /// <summary>
     /// The member spelling "Unkown" is part of the public enum, and renaming it breaks every
     /// reference to it.
     /// </summary>
-    public enum DataType { Unkown, Integer, Double, Boolean, Reference }
+    public enum DataType { Unkown, Integer, Double, Boolean, Reference, Invalid = Unkown, Real = Double, Point = Reference }
 
-    public enum DatalogType { Scheduled, Triggered }
+    public enum DatalogType { Scheduled, Triggered, SimpleLog = Scheduled, AdvancedLog = Triggered }
 
     /// <summary>
     /// The order sets the underlying values: Former_V4 = 0 and Version_V4 = 1. Comparisons or
@@ -32,7 +34,10 @@ namespace Melremex.TTU.Data
         /// <summary>
         /// EVOX Firmware V4 (ACP5)
         /// </summary>
-        Version_V4
+        Version_V4,
+
+        eFirmwareV3_7 = Former_V4,
+        eFirmwareV4 = Version_V4
     }
 
     /// <summary>
@@ -53,14 +58,21 @@ namespace Melremex.TTU.Data
         /// <summary>
         /// Hardware Version V2 (Wireless)
         /// </summary>
-        V2
+        V2,
+
+        /// <summary>
+        /// Hardware revisions X, Y and Z
+        /// </summary>
+        Rev_X,
+        Rev_Y,
+        Rev_Z
     }
 
     /// <summary>
     /// Chooses whether dimension units are converted for the device's representation or for a
     /// file's representation.
     /// </summary>
-    public enum ConvertType { DeviceDimensions, FileDimensions }
+    public enum ConvertType { DeviceDimensions, FileDimensions, AbsoluteToDevice = DeviceDimensions }
 
     #endregion Enumerations
 

@@ -29,5 +29,9 @@ namespace Melremex.TTU.Data
         /// Locks Commands to Unit.
         /// </summary>
         Command,
+        FactoryLock,
+        ForceableDisableLock,
+        ReferenceLock,
+        ConfigurationLock = Configuration, configuration = Configuration, priorityArrayLock = Command
     }
 }

@@ -44,6 +44,9 @@ namespace Melremex.TTU.Data
         /// </summary>
         [TSupportedDimensions("0")]
         [TEnumDescriptionAttribute("s100040")]
-        NotUsed = 255
+        NotUsed = 255,
+        eUnknown = 0,
+        Exponential = 5,
+        e0To10V = Voltage, e4To20MA = Current, eDig = BinaryInput
     }
 }

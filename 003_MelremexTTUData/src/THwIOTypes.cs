@@ -2,6 +2,7 @@ namespace Melremex.TTU.Data
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using OPSupport;
 
     // Currently used by model clases only - not used from XRC.
@@ -209,7 +210,7 @@ namespace Melremex.TTU.Data
             // others get at most the "None" entry.
             if (hwType != null)
             {
-                foreach (Enum hardwareType in Enum.GetValues(hwType))
+                foreach (Enum hardwareType in Enum.GetValues(hwType).Cast<Enum>().Distinct())
                 {
                     THwIOTypes list = new THwIOTypes();
                     list.AppType = a_terminationType;
@@ -290,9 +291,9 @@ namespace Melremex.TTU.Data
             var hwIOTypes = new List<THwIOTypes>();
             hwIOTypes.Add(new THwIOTypes { AppType = "NA", Name = "None", Value = "255" });
 
-            // Unlike GetHwIOTypes, this lists every UC600 member except 0 and 255, with no
+            // Unlike GetHwIOTypes, this lists every UC600 value once except 0 and 255, with no
             // point-type filter, and AppType is left null on each entry.
-            foreach (Enum hardwareType in Enum.GetValues(typeof(TUC600TUniversalHwType)))
+            foreach (Enum hardwareType in Enum.GetValues(typeof(TUC600TUniversalHwType)).Cast<Enum>().Distinct())
             {
                 THwIOTypes list = new THwIOTypes();
                 list.Name = TPointUtilities.GetResourceString(TEnumDescription.GetDescription(hardwareType));
@@ -321,7 +322,7 @@ namespace Melremex.TTU.Data
             var hwIOTypes = new List<THwIOTypes>();
             hwIOTypes.Add(new THwIOTypes { AppType = "NA", Name = "None", Value = "255" });
 
-            foreach (Enum hardwareType in Enum.GetValues(typeof(TIMCInputType)))
+            foreach (Enum hardwareType in Enum.GetValues(typeof(TIMCInputType)).Cast<Enum>().Distinct())
             {
                 THwIOTypes list = new THwIOTypes();
                 list.Name = TPointUtilities.GetResourceString(TEnumDescription.GetDescription(hardwareType));

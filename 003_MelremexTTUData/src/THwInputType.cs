@@ -43,6 +43,10 @@ namespace Melremex.TTU.Data
         /// </summary>
         [TSupportedDimensions("0")]
         [TEnumDescriptionAttribute("s100034")]
-        Unknown = 0
+        Unknown = 0,
+        qSWITCH = 4,
+        qTOV = 5,
+        NONE = NotUsed, Unused = NotUsed, NoneAssigned = NotUsed, eUnknown = Unknown, qNOT_CHOOSEN = Unknown,
+        qSENSOR = Resistive, TemperatureSetpoint = Thumbwheel
     }
 }

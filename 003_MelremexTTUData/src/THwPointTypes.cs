@@ -87,6 +87,28 @@ namespace Melremex.TTU.Data
         /// Unknown hardware type
         /// </summary>
         [TEnumDescriptionAttribute("s100034")]
-        UnKnown
+        UnKnown,
+
+        IMCPointBi,
+        IMCPointBo,
+        IMCThermistor,
+        Setpoint,
+        IMCRawBinaryAnalog,
+        UC600_Thermistor,
+        UC600_DAT,
+        UC600_Dry_Contacts,
+
+        // Other names the parts use for the same hardware types.
+        AI = AnalogInput, ANALOG_INPUT = AnalogInput, Analog = AnalogInput, eAnalogInput = AnalogInput, HardwareAi = AnalogInput, HwInput = AnalogInput,
+        AO = AnalogOutput, eAnalogOutput = AnalogOutput, HardwareAo = AnalogOutput, eOutput = AnalogOutput, HwOutput = AnalogOutput,
+        BI = BinaryInput, eBinaryInput = BinaryInput, HardwareBi = BinaryInput, BIHwInput = BinaryInput,
+        BO = BinaryOutput, eBinaryOutput = BinaryOutput, HardwareBo = BinaryOutput, BIHwOutput = BinaryOutput, UC600_Relays = BinaryOutput,
+        ModulatingTriac = ModTriac, MODMUTRIAC_OUTPUT = ModTriac, eModTriac = ModTriac, HardwareModTri = ModTriac,
+        UI = UniversalInput, UNIVERSAL_INPUT = UniversalInput, eUniversalInput = UniversalInput, HardwareUi = UniversalInput,
+        UIO = UniversalInputOutput, HardwareUio = UniversalInputOutput, UniversalAsInput = UniversalInputOutput, UC600_Universals = UniversalInputOutput,
+        Press = PressureInput, Pressure = PressureInput, PRESSURE_INPUT = PressureInput, ePressure = PressureInput, HardwarePress = PressureInput,
+        OutSelector = OutputSelctor, hwtOutputSelector = OutputSelctor, eOutputSelect = OutputSelctor, HardwareOutSelect = OutputSelctor,
+        IMCPointAi = IMC, IMCHardwareInput = IMC,
+        eUnknown = UnKnown, NONE = UnKnown
     }
 }

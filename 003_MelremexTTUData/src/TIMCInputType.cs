@@ -113,6 +113,13 @@ namespace Melremex.TTU.Data
         /// </summary>
         [TSupportedDimensions("0")]
         [TEnumDescriptionAttribute("s100034")]
-        Unknown = 0
+        Unknown = 0,
+        Thermistor10K = 14,
+        Thermistor20K,
+        ExponentialCurve,
+        ResistiveAn3K,
+        None = Unknown, VoltageRange = Voltage, CurrentRange = Current, Discrete = Pulse_Accumulator, Temperature = Thermister,
+        SchaevitzLVDT = RTD375, SchaevitzLVIT = RTD385, SchaevitzHATS = RTD672, SchaevitzL2K = RTDBalco,
+        SchaevitzHSCA = Thermister, SchaevitzHSCR = Thermistor2252, ValcomVPT1001 = Thermistor100, ValcomVPT3001 = Thermistor20
     }
 }

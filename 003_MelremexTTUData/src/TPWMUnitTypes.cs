@@ -13,6 +13,9 @@ namespace Melremex.TTU.Data
         /// <summary>
         /// Seconds
         /// </summary>
-        seconds = 1
+        seconds = 1,
+        Hz = 2,
+        KHZ = 3,
+        Millisecond = ms, Second = seconds, HZ = Hz
     }
 }

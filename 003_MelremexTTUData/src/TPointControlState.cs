@@ -57,6 +57,11 @@ namespace Melremex.TTU.Data
         /// Group Override (GroupOverride)
         /// </summary>
         [TEnumDescriptionAttribute("s100564")]
-        GroupOverride
+        GroupOverride,
+        SensorError,
+        PointNotResponding,
+        Undefined,
+        OutOfService = OutofService, NoOverride = Normal, None = Normal, Override = Overridden, AutoExemption = Overridden,
+        ControlTimeRemaining = TimedOverride, Lock = Locked
     }
 }

@@ -31,6 +31,7 @@ namespace Melremex.TTU.Data
         /// Unkown point type
         /// </summary>
         [TEnumDescriptionAttribute("s100034")]
-        Unknown
+        Unknown,
+        AnalogPoint = Analog, BinaryPoint = Binary, MultiStatePoint = MultiState, Multistate = MultiState
     }
 }

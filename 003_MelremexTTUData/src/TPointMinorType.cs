@@ -31,6 +31,8 @@ namespace Melremex.TTU.Data
         /// Unknown type of point
         /// </summary>
         [TEnumDescriptionAttribute("s100034")]
-        Unknown
+        Unknown,
+        NCIdatalog,
+        Value = Variable
     }
 }

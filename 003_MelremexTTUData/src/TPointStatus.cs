@@ -38,6 +38,9 @@ namespace Melremex.TTU.Data
         /// Sensor Normal
         /// </summary>
         [TEnumDescriptionAttribute("s100054")]
-        Normal
+        Normal,
+        sensorError,
+        pointNotResponding,
+        pointInError = Fault
     }
 }

@@ -26,7 +26,7 @@ namespace Melremex.TTU.Data
     /// hardware termination names and references through the bundled points file, decide whether a
     /// terminal may still be assigned, and supply default value ranges per unit.
     /// </summary>
-    public sealed class TPointUtilities
+    public static class TPointUtilities
     {
         #region Static Fields
 
@@ -123,7 +123,7 @@ namespace Melremex.TTU.Data
         /// </summary>
         /// <param name="a_uri">uri for the point</param>
         /// <returns>point type</returns>
-        public static TPointType GetPointTypeByUri(string a_uri)
+        public static TPointType GetPointTypeByUri(this string a_uri)
         {
             TPointType type = TPointType.Unknown;
 
@@ -635,11 +635,11 @@ namespace Melremex.TTU.Data
         public static string GetProgramFolderPath()
         {
             // Goes two folders up from this assembly, for example "C:\App\bin\x.dll" gives
-            // "C:\App". A path with fewer backslashes makes Substring throw.
+            // "C:\App". A path with fewer separators makes Substring throw.
             string location = Assembly.GetExecutingAssembly().Location;
-            int pos = location.LastIndexOf("\\");
+            int pos = location.LastIndexOf(Path.DirectorySeparatorChar);
             string binaryFolderPath = location.Substring(0, pos);
-            pos = binaryFolderPath.LastIndexOf("\\");
+            pos = binaryFolderPath.LastIndexOf(Path.DirectorySeparatorChar);
             return binaryFolderPath.Substring(0, pos);
         }
 

@@ -61,7 +61,7 @@ namespace Melremex.TTU.Data
             if (memInfo.Length > 0)
             {
                 // Pull out the description value
-                object[] attrs = memInfo[0].GetCustomAttributes(typeof(TSupportedDimensions), false);
+                object[] attrs = TEnumDescriptionAttribute.GetAttributes(a_enum, typeof(TSupportedDimensions));
                 if (attrs.Length > 0)
                 {
                     return ((TSupportedDimensions)attrs[0]).m_supportedDimensions;
@@ -84,7 +84,7 @@ namespace Melremex.TTU.Data
             if (memInfo.Length > 0)
             {
                 // Pull out the description value
-                object[] attrs = memInfo[0].GetCustomAttributes(typeof(TSupportedDimensions), false);
+                object[] attrs = TEnumDescriptionAttribute.GetAttributes(a_enum, typeof(TSupportedDimensions));
                 if (attrs.Length > 0)
                 {
                     // Gives 0 when the attribute was built without a default, the same result as

@@ -14,6 +14,8 @@ namespace Melremex.TTU.Data
         Non_Melremex_Thermistor = 16,
 
         /// <summary>RTD</summary>
-        RTD = 17
+        RTD = 17,
+
+        Thermistor = Non_Melremex_Thermistor, RTD1KPlatinum1Input = Non_Melremex_Thermistor, Thermistor1Input = RTD
     }
 }

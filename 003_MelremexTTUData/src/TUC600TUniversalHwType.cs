@@ -148,6 +148,39 @@ namespace Melremex.TTU.Data
         /// </summary>
         [TSupportedDimensions("0")]
         [TEnumDescriptionAttribute("s100034")]
-        Unknown = 0
+        Unknown = 0,
+        BinaryOutput = 35,
+        TriStateOutput,
+        ThermistorInput,
+        GPThermistorInput,
+        ExpansionResistiveInput,
+        ResistiveAn3K,
+        ResistiveAn10K,
+        ExponentialCurve,
+        NAEngUnits,
+        Pressure4_20mA,
+        Pressure0_10V,
+        Pressure0_5V,
+        TemperatureOutSide,
+        TemperatureLTG,
+        TemperatureLid,
+        TemperatureDuct,
+        TemperatureWaterIntlc,
+        TemperatureLTGWaterIntlc,
+        TemperatureReturn,
+        TemperatureSuction,
+        TemperatureSpace,
+        TemperatureWaterEntering,
+        LowTempThermostat,
+        HighTempThermostat,
+        None = NotUsed, NotUsedZero = Unknown, Unconfigured = Unknown,
+        Resistance = Resistive, ResistiveInput = Resistive, Universal0_10 = Voltage, VDCInput = Voltage,
+        Universal4_20 = Current, Current0_20mA = Current, AnalogOutput = Voltage_Output, PWM = PWM_Output,
+        Thermistor10k = Thermister, Thermistor10kTypeIII = Thermistor10, Thermistor20k = Thermistor20, Thermistor100k = Thermistor100,
+        RTD375_1k = RTD375, RTD385_1k = RTD385, RTD672_1k = RTD672, RTDBalco_1k = RTDBalco,
+        // Expansion module names for the same curves.
+        ExpansionThermistorInput = Thermister, ExpansionThermistor1Input = Thermistor2252, ExpansionThermistor2Input = Thermistor20,
+        ExpansionThermistor3Input = Thermistor100, RTD1KP385Input = Thermistor10,
+        Thermistor1Input = RTD375, Thermistor2Input = RTD385, Thermistor3Input = RTD672, RTD100Input = RTDBalco
     }
 }

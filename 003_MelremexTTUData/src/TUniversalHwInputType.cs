@@ -70,6 +70,10 @@ namespace Melremex.TTU.Data
         /// </summary>
         [TSupportedDimensions("0")]
         [TEnumDescriptionAttribute("s100034")]
-        Unknown = 0
+        Unknown = 0,
+        ExponentialCurve = 8,
+        NONE = NotUsed, AI_INVALID = Unknown, RESISTIVE_TEMPERATURE = Resistive, SENSOR_TEMPERATURE = Thermister,
+        Temperature = Thermister, VOLTAGE = Voltage, CURRENT = Current, DRY_CONTACT = Binary_Input,
+        HIGH_TEMPERATURE_LOW = Pulse_Accumulator
     }
 }

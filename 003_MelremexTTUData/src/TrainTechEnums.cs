@@ -62,24 +62,32 @@ namespace Melremex.TTU.Data
         /// </example>
         public static string GetDescription(Enum en)
         {
-            // GetMember looks the value up by its name. If a value was cast from a number that has
-            // no member, ToString gives digits, no member matches, and the name fallback below is
-            // used.
-            System.Reflection.MemberInfo[] memInfo = en.GetType().GetMember(en.ToString());
+            // Every member spelling of the value is searched, so a value named several ways finds
+            // the description whichever spelling carries it. Only the first TEnumDescription found
+            // is used. Inherited attributes are not searched.
+            object[] attrs = GetAttributes(en, typeof(TEnumDescriptionAttribute));
 
-            if (memInfo != null && memInfo.Length > 0)
-            {
-                // Only the first TEnumDescription found is used. Inherited attributes are not
-                // searched.
-                object[] attrs = memInfo[0].GetCustomAttributes(typeof(TEnumDescriptionAttribute), false);
-
-                if (attrs != null && attrs.Length > 0)
-                    return ((TEnumDescriptionAttribute)attrs[0]).Text;
-            }
+            if (attrs.Length > 0)
+                return ((TEnumDescriptionAttribute)attrs[0]).Text;
 
             // This is the fallback when a value has no description attribute: the plain member
             // name, or digits when the value has no member.
             return en.ToString();
+        }
+
+        /// <summary>
+        /// The attributes of the given type on the first member spelling of the value that has
+        /// them; empty when none has.
+        /// </summary>
+        internal static object[] GetAttributes(Enum en, Type attrType)
+        {
+            foreach (System.Reflection.FieldInfo field in en.GetType().GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+            {
+                object[] attrs = field.GetCustomAttributes(attrType, false);
+                if (attrs.Length > 0 && en.Equals(field.GetValue(null)))
+                    return attrs;
+            }
+            return new object[0];
         }
     }
 

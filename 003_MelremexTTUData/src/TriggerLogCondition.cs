@@ -15,6 +15,7 @@ namespace Melremex.TTU.Data
         equalTo = 2,
 
         /// <summary>Not equal to</summary>
-        notEqualTo = 3
+        notEqualTo = 3,
+        Default = 4
     }
 }

@@ -39,6 +39,8 @@ namespace Melremex.TTU.Data
         /// UC400 Cooling Tower Controller
         /// </summary>
         [DescriptionAttribute("BCI-C")]
-        BCI_C
+        BCI_C,
+
+        eUC400EP = UC400_Hardware, eUC400FP = UC400, eBCIE = BCI_I, eBCIR = BCI_R, eBCIC = BCI_C
     }
 }

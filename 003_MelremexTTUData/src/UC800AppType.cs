@@ -29,5 +29,8 @@ namespace Melremex.TTU.Data
         /// UC800 RTAX
         /// </summary>
         RTAX,
+        TYPE_2_OR_4_PIPE,
+        LVG_MULTI_EVAP,
+        LAGAPP_NONINTEGRATED,
     }
 }

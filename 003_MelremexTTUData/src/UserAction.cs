@@ -15,6 +15,7 @@ namespace Melremex.TTU.Data
         Add,
 
         /// <summary>delete</summary>
-        Delete
+        Delete,
+        ADD = Add, AddToList = Add, ReplaceExisting = Delete
     }
 }

@@ -28,6 +28,7 @@ namespace Melremex.TTU.Data
         /// <summary>
         /// Something went wrong
         /// </summary>
-        Invalid
+        Invalid,
+        NoError = None, eNone = None, eFileNotFromValidProduct = Invalid, eUnsupportedFileVersion = NotSupported
     }
 }

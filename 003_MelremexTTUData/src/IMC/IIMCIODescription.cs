@@ -36,7 +36,12 @@
      [DefaultValue("currentOut")]
      currentOut,
      [DefaultValue("percentOut")]
-     percentOut
+     percentOut,
+
+     BINARY_INPUT = BinarySwitchIn, BINARY_OUTPUT = BinaryOut, PWM_BINARY_OUTPUT_AFQ = BinaryOut,
+     UI_RESISTIVE = ResistanceIn, GP_RESISTIVE = ResistanceIn, VDC_INPUT = VoltageIn,
+     THERMTYPE = TemperatureIn, THERMTYPE_DYN = TemperatureIn, GP_THERMTYPE_DYN = TemperatureIn,
+     PWM_PROPORTIONAL_OUTPUT = percentOut, PWM_TRISTATE_OUTPUT = percentOut
    }
 
    /// <summary>

@@ -1,4 +1,3 @@
-using Melremex.TTU.TTUFramework.UC400;
 using System.ComponentModel;
 using System;
 using System.Collections.Generic;

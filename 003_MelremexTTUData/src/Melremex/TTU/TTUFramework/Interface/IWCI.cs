@@ -51,6 +51,6 @@ namespace Melremex.TTU.TTUFramework.Interface
     /// <summary>
     /// Wireless device entries keyed by an integer.
     /// </summary>
-    Dictionary<int, TTUFramework.VMacEntry> WirelessDeviceDesc { get; set; }
+    Dictionary<int, VMacEntry> WirelessDeviceDesc { get; set; }
   }
 }
