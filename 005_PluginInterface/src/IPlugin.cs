@@ -91,7 +91,17 @@ namespace PluginInterface
         Save,
         Cancel,
         Message,
-        KeyDown
+        KeyDown,
+        REFRESH,
+        DTU_GENERATE,
+        MOUSE_WHEEL,
+        // Other spellings: 015's DoAction, a copy of 009's, has these where 009 has SAVE,
+        // DTU_GENERATE, CANCEL, REFRESH and MOUSE_WHEEL.
+        SAVE = Save,
+        CANCEL = Cancel,
+        AllowTabIn = REFRESH,
+        RequestDataSource = DTU_GENERATE,
+        AllowTabOut = MOUSE_WHEEL
     }
 
 

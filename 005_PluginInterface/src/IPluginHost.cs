@@ -1,6 +1,7 @@
 using System;
 using Melremex.TTU.Data;
 using OPSupport;
+using IDevice = Melremex.TTU.Data.IDevice;
 
 namespace PluginInterface
 {
@@ -384,9 +385,20 @@ namespace PluginInterface
         StartChillerDataLog,
         ShowFullView,
         RunningChillerReport,
-
-
-
+        showErrorDlg,
+        setPluginTitle,
+        refreshPluginTitle,
+        setResetType,
+        refreshParentTreeNodeAtIndex,
+        resetPluginRegions,
+        startProgressBar,
+        stopProgressBar,
+        // Other spellings of the plug-ins (015 is a copy of 009 under these names).
+        showInfoMsg = StatusMessage,
+        Status = StatusMessage,
+        setMarqueeProgressVisibility = ShowStatusProgressUI,
+        ProgressBarMax = ShowStatusProgressUI,
+        Write = showErrorDlg
     }
 
 
@@ -410,7 +422,8 @@ namespace PluginInterface
         ControlsBasic,
         CompleteBasic,
         CompleteAdvanced,
-        AWB
+        AWB,
+        License_Unlimited
     }
 
     public enum PluginMode

@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Windows.Forms;
 using OPSupport.App;
 using TObjectModel;
-using Melremex.TracerTU.Data;
+using TObjectMgr = TObjectModel.TObjectMgr;
 using Melremex.TracerTU.Enums;
 
 namespace PluginInterface

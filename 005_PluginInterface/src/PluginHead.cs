@@ -1,6 +1,5 @@
 using System.Collections;
 using OPSupport;
-using Melremex.TracerTU.Data;
 
 namespace PluginInterface
 {

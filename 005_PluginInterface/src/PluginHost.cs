@@ -4,11 +4,9 @@ using System.Globalization;
 using System.Resources; // This code file & Plugins
 using System.Windows.Forms;  // This code file and Plugins
 using Melremex.TTU.Data;
-using Melremex.TracerTU.Data;
 using OPSupport;
 using TObjectMgr = TObjectModel.TObjectMgr;
-using TResources;
-using Melremex.TTU.Utilities;
+using IDevice = Melremex.TTU.Data.IDevice;
 
 namespace PluginInterface
 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using PluginInterface;
-using PluginInterface.CommonPluginCode;
 
 
 namespace Plugin_New_Plugin

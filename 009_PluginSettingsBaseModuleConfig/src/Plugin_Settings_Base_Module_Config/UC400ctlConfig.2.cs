@@ -47,7 +47,7 @@ namespace Plugin_Settings_Base_Module_Config
             InitializeComponent();
             // Right-to-left cultures get the picker format fields reversed so they read in visual
             // order.
-            if (Utilities_Globalization.OSRegionalCultureInfo.TextInfo.IsRightToLeft)
+            if (Utilities_Globalization.RegionalCulture.TextInfo.IsRightToLeft)
             {
                 dtServerDate.CustomFormat = " yyyy ,dd MMMM , dddd";
                 dtServerTime.CustomFormat = "tt ss:mm:hh";

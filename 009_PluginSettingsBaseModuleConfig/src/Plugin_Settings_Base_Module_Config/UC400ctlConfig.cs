@@ -1,11 +1,7 @@
 using System.Windows.Forms;
 using Functions.Utilities;
 using OPSupport;
-using OPView;
 using PluginInterface;
-using TGT = Melremex.TracerTU.Data;
-using Melremex.TracerTU.ControllerConfiguration;
-using Melremex.TracerTU.Interfaces;
 using Melremex.TTU.Data;
 using Plugin_Settings_UC400_Base_Module_Config;
 
@@ -37,7 +33,7 @@ namespace Plugin_Settings_Base_Module_Config
     [PluginHWControllerTypeAttribute("All")]
     [PluginUIAttribute(TopTabIndex = 4, TopTabText = "s100382", ToolTipText = "s100215",
                              HelpTopicDefault = "." + @"\" + "Controller_Settings.htm")]
-    public class PluginUC400BaseModuleConfig : PluginBase
+    public class PluginUC400BaseModuleConfig : PluginBase, IPlugin, IPluginActivity
     {
         private bool disposed = false;
 

@@ -7,7 +7,6 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using SkinControls;
 using Melremex.TTU.Data;
-using TGT = Melremex.TracerTU.Data;
 using Functions.Utilities;
 
 namespace Plugin_Settings_UC400_Base_Module_Config

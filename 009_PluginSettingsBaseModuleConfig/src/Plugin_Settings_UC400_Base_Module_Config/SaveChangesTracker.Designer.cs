@@ -4,7 +4,6 @@ using System.Data;
 using System.Runtime.InteropServices;
 using SkinControls;
 using Melremex.TTU.Data;
-using TGT = Melremex.TracerTU.Data;
 using Functions.Utilities;
 
 

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Melremex.TTU.Data;
 using Melremex.TracerTU;
-using Melremex.TracerTU.Services;
 using TStrings = Melremex.TracerTU.Strings.TUStrings;
 using Melremex.TracerTU.Logger;
 using Melremex.TracerTU.Support;
@@ -15,6 +14,7 @@ namespace TTU.support
     {
         MenuStrip thisMenuStrip;
         static Form1 myForm;
+        static PluginManager PluginManager { get { return Services.PluginManager; } }
 
         /// <summary>
         /// The form is stored in a static field shared by every instance. Constructing a second

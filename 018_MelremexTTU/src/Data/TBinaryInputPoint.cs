@@ -2,6 +2,7 @@ using System;
 using OPSupport;
 using TObjectModel.TObjectMgr;
 using TOPBase;
+using TObjectModel;
 
 namespace Melremex.TTU.Data {
 
@@ -111,7 +112,7 @@ namespace Melremex.TTU.Data {
             // written, and BADPARAM is returned before any base step runs.
             if (a_pointSV == null)
             {
-                TPointUtilities.Log.writeLog(string.Format("TBinaryInputPoint.SetConfigDataToSmartValue: - {0}", "Cannot retrieve the Smart Value instance of this point"));
+                TPointUtilities.Log.writeLog(string.Format("TBinaryInputPoint.SetConfigDataToSmartValue: - {0}", "Cannot retrieve the Smart Value instance of this point"), Functions.Utilities.LogType.FILE);
                 return TStatus.BADPARAM;
             }
 
@@ -173,7 +174,7 @@ namespace Melremex.TTU.Data {
             }
             catch (Exception e)
             {
-                TPointUtilities.Log.writeLog(string.Format("TBinaryInputPoint.Save: - {0}", e.Message));
+                TPointUtilities.Log.writeLog(string.Format("TBinaryInputPoint.Save: - {0}", e.Message), Functions.Utilities.LogType.FILE);
                 return TStatus.BADPARAM;
             }
             return retVal;
@@ -189,7 +190,7 @@ namespace Melremex.TTU.Data {
             // The incoming point argument is ignored. A fresh point of the same type is created on
             // the parent device and filled instead, so the result is a new point and not the one
             // passed in.
-            point = ParentDevice.CreatePoint((this.PointStatusInfo as AbstractPointBase).PointType);
+            point = ParentDevice.CreatePoint((this.PointStatusInfo as TPointBaseLight).PointType);
 
             ((IBinaryInputPoint)point).AlarmValue = this.AlarmValue;
                               
@@ -220,7 +221,7 @@ namespace Melremex.TTU.Data {
             }
             catch (Exception ex)
             {
-                TPointUtilities.Log.writeLog(string.Format("TBinaryInputPoint.Validate: - {0}", ex.Message));
+                TPointUtilities.Log.writeLog(string.Format("TBinaryInputPoint.Validate: - {0}", ex.Message), Functions.Utilities.LogType.FILE);
                 return TStatus.BAD;
             }
         }

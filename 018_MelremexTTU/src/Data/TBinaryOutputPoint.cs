@@ -2,6 +2,7 @@ using System;
 using OPSupport;
 using TObjectModel.TObjectMgr;
 using TOPBase;
+using TObjectModel;
 
 namespace Melremex.TTU.Data {
     /// <summary>
@@ -343,7 +344,7 @@ namespace Melremex.TTU.Data {
             // The argument is replaced by a fresh point of the same type created on the parent
             // device. The output-specific fields are copied only if that point implements
             // IBinaryOutputPoint.
-            point = this.ParentDevice.CreatePoint((this.PointStatusInfo as AbstractPointBase).PointType);
+            point = this.ParentDevice.CreatePoint((this.PointStatusInfo as TPointBaseLight).PointType);
             IBinaryOutputPoint pp = point as IBinaryOutputPoint;
 
             if (pp != null) 
@@ -378,7 +379,7 @@ namespace Melremex.TTU.Data {
             }
             catch (Exception ex)
             {
-                TPointUtilities.Log.writeLog(string.Format("TBinaryOutputPoint.Validate: - {0}", ex.Message));
+                TPointUtilities.Log.writeLog(string.Format("TBinaryOutputPoint.Validate: - {0}", ex.Message), Functions.Utilities.LogType.FILE);
                 return TStatus.BAD;
             }
         }
@@ -438,7 +439,7 @@ namespace Melremex.TTU.Data {
             }
             catch (Exception e)
             {
-                TPointUtilities.Log.writeLog(string.Format("TBinaryOutputPoint.Save: - {0}", e.Message));
+                TPointUtilities.Log.writeLog(string.Format("TBinaryOutputPoint.Save: - {0}", e.Message), Functions.Utilities.LogType.FILE);
                 return TStatus.BADPARAM;
             }
             return retVal;

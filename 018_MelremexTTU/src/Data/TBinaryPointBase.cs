@@ -192,7 +192,7 @@ namespace Melremex.TTU.Data {
             }
             catch (Exception ex)
             {
-                TPointUtilities.Log.writeLog(string.Format("TBinaryPointBase.Validate: - {0}", ex.Message));
+                TPointUtilities.Log.writeLog(string.Format("TBinaryPointBase.Validate: - {0}", ex.Message), Functions.Utilities.LogType.FILE);
                 return TStatus.BAD;
             }
         }
@@ -268,7 +268,7 @@ namespace Melremex.TTU.Data {
             }
             catch (Exception e)
             {
-                TPointUtilities.Log.writeLog(string.Format("TBinaryPointBase.Constructor: - {0}", e.Message));
+                TPointUtilities.Log.writeLog(string.Format("TBinaryPointBase.Constructor: - {0}", e.Message), Functions.Utilities.LogType.FILE);
             }
         }
 

@@ -174,7 +174,7 @@ namespace Melremex.TTU.Data
         {
             // As with the other binary points, the argument is replaced by a fresh point of the
             // same type on the parent device.
-            point = ParentDevice.CreatePoint((PointStatusInfo as AbstractPointBase).PointType);
+            point = ParentDevice.CreatePoint((PointStatusInfo as TPointBaseLight).PointType);
 
             var pp = point as IBinaryVariablePoint;
             if (pp != null)
@@ -207,7 +207,7 @@ namespace Melremex.TTU.Data
             }
             catch (Exception ex)
             {
-                TPointUtilities.Log.writeLog(string.Format("TBinaryVariablePoint.Validate: - {0}", ex.Message));
+                TPointUtilities.Log.writeLog(string.Format("TBinaryVariablePoint.Validate: - {0}", ex.Message), Functions.Utilities.LogType.FILE);
                 return TStatus.BAD;
             }
         }

@@ -160,6 +160,11 @@ namespace Melremex.TTU.Data
         }
 
         /// <summary>
+        /// True if the logged point's values carry state texts.
+        /// </summary>
+        public bool HasRegisteredStateText { get; set; }
+
+        /// <summary>
         /// True if notification setting is disabled for this datalog.
         /// </summary>
         public bool DisableNotificationClass

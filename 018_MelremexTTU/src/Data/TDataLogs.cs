@@ -161,6 +161,22 @@ namespace Melremex.TTU.Data
             }
             return dataLog;
         }
+
+        /// <summary>
+        /// True when the data log at the index logs a multistate point, whose values carry state
+        /// texts.
+        /// </summary>
+        public bool GetRegisteredStateText(int a_logIndex)
+        {
+            IDataLog l_dataLog = GetDataLog(a_logIndex);
+            if (l_dataLog == null || string.IsNullOrEmpty(l_dataLog.PropertyURI))
+            {
+                return false;
+            }
+            TPointType l_pointType = TPointUtilities.GetPointTypeByUri(l_dataLog.PropertyURI);
+            return l_pointType == TPointType.MultiState_Input || l_pointType == TPointType.MultiState_Output
+                || l_pointType == TPointType.MultiState_Variable;
+        }
         /// <summary>
         /// Returns the data log associated with a point property.
         /// If the data log is not yet loaded, it is read from the device.

@@ -9,6 +9,7 @@ using TObjectModel;
 using TObjectModel.TObjectMgr;
 using TOPBase;
 using TOPKernel;
+using App = OPSupport.App;
 
 namespace Melremex.TTU.Data
 {
@@ -156,7 +157,7 @@ namespace Melremex.TTU.Data
                     {
                         // Reference URIs can carry a base reference; the actual URI is what the
                         // device config is keyed by.
-                        var actualRefUri = hwPoint.ReferenceUri.GetActualRefUri();
+                        var actualRefUri = TPointUtilities.GetActualRefUri(hwPoint.ReferenceUri);
                         if (!updatedHwPointList.Contains(actualRefUri))
                         {
                             updatedHwPointList.Add(actualRefUri);
@@ -444,10 +445,10 @@ namespace Melremex.TTU.Data
         {
             IHardwarePointBase curHwPoint = null;
 
-            string hwPointUri = a_referenceUri.GetActualRefUri();
+            string hwPointUri = TPointUtilities.GetActualRefUri(a_referenceUri);
             TSmartValue svHardwarePoint;
 
-            var appConfig = m_device.GetAppConfigInstance();
+            var appConfig = m_device.GetAppConfigInstance(false);
             if (appConfig.HWPointData.ConstituantSmartValueKeys.Contains(hwPointUri))
                 svHardwarePoint = appConfig.HWPointData.GetSmartValue(hwPointUri);
             else
@@ -483,7 +484,7 @@ namespace Melremex.TTU.Data
         {
             IHardwarePointBase curHwPoint = null;
             //Remove base reference
-            string a_strHwPointUri = a_hwPointUri.GetActualRefUri();
+            string a_strHwPointUri = TPointUtilities.GetActualRefUri(a_hwPointUri);
 
             if ((HwPointList != null) && (!string.IsNullOrEmpty(a_strHwPointUri)))
             {
@@ -645,7 +646,7 @@ namespace Melremex.TTU.Data
                     if (x.Value.Contains(reference))
                     {
                         var referenceUri = x.Key;
-                        if (referenceUri.GetPointTypeByUri() == TPointType.ModTriacOutput)
+                        if (TPointUtilities.GetPointTypeByUri(referenceUri) == TPointType.ModTriacOutput)
                         {
                             isUsed = true;
                         }
@@ -1045,7 +1046,7 @@ namespace Melremex.TTU.Data
                     foreach (var partialRef in UsedHwPtList)
                     {
                         //If point doesn't have a Termination reference to its node, do not consider it as used
-                        if (partialRef.Value.GetHwTerminationType() != "TOV")
+                        if (THwIOTypes.GetHwTerminationType(partialRef.Value) != "TOV")
                         {
                             if (partialRef.Value.Contains(strTerminationFormatted))
                             {
@@ -1096,7 +1097,7 @@ namespace Melremex.TTU.Data
                     foreach (string partialRef in a_HwPtList)
                     {
                         //If point doesn't have a Termination reference to its node, do not consider it as used
-                        if (partialRef.GetHwTerminationType() != "TOV")
+                        if (THwIOTypes.GetHwTerminationType(partialRef) != "TOV")
                         {
                             if (partialRef.Contains(strTerminationFormatted))
                             {

@@ -125,7 +125,7 @@ namespace Melremex.TTU.Data
         {
             // The URI is prefixed with "/evox" when absent so the split always yields the same
             // segment positions: index 3 is the module number and index 4 the point number.
-            string l_IMCReferenceURI = (m_IMCPoint as TPointBase).ReferenceUri;
+            string l_IMCReferenceURI = (m_IMCPoint as THardwarePointBase).ReferenceUri;
             if (!l_IMCReferenceURI.Contains("/evox/"))
             {
                 l_IMCReferenceURI = "/evox" + l_IMCReferenceURI;
@@ -143,9 +143,9 @@ namespace Melremex.TTU.Data
             // the type branches below match.
             TPointType l_pointType = 0;
 
-            foreach (KeyValuePair<string, string> l_HWPOint in (m_IMCPoint as TPointBase).HardwarePoints.UsedHwPtList)
+            foreach (KeyValuePair<string, string> l_HWPOint in (m_IMCPoint as THardwarePointBase).HardwarePoints.UsedHwPtList)
             {
-                if (string.Compare(TPointUtilities.GetActualRefUri(l_HWPOint.Value), (m_IMCPoint as TPointBase).ReferenceUri) == 0)
+                if (string.Compare(TPointUtilities.GetActualRefUri(l_HWPOint.Value), (m_IMCPoint as THardwarePointBase).ReferenceUri) == 0)
                 {
                     l_pointType = TPointUtilities.GetPointTypeByUri(l_HWPOint.Key);
                     break;
@@ -386,7 +386,7 @@ namespace Melremex.TTU.Data
         {
             OPSupport.App.AppIMCDeviceConfig l_IMCConfigData = m_IMCPoint.HardwarePoints.Parentdevice.Points.AppConfig.IMCDeviceConfig;
 
-            string l_imcReferenceUri = (m_IMCPoint as TPointBase).ReferenceUri;
+            string l_imcReferenceUri = (m_IMCPoint as THardwarePointBase).ReferenceUri;
             if (!l_imcReferenceUri.Contains("/evox/"))
             {
                 l_imcReferenceUri = "/evox" + l_imcReferenceUri;
@@ -554,7 +554,7 @@ namespace Melremex.TTU.Data
         /// </summary>
         private void ConstFilter(int a_startIdx, int a_endIdx, ref string a_filter)
         {
-            string l_IMCReferenceURI = (m_IMCPoint as TPointBase).ReferenceUri;
+            string l_IMCReferenceURI = (m_IMCPoint as THardwarePointBase).ReferenceUri;
             if (!l_IMCReferenceURI.Contains("/evox/"))
             {
                 l_IMCReferenceURI = "/evox" + l_IMCReferenceURI;
@@ -617,12 +617,12 @@ namespace Melremex.TTU.Data
             {
                 string l_outputValue = "11";
                 string l_valueURI = a_baseIMCRef + i + "/";
-                foreach (KeyValuePair<string, string> HWPoint in (m_IMCPoint as TPointBase).HardwarePoints.UsedHwPtList)
+                foreach (KeyValuePair<string, string> HWPoint in (m_IMCPoint as THardwarePointBase).HardwarePoints.UsedHwPtList)
                 {
-                    if (TPointUtilities.IsReferenceConfigurable(HWPoint.Value, HWPoint.Key, (m_IMCPoint as TPointBase).HardwarePoints.Parentdevice)
+                    if (TPointUtilities.IsReferenceConfigurable(HWPoint.Value, HWPoint.Key, (m_IMCPoint as THardwarePointBase).HardwarePoints.Parentdevice)
                         && HWPoint.Value.Contains(l_valueURI))
                     {
-                        IPointBase l_thePoint = (m_IMCPoint as TPointBase).HardwarePoints.Parentdevice.Points.GetPoint(HWPoint.Key);
+                        IPointBase l_thePoint = (m_IMCPoint as THardwarePointBase).HardwarePoints.Parentdevice.Points.GetPoint(HWPoint.Key);
                         // The timeout is twice the update interval plus 5 seconds, capped at 255
                         // to fit one byte. For example, 60 s gives 125, which is "7D".
                         int l_commLossVal = Convert.ToInt32(l_thePoint.UpdateInterval.TotalSeconds) * 2 + 5;
@@ -648,12 +648,12 @@ namespace Melremex.TTU.Data
             {
                 // Only the first "/evox" text is meant to be stripped here, but Replace removes
                 // every occurrence in the URI.
-                string cfgURI = (m_IMCPoint as TPointBase).ReferenceUri.Replace(@"/evox", string.Empty);
-                foreach (KeyValuePair<string, string> HWPoint in (m_IMCPoint as TPointBase).HardwarePoints.UsedHwPtList)
+                string cfgURI = (m_IMCPoint as THardwarePointBase).ReferenceUri.Replace(@"/evox", string.Empty);
+                foreach (KeyValuePair<string, string> HWPoint in (m_IMCPoint as THardwarePointBase).HardwarePoints.UsedHwPtList)
                 {
                     if (HWPoint.Value.Contains(cfgURI))
                     {
-                        IPointBase thePoint = (m_IMCPoint as TPointBase).HardwarePoints.Parentdevice.Points.GetPoint(HWPoint.Key);
+                        IPointBase thePoint = (m_IMCPoint as THardwarePointBase).HardwarePoints.Parentdevice.Points.GetPoint(HWPoint.Key);
                         // When no entry matches, commLossValue stays at 255, so the result is
                         // 255000.
                         commLossValue = Math.Min(Convert.ToInt32(thePoint.UpdateInterval.TotalSeconds), 255);
@@ -676,7 +676,7 @@ namespace Melremex.TTU.Data
         /// </summary>
         private void DeltaToSend(int a_startIdx, int a_endIdx, ref string a_filter)
         {
-            string l_IMCReferenceURI = (m_IMCPoint as TPointBase).ReferenceUri;
+            string l_IMCReferenceURI = (m_IMCPoint as THardwarePointBase).ReferenceUri;
             if (!l_IMCReferenceURI.Contains("/evox/"))
             {
                 l_IMCReferenceURI = "/evox" + l_IMCReferenceURI;
@@ -726,7 +726,7 @@ namespace Melremex.TTU.Data
 
         private void UITypeConst(int a_startIdx, int a_endIdx, ref string a_filter)
         {
-            string l_IMCReferenceURI = (m_IMCPoint as TPointBase).ReferenceUri;
+            string l_IMCReferenceURI = (m_IMCPoint as THardwarePointBase).ReferenceUri;
             if (!l_IMCReferenceURI.Contains("/evox/"))
             {
                 l_IMCReferenceURI = "/evox" + l_IMCReferenceURI;

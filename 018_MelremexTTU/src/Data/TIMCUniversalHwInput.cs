@@ -23,7 +23,7 @@ namespace Melremex.TTU.Data
                 {
                     var l_nvDataSmartValue = a_hwPointSV.GetSmartValue("nvData");
                     var l_configData = string.Empty;
-                    foreach (var l_nvDataKey in l_nvDataSmartValue.ConstituantSmartValues.Keys)
+                    foreach (string l_nvDataKey in l_nvDataSmartValue.ConstituantSmartValues.Keys)
                     {
                         var l_index = l_nvDataSmartValue.ConstituantSmartValues[l_nvDataKey];
                         // nvData entry index 49 holds the filter bytes for all points as a hex
@@ -107,7 +107,7 @@ namespace Melremex.TTU.Data
                     if (l_ioDescList.ConstituantSmartValues.Count > 0)
                     {
                         var pointIndex = int.Parse(a_referenceUri.Split(new char[] {'/'}, StringSplitOptions.RemoveEmptyEntries)[4]);
-                        foreach (var l_ioDescKey in l_ioDescList.ConstituantSmartValues.Keys)
+                        foreach (string l_ioDescKey in l_ioDescList.ConstituantSmartValues.Keys)
                         {
                             var l_ioDesc = l_ioDescList.ConstituantSmartValues[l_ioDescKey];
                             // Only the first ioDesc entry whose pointNumber matches is applied.
@@ -175,7 +175,7 @@ namespace Melremex.TTU.Data
                 return;
             }
             var l_currentIMCIODescriptionInSV = new TIMCIODescription(this);
-            var l_ioType = l_currentIMCIODescriptionInSV.IOType.GeDefaultValue().ToString();
+            var l_ioType = Functions.Utilities.Utilities_Reflection.GeDefaultValue(l_currentIMCIODescriptionInSV.IOType).ToString();
             var l_ioDescSV = l_imcDeviceSV.GetSmartValue("ioDesc");
             var l_IOSmartValue = TSmartValueFactory.CreateSmartValue("melremex:imcIoDescription_v1");
             l_IOSmartValue.ConstituantSmartValues["pointNumber"].SetValue(l_currentIMCIODescriptionInSV.PointNumber);
@@ -231,7 +231,7 @@ namespace Melremex.TTU.Data
                 }
             }
             string l_key = null;
-            foreach (var l_configSv in l_ioDescSV.ConstituantSmartValues.Keys)
+            foreach (string l_configSv in l_ioDescSV.ConstituantSmartValues.Keys)
             {
                 if ((int)l_ioDescSV.ConstituantSmartValues[l_configSv].ConstituantSmartValues["pointNumber"].
                     GetValue() == l_currentIMCIODescriptionInSV.PointNumber)

@@ -27,7 +27,7 @@ namespace Melremex.TTU.Data
                 // point's PWM data.
                 var l_pointSel = int.Parse(a_referenceUri.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries)[4]);
 
-                foreach (var l_nvDataKey in l_nvDataSmartValue.ConstituantSmartValues.Keys)
+                foreach (string l_nvDataKey in l_nvDataSmartValue.ConstituantSmartValues.Keys)
                 {
                     var l_index = l_nvDataSmartValue.ConstituantSmartValues[l_nvDataKey];
                     if (l_index.ConstituantSmartValues["index"].GetValue().ToString() == "49")
@@ -37,7 +37,7 @@ namespace Melremex.TTU.Data
                     }
                 }
 
-                foreach (var l_nvDataKey in l_nvDataSmartValue.ConstituantSmartValues.Keys) 
+                foreach (string l_nvDataKey in l_nvDataSmartValue.ConstituantSmartValues.Keys) 
                 {
                     var l_index = l_nvDataSmartValue.ConstituantSmartValues[l_nvDataKey];
                     var l_indexVal = l_index.ConstituantSmartValues["index"].GetValue().ToString();
@@ -180,7 +180,7 @@ namespace Melremex.TTU.Data
                 if (l_ioDescList.ConstituantSmartValues.Count > 0)
                 {
                     var l_pointIndex = int.Parse(a_referenceUri.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries)[4]);
-                    foreach (var l_ioDescKey in l_ioDescList.ConstituantSmartValues.Keys)
+                    foreach (string l_ioDescKey in l_ioDescList.ConstituantSmartValues.Keys)
                     {
                         var l_ioDesc = l_ioDescList.ConstituantSmartValues[l_ioDescKey];
                         if ((int)l_ioDesc.ConstituantSmartValues["pointNumber"].GetValue() == l_pointIndex)
@@ -238,7 +238,7 @@ namespace Melremex.TTU.Data
                                 + l_uriTokenized[3] + "/";
             var l_imcDeviceSV = l_appIMCDeviceConfig.IMCConfigDeviceList.GetSmartValue(l_configPath);
             var l_currentIMCIODescriptionInSV = new TIMCIODescription(this);
-            var l_ioType = l_currentIMCIODescriptionInSV.IOType.GeDefaultValue().ToString();
+            var l_ioType = Functions.Utilities.Utilities_Reflection.GeDefaultValue(l_currentIMCIODescriptionInSV.IOType).ToString();
             var l_ioDescSV = l_imcDeviceSV.GetSmartValue("ioDesc");
             var l_IOSmartValue = TSmartValueFactory.CreateSmartValue("melremex:imcIoDescription_v1");
             l_IOSmartValue.ConstituantSmartValues["pointNumber"].SetValue(l_currentIMCIODescriptionInSV.PointNumber);
@@ -324,7 +324,7 @@ namespace Melremex.TTU.Data
 
             }
             string l_key = null;
-            foreach (var l_configSv in l_ioDescSV.ConstituantSmartValues.Keys)
+            foreach (string l_configSv in l_ioDescSV.ConstituantSmartValues.Keys)
             {
                 if ((int)l_ioDescSV.ConstituantSmartValues[l_configSv].ConstituantSmartValues["pointNumber"].
                     GetValue() == l_currentIMCIODescriptionInSV.PointNumber)
@@ -365,7 +365,7 @@ namespace Melremex.TTU.Data
                 if (l_ioDescList.ConstituantSmartValues.Count > 0)
                 {
                     var l_pointIndex = int.Parse(ReferenceUri.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries)[4]);
-                    foreach (var l_ioDescKey in l_ioDescList.ConstituantSmartValues.Keys)
+                    foreach (string l_ioDescKey in l_ioDescList.ConstituantSmartValues.Keys)
                     {
                         var l_ioDesc = l_ioDescList.ConstituantSmartValues[l_ioDescKey];
                         if ((int)l_ioDesc.ConstituantSmartValues["pointNumber"].GetValue() == l_pointIndex)

@@ -466,7 +466,7 @@ namespace Melremex.TTU.Data
             // Reading DataLog here can create and link a log when none exists.
             if (DataLog != null)
             {
-                IDatalogs _dataLogs = ((TDataLogs)ParentDevice.Datalogs);
+                IDataLogs _dataLogs = ((TDataLogs)ParentDevice.Datalogs);
                 if (DataLog.HasRegisteredStateText != _dataLogs.GetRegisteredStateText(DataLog.LogIndex))
                 {
                     ((TDataLog)DataLog).HasRegisteredStateText = _dataLogs.GetRegisteredStateText(DataLog.LogIndex);

@@ -71,7 +71,7 @@ namespace Melremex.TTU.Data
         /// </summary>
         static TPointBaseLight()
         {
-            m_overrideImage = Utilities_Assembly.getImageFromAssembly(Melremex.Functions.Utilities.Utilities_Directory.SkinControlsDllPath,
+            m_overrideImage = Utilities_Assembly.getImageFromAssembly(Functions.Utilities.Utilities_Directory.SkinControlsDllPath,
                 @"SkinControls.icon_graphic_files.override_icons.ind_override_16.gif");
 
             m_outofServiceImage = Utilities_Assembly.getImageFromAssembly(Functions.Utilities.Utilities_Directory.SkinControlsDllPath,

@@ -23,6 +23,7 @@ using Melremex.TTU.Helper;
 using Melremex.TTU.TTUFramework;
 using IConfig = Melremex.TTU.Data.Config.IConfig;
 using TDevice = Melremex.TTU.TTUFramework.TDevice;
+using TDimension = OPSupport.TDimension;
 
 namespace Melremex.TTU.Data
 {

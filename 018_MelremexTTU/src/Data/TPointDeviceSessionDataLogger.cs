@@ -8,6 +8,7 @@ using OPSupport;
 using OPSupport.App;
 using TObjectModel.TObjectMgr;
 using Functions.Utilities;
+using System.Linq;
 
 namespace Melremex.TTU.Data
 {
@@ -98,7 +99,7 @@ namespace Melremex.TTU.Data
             // hard coding all possible point categories, returning only those which the device supports.
             IList<object> returnValue = new List<object>();
 
-            foreach (TPointType pointdData in Enum.GetValues(typeof(TPointType)))
+            foreach (TPointType pointdData in Enum.GetValues(typeof(TPointType)).Cast<TPointType>().Distinct())
             {
                 // Ignoring the None and All types
                 if (pointdData.Equals(TPointType.None) || pointdData.Equals(TPointType.All))
@@ -145,7 +146,7 @@ namespace Melremex.TTU.Data
         {
             var returnValue = new List<object>();
 
-            foreach (TPointType pType in Enum.GetValues(typeof(TPointType)))
+            foreach (TPointType pType in Enum.GetValues(typeof(TPointType)).Cast<TPointType>().Distinct())
             {
                 // ignore None & All point types
                 if (pType.Equals(TPointType.All) || pType.Equals(TPointType.None))

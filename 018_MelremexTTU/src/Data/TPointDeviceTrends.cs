@@ -103,7 +103,7 @@ namespace Melremex.TTU.Data
 
                 var instanceList = TSV_Log.ConstituantSmartValues["instances"];
 
-                foreach (var instance in instanceList.ConstituantSmartValues.Values)
+                foreach (TSmartValue instance in instanceList.ConstituantSmartValues.Values)
                 {
                     string namePath = string.Format("{0}{1}{2}/", "/evox/trend/log/", instance.InstanceMetadata.Href, "name");
                     string propertyPath = string.Format("{0}{1}{2}/", "/evox/trend/log/", instance.InstanceMetadata.Href, "property");
@@ -118,7 +118,7 @@ namespace Melremex.TTU.Data
                     return returnValue;
                 }
 
-                foreach (var instance in instanceList.ConstituantSmartValues.Values)
+                foreach (TSmartValue instance in instanceList.ConstituantSmartValues.Values)
                 {
                     string namePath = string.Format("{0}{1}{2}/", "/evox/trend/log/", instance.InstanceMetadata.Href, "name");
                     string propertyPath = string.Format("{0}{1}{2}/", "/evox/trend/log/", instance.InstanceMetadata.Href, "property");
@@ -328,7 +328,7 @@ namespace Melremex.TTU.Data
             string timestamp;
             object value;
 
-            foreach (var data in dataSmartValue.ConstituantSmartValues.Values)
+            foreach (TSmartValue data in dataSmartValue.ConstituantSmartValues.Values)
             {
                 timestamp = string.Empty;
                 value = null;

@@ -16,6 +16,7 @@ namespace Melremex.TTU.Data
 
     using TObjectModel;
     using TObjectModel.TObjectMgr;
+    using System.Linq;
 
 
     #endregion
@@ -850,7 +851,7 @@ namespace Melremex.TTU.Data
 
             ArrayList l_pointUriList = new ArrayList();
 
-            foreach (TPointType l_pointType in Enum.GetValues(typeof(TPointType)))
+            foreach (TPointType l_pointType in Enum.GetValues(typeof(TPointType)).Cast<TPointType>().Distinct())
             {
                 // All and Hardware are groups of types, not single types, so they are skipped here
                 // and each type is loaded once.
@@ -858,7 +859,8 @@ namespace Melremex.TTU.Data
                 {
                     // For a type whose light points are loaded, only URIs not yet held as full
                     // points are requested; other types get their full URI list from the device.
-                    if (ParentdeviceImpl.PointsLightImpl.LoadStatus[l_pointType] == true)
+                    bool l_lightLoaded;
+                    if (ParentdeviceImpl.PointsLightImpl.LoadStatus.TryGetValue(l_pointType, out l_lightLoaded) && l_lightLoaded)
                     {
                         foreach (TPointBaseLight l_pointLightBaseLight in ParentdeviceImpl.PointsLightImpl.GetAllPointList(l_pointType))
                         {

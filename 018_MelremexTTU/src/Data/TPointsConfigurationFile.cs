@@ -12,6 +12,7 @@ namespace Melremex.TTU.Data
     using OPSupport.App;
     using TTUFramework;
     using TObjectMgr = TObjectModel.TObjectMgr;
+    using TDimension = OPSupport.TDimension;
 
     /// <summary>
     /// This class is used to read a point configuration file and send it to the device

@@ -9,6 +9,7 @@ using TObjectModel.TObjectMgr;
 using System.Windows.Forms;
 using System.Drawing;
 using TOPBase;
+using System.Linq;
 
 
 namespace Melremex.TTU.Data
@@ -87,7 +88,7 @@ namespace Melremex.TTU.Data
             PointList.Clear();
             m_ParentDevice.AppConfig.SWPointLightData.ClearContents();
             // Resets every enum value, unlisted ones included, so those keys exist from here on.
-            foreach (TPointType pointType in Enum.GetValues(typeof(TPointType)))
+            foreach (TPointType pointType in Enum.GetValues(typeof(TPointType)).Cast<TPointType>().Distinct())
             {
                 this.LoadStatus[pointType] = false;
             }
@@ -501,7 +502,7 @@ namespace Melremex.TTU.Data
             }
             catch (Exception ex)
             {
-                TPointUtilities.Log.writeLog(string.Format("TPointsLight.SetFactoryLocks: - {0}", ex.Message));
+                TPointUtilities.Log.writeLog(string.Format("TPointsLight.SetFactoryLocks: - {0}", ex.Message), Functions.Utilities.LogType.FILE);
             }
         }
 
@@ -538,7 +539,7 @@ namespace Melremex.TTU.Data
             int totalProgress = 0;
             // Each loaded type adds 10 to the progress. retVal only keeps the last type's status,
             // so a failure on an earlier type is lost when a later one succeeds.
-            foreach (TPointType loadPointType in Enum.GetValues(typeof(TPointType)))
+            foreach (TPointType loadPointType in Enum.GetValues(typeof(TPointType)).Cast<TPointType>().Distinct())
             {
                 if ((loadPointType != TPointType.PointCollection) &&
                         (loadPointType != TPointType.DisplayData))
@@ -583,7 +584,7 @@ namespace Melremex.TTU.Data
             }
             catch (Exception ex)
             {
-                TPointUtilities.Log.writeLog(string.Format("TPoints.LoadPoints: - {0}", ex.Message));
+                TPointUtilities.Log.writeLog(string.Format("TPoints.LoadPoints: - {0}", ex.Message), Functions.Utilities.LogType.FILE);
                 stat = TStatus.DATA_VALUE_OUT_OF_RANGE;
             }
             return stat;
@@ -631,7 +632,7 @@ namespace Melremex.TTU.Data
 				if (ParentDevice.ConnectionInfo.ConnectionType == ConnectionType.File ||
 					l_type == TPointType.PointCollection)
 				{
-					foreach (TPointType loadType in Enum.GetValues(typeof(TPointType)))
+					foreach (TPointType loadType in Enum.GetValues(typeof(TPointType)).Cast<TPointType>().Distinct())
 					{
 						retVal = LoadPoints_After(loadType);
 					}
@@ -660,7 +661,7 @@ namespace Melremex.TTU.Data
 			// load together with plain ones.
 			if (a_pointType == TPointType.PointCollection)
 			{
-				foreach (TPointType pType in Enum.GetValues(typeof(TPointType)))
+				foreach (TPointType pType in Enum.GetValues(typeof(TPointType)).Cast<TPointType>().Distinct())
 				{
 					a_pointTypeUriList.Add(TPointUtilitiesInternal.GetPointURIByEnumType(pType));
 				}
@@ -720,7 +721,7 @@ namespace Melremex.TTU.Data
                     IPointBaseLight currentPoint = m_ParentDevice.CreatePointLight(pointData);
                     if (currentPoint == null)
                     {
-                        TPointUtilities.Log.writeLog(string.Format("TPointLightLists.LoadPoints_After: - Point already exists in collection", new object[0]));
+                        TPointUtilities.Log.writeLog(string.Format("TPointLightLists.LoadPoints_After: - Point already exists in collection", new object[0]), Functions.Utilities.LogType.FILE);
                         retval = TStatus.DATA_VALUE_OUT_OF_RANGE;
                     }
                     else
@@ -767,7 +768,7 @@ namespace Melremex.TTU.Data
                     }
                     catch (Exception)
                     {
-                        TPointUtilities.Log.writeLog(string.Format("TPointLightLists.LoadCustomReportPoints: - Point already exists in collection", new object[0]));
+                        TPointUtilities.Log.writeLog(string.Format("TPointLightLists.LoadCustomReportPoints: - Point already exists in collection", new object[0]), Functions.Utilities.LogType.FILE);
                     }
                 }
                 TReferenceDeviceList.GetUniqueInstance().ClearTempUriCache();
@@ -813,7 +814,7 @@ namespace Melremex.TTU.Data
                         }
                         else
                         {
-                            TPointUtilities.Log.writeLog(string.Format("TPointLightLists.LoadCustomReportPoints: - Point already exists in collection", new object[0]));
+                            TPointUtilities.Log.writeLog(string.Format("TPointLightLists.LoadCustomReportPoints: - Point already exists in collection", new object[0]), Functions.Utilities.LogType.FILE);
                             // The first point that cannot be created stops the whole list, so the
                             // URIs after it are never tried.
                             break;
@@ -1026,7 +1027,7 @@ namespace Melremex.TTU.Data
             }
             catch (Exception ex)
             {
-                TPointUtilities.Log.writeLog(string.Format("TPointsLight.RefreshStatusInfo: - {0}", ex.Message));
+                TPointUtilities.Log.writeLog(string.Format("TPointsLight.RefreshStatusInfo: - {0}", ex.Message), Functions.Utilities.LogType.FILE);
             }
         }
 
@@ -1096,7 +1097,7 @@ namespace Melremex.TTU.Data
                 // PointCollection entries.
                 if (a_pointType == TPointType.PointCollection)
                 {
-                    foreach (TPointType pType in Enum.GetValues(typeof(TPointType)))
+                    foreach (TPointType pType in Enum.GetValues(typeof(TPointType)).Cast<TPointType>().Distinct())
                     {
                         switch (pType)
                         {
@@ -1119,7 +1120,7 @@ namespace Melremex.TTU.Data
             }
             catch (Exception ex)
             {
-                TPointUtilities.Log.writeLog(string.Format("TPointsLight.GetAllPointName: - {0}", ex.Message));
+                TPointUtilities.Log.writeLog(string.Format("TPointsLight.GetAllPointName: - {0}", ex.Message), Functions.Utilities.LogType.FILE);
                 // Returns null on any error rather than an empty dictionary, so callers must check
                 // for null.
                 return null;

@@ -8,6 +8,7 @@ namespace Melremex.TTU.Data
     using OPSupport.App;
     using System;
     using TObjectMgr = TObjectModel.TObjectMgr;
+    using TOPBase;
 
     /// <summary>
     /// Holds a device's cached name and a map from point-name URI to point name.

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using OPSupport.App;
 using TObjectModel.TObjectMgr;
 using TOPBase;
+using System.Linq;
 
 namespace Melremex.TTU.Data
 {
@@ -186,7 +187,7 @@ namespace Melremex.TTU.Data
             TSCDevice m_device = (TSCDevice)ParentDevice;
 
             ArrayList ptTypeUris = new ArrayList();
-            foreach (TPointType ptType in Enum.GetValues(typeof(TPointType)))
+            foreach (TPointType ptType in Enum.GetValues(typeof(TPointType)).Cast<TPointType>().Distinct())
             {
                 // Command and Feedback types are excluded, so their points never enter the shadow
                 // list and never go through name resolution.

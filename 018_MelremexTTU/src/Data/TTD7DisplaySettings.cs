@@ -695,7 +695,7 @@ namespace Melremex.TTU.Data
                 // Runs after the temp file is closed, and merges it into the backup or template
                 // under the ODPreferences section.
                 TOfflineUtilities.UpdatePtConfigFile(configFileName, filePath, 
-                    TPtConfigInfo.TPtConfig_ODPreferences, m_device);
+                    TPtConfigInfo.TPtConfig_ODPreferences, (OPSupport.IDevice)m_device);
                 File.Delete(filePath);
                 return TStatus.TS_SUCCESS;
             }
@@ -791,7 +791,7 @@ namespace Melremex.TTU.Data
 
                 // Same merge as the display settings, under the HomePage section.
                 TOfflineUtilities.UpdatePtConfigFile(configFileName, filePath,
-                    TPtConfigInfo.TPtConfig_HomePage, m_device);
+                    TPtConfigInfo.TPtConfig_HomePage, (OPSupport.IDevice)m_device);
                 File.Delete(filePath);
                 return TStatus.TS_SUCCESS;
             }

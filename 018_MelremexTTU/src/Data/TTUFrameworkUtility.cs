@@ -6,11 +6,11 @@ using TObjectModel.TObjectMgr;
 
 namespace Melremex.TTU.Data
 {
-	class TTUFrameworkUtility
+	static class TTUFrameworkUtility
 	{
         #region Private Methods and Properties
 
-        internal static TSmartValue GetValidSmartValue(TSmartValue parentSV, string key)
+        internal static TSmartValue GetValidSmartValue(this TSmartValue parentSV, string key)
         {
             TSmartValue retval = null;
             // Returns null when the parent is invalid, the key is empty, the key is missing, or
@@ -34,7 +34,7 @@ namespace Melremex.TTU.Data
         /// <summary>
         /// Returns if the smart value is valid.
         /// </summary>
-        internal static bool IsValidSmartValue(TSmartValue smartValue)
+        internal static bool IsValidSmartValue(this TSmartValue smartValue)
         {
             // Valid means not null, not a TSmartError and with no Error set.
             return (null!= smartValue) &&
@@ -42,7 +42,7 @@ namespace Melremex.TTU.Data
                     (null== smartValue.Error);
         }
 
-	    internal static string FomatUri(string a_baseUri, string a_relativeUri)
+	    internal static string FomatUri(this string a_baseUri, string a_relativeUri)
 	    {
 	        StringBuilder retVal = new StringBuilder();
 

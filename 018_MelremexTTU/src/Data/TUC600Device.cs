@@ -57,7 +57,7 @@ namespace Melremex.TTU.Data
 
         public ITD7DisplaySettings TD7DisplaySettings
         {
-            get { return m_displaySettings ?? (m_displaySettings = TTD7DisplaySettings.CreateInstance(AppConfig._TDevice)); }
+            get { return m_displaySettings ?? (m_displaySettings = TTD7DisplaySettings.CreateInstance((IDevice)AppConfig._TDevice)); }
         }
 
         /// <summary>

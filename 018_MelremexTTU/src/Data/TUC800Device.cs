@@ -501,7 +501,7 @@ namespace Melremex.TTU.Data
             }
             // The service lock is held only around setpoint and data log restore; a setpoint
             // failure returns with the lock still set.
-            TControllerInfo.SetSoftwareServiceLock((IDevice) this, true);
+            TControllerInfo.SetSoftwareServiceLock((OPSupport.IDevice)this, true);
 
 
             //Setpoints.
@@ -515,7 +515,7 @@ namespace Melremex.TTU.Data
             //Data Logs.
             result = TUC800DataLogs.Restore(a_workerThread, this, l_folderName);
 
-            TControllerInfo.SetSoftwareServiceLock((IDevice) this, false);
+            TControllerInfo.SetSoftwareServiceLock((OPSupport.IDevice)this, false);
 
             // The waits around the reset give the controller time to settle before rebooting and
             // to come back before status checks resume, adding 90 seconds to every restore.
@@ -593,7 +593,7 @@ namespace Melremex.TTU.Data
                             TConnectionManager.UniqueInstance.SendFrontPanelStopCommand(
                             this.ConnectionInfo.Address, null, null);
             }
-            TControllerInfo.SetSoftwareServiceLock((IDevice)this, true);
+            TControllerInfo.SetSoftwareServiceLock((OPSupport.IDevice)this, true);
 
 
             //Setpoints.
@@ -611,7 +611,7 @@ namespace Melremex.TTU.Data
             FileTransferProgress = 0.8;
             result = TUC800DataLogs.Restore(null, this, l_folderName);
 
-            TControllerInfo.SetSoftwareServiceLock((IDevice) this, false);
+            TControllerInfo.SetSoftwareServiceLock((OPSupport.IDevice)this, false);
 
             FileTransferStatusText = "Resetting Controller";
             Thread.Sleep(TimeSpan.FromSeconds(40));

@@ -169,7 +169,7 @@ namespace Melremex.TTU.Data
                 {
                     count++;
                     TSmartValue smVal = TUC800SetPoint.GetSetPointValue(node.Attributes["Href"].Value, serverAddress);
-                    string elementType = null != smVal ? smVal.InstanceMetadata.ElementTypeName : null;
+                    string elementType = null != smVal ? ((IEvoxMetadata)smVal.InstanceMetadata).ElementTypeName : null;
                     if (null != smVal && !(elementType.ToLower() == "err") && smVal.InstanceMetadata.Display != null && !node.Attributes["Href"].Value.ToLower().Contains("notevoxed"))
                     {
 
@@ -223,7 +223,7 @@ namespace Melremex.TTU.Data
                             {
                                 count++;
                                 smOthersValue = TUC800SetPoint.GetSetPointValue(childOtherNode.Attributes["Href"].Value, serverAddress);
-                                elementType = null != smOthersValue ? smOthersValue.InstanceMetadata.ElementTypeName : null;
+                                elementType = null != smOthersValue ? ((IEvoxMetadata)smOthersValue.InstanceMetadata).ElementTypeName : null;
                                 if (null != smOthersValue && !(elementType.ToLower() == "err"))
                                 {
 

@@ -887,7 +887,7 @@ namespace Melremex.TTU.Data
                 }
                 if (l_PointsToRead.Count > 0)
                 {
-                    PointsImpl.GetPoints(l_PointsToRead);
+                    PointsImpl.GetPoints(l_PointsToRead, null, null);
                 }
 
                 UpdateProgress(a_Bgworker, 38);

@@ -6,6 +6,8 @@ using OPSupport.App;
 using OPSupport.App.BACNet;
 using Melremex.TTU.Data;
 using TOPBase;
+using static OPSupport.AppDevices;
+using IDevice = Melremex.TTU.Data.IDevice;
 
 namespace Melremex.TTU.TTUFramework
 {

@@ -9,6 +9,7 @@ namespace Melremex.TTU.Data.Config
 
    using TObjectModel.TObjectMgr;
    using TOPBase;
+   using TDimension = OPSupport.TDimension;
 
    internal delegate void DeviceDimensionChangedHandler();
 
