@@ -9,8 +9,11 @@ export MONO_IOMAP=all DISPLAY=${DISPLAY:-:99}
 mkdir -p TestResults
 cd Program
 rc=0
-mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
-  TTU.Tests.dll -noshadow -parallel none -xml ../TestResults/results.xml || rc=$?
+# the runner sits in the run folder and runs the tests in its own domain, with the program's
+# probing paths, so that the entry assembly and Application.StartupPath are as for TTU.exe
+cp "${NUGET_PACKAGES:-$HOME/.nuget/packages}"/xunit.runner.console/2.9.3/tools/net48/* .
+cp TTU.Tests.dll.config xunit.console.exe.config
+mono xunit.console.exe TTU.Tests.dll -noappdomain -parallel none -xml ../TestResults/results.xml || rc=$?
 python3 - ../TestResults/results.xml <<'PY' || true
 import sys, xml.etree.ElementTree as E
 a = E.parse(sys.argv[1]).getroot().find('assembly')

@@ -10,7 +10,6 @@ using Melremex.TracerTU.Help;
 using Melremex.TracerTU.Logger;
 using Melremex.TracerTU.Strings;
 using Melremex.TracerTU.Support;
-using Melremex.TTU.Data;
 using Melremex.TTU.TTUFramework;
 using OPSupport;
 using PluginInterface;

@@ -198,7 +198,7 @@ namespace Melremex.TTU.Data
         /// </summary>
         public void LoadDefaultDimensions()
         {
-            XmlDocument lDoc = LoadDoc(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location) + "\\Dimensions\\DefaultDimensions.xml");
+            XmlDocument lDoc = LoadDoc(Functions.Utilities.Utilities_Directory.StartupDirectory + "\\Dimensions\\DefaultDimensions.xml");
 
             if (null != lDoc && null != lDoc.DocumentElement)
             {

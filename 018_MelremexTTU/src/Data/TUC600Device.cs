@@ -180,10 +180,11 @@ namespace Melremex.TTU.Data
             m_Discovery = new UC400.TUC400Discovery(this);
             SetSupportsMSTPDiscovery(true);
 
-            // Simulator connections get no event log, so EventLog stays null for them.
+            // Simulator connections, and file connections, which have no address, get no event
+            // log, so EventLog stays null for them.
             if (ConnectionInfo != null)
             {
-                if (!ConnectionInfo.ConnectionType.Equals(ConnectionType.Simulator))
+                if (!ConnectionInfo.ConnectionType.Equals(ConnectionType.Simulator) && !string.IsNullOrEmpty(ConnectionInfo.Address))
                 {
                     EventLog = new TEventLog(ConnectionInfo.Address);
                 }
