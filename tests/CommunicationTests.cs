@@ -17,49 +17,36 @@ using Xunit;
 namespace TTU.Tests
 {
     /// <summary>
-    /// The stand-in controller on a free 127.0.0.1 port, and an oBIX link made the way
-    /// TConnectionManager makes it: metadata from Plugins/OP/Metadata/trunk, TCommunicationManager
-    /// with the ProtocolPlugins table naming Plugins/OP/ToBIX.dll, CreateLink(ETOBIX), AddDevice.
+    /// The stand-in controller on a free 127.0.0.1 port, shared by every test class of the
+    /// "TMetadata" collection, and the oBIX link TConnectionManager makes (metadata from
+    /// Plugins/OP/Metadata/trunk, TCommunicationManager with the ProtocolPlugins table naming
+    /// Plugins/OP/ToBIX.dll, CreateLink(ETOBIX)), with the stand-in added as a device.
     /// </summary>
-    public class CommunicationFixture : IDisposable
+    public class StubControllerFixture : IDisposable
     {
         public StubController Stub { get; private set; }
         public ILink Link { get; private set; }
-        public TStatus AddDeviceStatus { get; private set; }
-        public TSmartValue Lobby;
-        public bool SupportsBinary;
 
-        public CommunicationFixture()
+        public StubControllerFixture()
         {
-            string baseDir = AppDomain.CurrentDomain.BaseDirectory;
+            Stub = new StubController(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs", "uc600.xml"), FreePort());
+            Stub.Start();
+            Link = OPSupport.TConnectionManager.UniqueInstance.Link;
+            TSmartValue lobby;
+            bool binary;
+            Assert.Equal(TStatus.eOK, ((IMelremexObix)Link).AddDevice(new TEvoxURI(Server + "/evox/"), out lobby, out binary));
+        }
+
+        public string Server { get { return "http://" + Stub.Address; } }
+
+        public static int FreePort()
+        {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            Stub = new StubController(Path.Combine(baseDir, "stubs", "uc600.xml"), port);
-            Stub.Start();
-
-            Assert.Equal(TStatus.eOK, TMetadataManager.Initialize(Path.Combine(baseDir, "Plugins", "OP", "Metadata", "trunk"), null));
-            Assert.Equal(TStatus.eOK, TMetadataManager.SetVendorProductActive(TProtocolType.ETOBIX, -1, "evox"));
-            TStatus vendor = TMetadataManager.InitVendor(TProtocolType.ETOBIX, -1);
-            Assert.True(vendor == TStatus.eOK || vendor == TStatus.eALREADY_EXISTS);
-
-            IComponentParameters mgrParams = TCommunicationManager.MakeParameters();
-            mgrParams.SetParameter("ProtocolPlugins", new Dictionary<string, string>
-            {
-                { "TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TObixProtocolControllerAgent", Path.Combine(baseDir, "Plugins", "OP", "ToBIX.dll") }
-            });
-            Assert.Equal(TStatus.eOK, TCommunicationManager.UniqueInstance.Initialize(mgrParams));
-            IComponentParameters linkParams = TCommunicationManager.UniqueInstance.MakeLinkParameters(TProtocolType.ETOBIX);
-            linkParams.SetParameter("SerializeRequests", true);
-            linkParams.SetParameter("TurnOffBinaryEvox", false);
-            Link = TCommunicationManager.UniqueInstance.CreateLink(TProtocolType.ETOBIX, null, linkParams);
-            Assert.Equal(TStatus.eOK, Link.Connect());
-
-            AddDeviceStatus = ((IMelremexObix)Link).AddDevice(new TEvoxURI(Server + "/evox/"), out Lobby, out SupportsBinary);
+            return port;
         }
-
-        public string Server { get { return "http://" + Stub.Address; } }
 
         public void Dispose()
         {
@@ -67,13 +54,18 @@ namespace TTU.Tests
         }
     }
 
-    [Collection("TMetadata")]
-    public class CommunicationTests : IClassFixture<CommunicationFixture>
+    [CollectionDefinition("TMetadata")]
+    public class TMetadataCollection : ICollectionFixture<StubControllerFixture>
     {
-        private readonly CommunicationFixture m_Fixture;
+    }
+
+    [Collection("TMetadata")]
+    public class CommunicationTests
+    {
+        private readonly StubControllerFixture m_Fixture;
         private readonly StubController m_Stub;
 
-        public CommunicationTests(CommunicationFixture a_Fixture)
+        public CommunicationTests(StubControllerFixture a_Fixture)
         {
             m_Fixture = a_Fixture;
             m_Stub = a_Fixture.Stub;
@@ -111,21 +103,22 @@ namespace TTU.Tests
         [Fact]
         public void AddDeviceReadsTheLobby()
         {
-            Assert.Equal(TStatus.eOK, m_Fixture.AddDeviceStatus);
-            Assert.False(m_Fixture.SupportsBinary);
+            TSmartValue lobbySV;
+            bool binary;
+            Assert.Equal(TStatus.eOK, ((IMelremexObix)m_Fixture.Link).AddDevice(new TEvoxURI(m_Fixture.Server + "/evox/"), out lobbySV, out binary));
+            Assert.False(binary);
             foreach (string child in new[] { "about", "batch", "fileService", "config", "point" })
             {
                 Assert.NotNull(m_Stub.Find("/evox/" + child + "/"));
-                Assert.True(m_Fixture.Lobby.Contains(child), child);
+                Assert.True(lobbySV.Contains(child), child);
             }
             // The hrefs the batch and file commands post to come from this lobby.
-            var lobby = new TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TObixLobby(m_Fixture.Lobby, m_Fixture.Server + "/evox/");
+            var lobby = new TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TObixLobby(lobbySV, m_Fixture.Server + "/evox/");
             Assert.Equal((string)m_Stub.Find("/evox/batch/").Attribute("href"), lobby.BatchHref);
             Assert.Equal((string)m_Stub.Find("/evox/fileService/").Attribute("href"), lobby.FileServicesHref);
             TSmartValue device;
-            bool binary;
             Assert.Equal(TStatus.eOK, ((IMelremexObix)m_Fixture.Link).GetDevice(new TEvoxURI(m_Fixture.Server + "/evox/"), out device, out binary));
-            Assert.Same(m_Fixture.Lobby, device);
+            Assert.Same(lobbySV, device);
         }
 
         [Fact]

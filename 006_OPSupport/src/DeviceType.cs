@@ -60,7 +60,6 @@ namespace OPSupport
         eB3DX,
         eXM,
         Controllers,
-        HardwareControl,
         EvX_MPC,
         LonRD,
         LonWorksPablo,
@@ -73,6 +72,7 @@ namespace OPSupport
 
         // Other names for the types above.
         UC = UC800,
+        HardwareControl = Controllers,
         CVLegacyUC800 = UC800,
         TUC400 = UC400,
         eUC400 = UC400,

@@ -329,9 +329,9 @@ namespace TObjectModel.TObjectMgr
         {
             get
             {
-                // This returns the same object as Metadata, seen through the IPropertyAttributes
-                // interface.
-                return m_metadata;
+                // The attributes the device sent for this instance (href, display, ...) when the
+                // decoder kept them, otherwise those of the contract.
+                return (IPropertyAttributes)(m_instanceMeta ?? m_metadata);
             }
         }
 

@@ -611,13 +611,13 @@ namespace OPSupport.App
         public static String GetProgramFolderPath()
         {
             // Two path segments are removed. For example, C:\App\bin\x.dll becomes C:\App. The
-            // location must contain at least two backslashes.
+            // location must contain at least two separators.
             String folderPath = Assembly.GetExecutingAssembly().Location;
             if (folderPath != null)
             {
-                int lastSlashIndex = folderPath.LastIndexOf("\\");
+                int lastSlashIndex = folderPath.LastIndexOf(Path.DirectorySeparatorChar);
                 folderPath = folderPath.Substring(0, lastSlashIndex);
-                lastSlashIndex = folderPath.LastIndexOf("\\");
+                lastSlashIndex = folderPath.LastIndexOf(Path.DirectorySeparatorChar);
                 folderPath = folderPath.Substring(0, lastSlashIndex);
             }
             return folderPath;

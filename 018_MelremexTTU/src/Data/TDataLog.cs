@@ -529,7 +529,7 @@ namespace Melremex.TTU.Data
                     // The index is taken from the text after "/evox/trend/log/" in the returned
                     // URI, so a URI without that exact prefix makes Convert.ToInt32 throw and the
                     // save ends in the catch below.
-                    LogIndex = Convert.ToInt32(m_logUri.Substring("/evox/trend/log/".Length));
+                    LogIndex = Convert.ToInt32(m_logUri.Substring("/evox/trend/log/".Length).TrimEnd('/'));
                 }
                 else
                 {

@@ -22,6 +22,7 @@ namespace Melremex.TTU.TTUFramework
 		private const string UC600ProductName = "UC600";
 		private const string UC600HardwareProductName = "UC600 Hardware";
 		private const string WTUHardwareType = "TU Adapter";
+		private const string SCProductName = "Tracer SC";
 
 		# endregion
 
@@ -149,6 +150,10 @@ namespace Melremex.TTU.TTUFramework
 					{
 						deviceType = DeviceType.Controllers;
 					}
+				}
+				else if (about.ProductName.Value.ToString() == SCProductName)
+				{
+					deviceType = DeviceType.SC;
 				}
 				else
 				{
