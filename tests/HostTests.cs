@@ -1,8 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using ControllerStub;
@@ -12,8 +9,16 @@ using Xunit;
 
 namespace TTU.Tests
 {
+    [Collection("TMetadata")]
     public class HostTests
     {
+        private readonly StubController stub;
+
+        public HostTests(StubControllerFixture a_Fixture)
+        {
+            stub = a_Fixture.Stub;
+        }
+
         /// <summary>
         /// The host from the run folder: its offline menu, then Connect through Menu_Click (the
         /// address prompt answered with the stand-in's address) gives the online menu, which lists
@@ -22,12 +27,6 @@ namespace TTU.Tests
         [Fact]
         public void ConnectToTheStandInGivesTheOnlineMenuWithThePlugins()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            var stub = new StubController(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs", "uc600.xml"), port);
-            stub.Start();
             string[] offline = null, online = null;
             string plugin = null;
             ToolStripItem pluginItem = null;
@@ -39,13 +38,15 @@ namespace TTU.Tests
                     using (var form = new Form1())
                     {
                         form.Show();
+                        // Forms another test left open are not this test's dialogs.
+                        Form[] before = Application.OpenForms.Cast<Form>().ToArray();
                         offline = form.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Name).ToArray();
                         // The address prompt gets the stand-in's address; a refusal message after it is closed.
                         bool answered = false;
                         var answer = new System.Windows.Forms.Timer { Interval = 100 };
                         answer.Tick += delegate
                         {
-                            Form modal = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                            Form modal = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && !before.Contains(f));
                             if (modal == null)
                                 return;
                             if (answered)
@@ -72,10 +73,9 @@ namespace TTU.Tests
                 }
             });
             thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
             thread.Start();
-            thread.Join();
-            stub.Stop();
-
+            Assert.True(thread.Join(60000), "the host did not finish");
             Assert.Null(error);
             Assert.DoesNotContain("mnuView", offline);
             Assert.Contains("mnuView", online);

@@ -42,6 +42,7 @@ namespace Melremex.TTU.Data
         protected int m_outOfServicePointCount = 0;
 
         private IRepositoryManager m_repoManager;
+        private TTUFramework.Interface.IWCI m_wci;
         private const string m_ManifestFile = "TU_UT_Manifest.xml";
         protected bool m_IsMaxInfoFramesUpdated;
 
@@ -194,6 +195,11 @@ namespace Melremex.TTU.Data
         public IRepositoryManager RepositoryManager
         {
             get { return m_repoManager ?? (m_repoManager = new RepositoryManager(this)); }
+        }
+
+        public override TTUFramework.Interface.IWCI WCIInfo
+        {
+            get { return m_wci ?? (m_wci = new TWCI(ConnectionInfo.Address)); }
         }
 
         #endregion

@@ -1,0 +1,157 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using ControllerStub;
+using Melremex.TTU.Data;
+using Melremex.TTU.Data.Config;
+using Melremex.TTU.TTUFramework;
+using OPSupport;
+using TOPBase;
+using Xunit;
+using IDevice = Melremex.TTU.Data.IDevice;
+
+namespace TTU.Tests
+{
+    /// <summary>
+    /// A UC400-like and a UC600-like stand-in controller, each on a free 127.0.0.1 port, and the
+    /// device manager the host makes.
+    /// </summary>
+    public class DeviceManagerFixture : IDisposable
+    {
+        public StubController Uc400 { get; private set; }
+        public StubController Uc600 { get; private set; }
+        public TDeviceManager Manager { get; private set; }
+
+        public DeviceManagerFixture()
+        {
+            string stubs = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs");
+            Uc400 = new StubController(Path.Combine(stubs, "uc400.xml"), StubControllerFixture.FreePort());
+            Uc600 = new StubController(Path.Combine(stubs, "uc600.xml"), StubControllerFixture.FreePort());
+            Uc400.Start();
+            Uc600.Start();
+            Manager = new TDeviceManager();
+        }
+
+        public IPointDevice Connect(StubController a_Stub)
+        {
+            return (IPointDevice)Manager.Create(new ConnectionInfo("stand-in", ConnectionType.IP, a_Stub.Address));
+        }
+
+        public void Dispose()
+        {
+            Manager.Dispose();
+            Uc400.Stop();
+            Uc600.Stop();
+        }
+    }
+
+    [Collection("TMetadata")]
+    public class MelremexTTUTests : IClassFixture<DeviceManagerFixture>
+    {
+        private readonly DeviceManagerFixture m_Fixture;
+
+        public MelremexTTUTests(DeviceManagerFixture a_Fixture)
+        {
+            m_Fixture = a_Fixture;
+        }
+
+        [Fact]
+        public void CreateGivesTheFamilyTheAboutNames()
+        {
+            IDevice uc400 = m_Fixture.Connect(m_Fixture.Uc400);
+            Assert.IsAssignableFrom<IUC400Device>(uc400);
+            Assert.Equal(DeviceType.UC400, uc400.DeviceType);
+
+            IDevice uc600 = m_Fixture.Connect(m_Fixture.Uc600);
+            Assert.IsAssignableFrom<IUC600Device>(uc600);
+            Assert.Equal(DeviceType.UC600, uc600.DeviceType);
+            Assert.Equal("UC600-Stub", uc600.BacnetName);
+        }
+
+        [Fact]
+        public void CreateWithNothingAtTheAddressGivesNull()
+        {
+            Assert.Null(m_Fixture.Manager.Create(new ConnectionInfo("nobody", ConnectionType.IP, "127.0.0.1:" + StubControllerFixture.FreePort())));
+        }
+
+        [Fact]
+        public void PointsLoadSaveAndRefresh()
+        {
+            IPointDevice device = m_Fixture.Connect(m_Fixture.Uc600);
+            Assert.Equal(TStatus.OK, device.LoadPointsData(null, null));
+
+            IPointBase setpoint = device.Points.GetPoint("/evox/point/av/1/");
+            Assert.Equal("Cooling Setpoint", setpoint.PointStatusInfo.Name);
+
+            setpoint.PointStatusInfo.Name = "Zone Cooling Setpoint";
+            Assert.Equal(TStatus.OK, setpoint.Save());
+            Assert.Equal(TStatus.OK, device.SavePoints());
+            Assert.Equal("Zone Cooling Setpoint", m_Fixture.Uc600.GetValue("/evox/point/av/1/name/"));
+
+            m_Fixture.Uc600.SetValue("/evox/point/ai/1/value/", "23.5");
+            Assert.Equal(TStatus.OK, device.LoadPointsData(null, null));
+            Assert.Equal(TStatus.OK, device.Points.RefreshPointsValues());
+            Assert.Equal("23.5", device.Points.GetPoint("/evox/point/ai/1/").PointStatusInfo.Value);
+        }
+
+        [Fact]
+        public void ConfigReadsRefusesAndSaves()
+        {
+            IPointDevice device = m_Fixture.Connect(m_Fixture.Uc400);
+            IConfig config = device.Config;
+            Assert.Equal("UC400-Stub", config.BacnetGlobal.Name);
+            Assert.Equal("12", config.BacnetGlobal.DeviceID);
+
+            Assert.True(config.SetDeviceID("77"));
+            Assert.True(config.Save());
+            Assert.Equal("77", m_Fixture.Uc400.GetValue("/evox/config/bacnet_global/deviceId/"));
+
+            // The controller refuses an id outside its deviceId's range: Save reports the error.
+            Assert.True(config.SetDeviceID("-1"));
+            Assert.False(config.Save());
+            Assert.Equal("77", m_Fixture.Uc400.GetValue("/evox/config/bacnet_global/deviceId/"));
+        }
+
+        [Fact]
+        public void TimeConfigReadsAndSetsTheTime()
+        {
+            IPointDevice device = m_Fixture.Connect(m_Fixture.Uc400);
+            ITimeConfig time = device.Config.Time;
+            Assert.Equal(new DateTime(2024, 1, 15), time.CurrentTime.Date);
+
+            time.CurrentTime = new DateTime(2025, 6, 1, 12, 30, 0);
+            Assert.True(time.Save());
+            Assert.StartsWith("2025-06-01", m_Fixture.Uc400.GetValue("/evox/config/time/1/currentTime/"));
+        }
+
+        // A point configuration file as the program writes it: one new analog value point.
+        private const string PointsFile =
+            "<PointsConfiguration>" +
+            "<ControllerInfo><ControllerType>UC600</ControllerType></ControllerInfo>" +
+            "<SoftwarePoints><point href=\"/evox/point/av/3/\">" +
+            "<obj href=\"/evox/point/av/3/\" is=\"melremex:analogValue_v2\"><str name=\"name\" val=\"Mixed Air Setpoint\"/>" +
+            "<real name=\"value\" val=\"13.0\"/><int name=\"dimensionality\" val=\"1\"/></obj>" +
+            "</point></SoftwarePoints>" +
+            "<HardwarePoints/>" +
+            "</PointsConfiguration>";
+
+        [Fact]
+        public void PointsConfigurationFileIsSentAndOpenedOffline()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "MelremexTTUTests.pts");
+            File.WriteAllText(file, PointsFile);
+
+            IPointDevice device = m_Fixture.Connect(m_Fixture.Uc600);
+            IPointsConfigurationFile configuration = device.PointsConfigurationFile;
+            configuration.PointConfigFileName = file;
+            configuration.Load();
+            Assert.True(configuration.SaveToDevice(null, new DoWorkEventArgs(null)));
+            Assert.Equal("Mixed Air Setpoint", m_Fixture.Uc600.GetValue("/evox/point/av/3/name/"));
+
+            IPointDevice offline = (IPointDevice)m_Fixture.Manager.CreateOffline(file, DeviceType.UC600);
+            Assert.Equal(ConnectionType.File, offline.ConnectionInfo.ConnectionType);
+            Assert.Equal("Mixed Air Setpoint", offline.Points.GetPoint("/evox/point/av/3/").PointStatusInfo.Name);
+        }
+    }
+}
