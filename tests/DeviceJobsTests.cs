@@ -128,7 +128,8 @@ namespace TTU.Tests
             Assert.Equal("Space Temperature", log.PointName);
             Assert.Equal("value", log.Property);
 
-            string file = TempPath("SpaceTemperature.csv");
+            // The folder the program names for data logs, under the documents folder.
+            string file = device.Trends.DataLogDefaultPath + log.LogName + ".csv";
             Assert.True(Bounded(() => device.Trends.RetrieveSelectedDataLog(log, file, null)));
             string[] lines = File.ReadAllLines(file).Where(l => l.Length > 0).ToArray();
             Assert.Equal(device.DeviceType + ",Space Temperature", lines[0]);
@@ -182,6 +183,7 @@ namespace TTU.Tests
             }
             File.SetAttributes(logger.DataLogName, FileAttributes.Normal);
             File.Delete(logger.DataLogName);
+            File.Delete(TSessionDataLoggerUtility.GetTemplateFileName(device));
         }
 
         private static string[] ReadShared(string a_File)
