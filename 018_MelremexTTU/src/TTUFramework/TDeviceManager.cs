@@ -399,9 +399,10 @@ namespace Melremex.TTU.TTUFramework
 		{
 			// Clears the request first so a running pass stops after its current device.
 			m_ChildDiscoveryRequired = false;
+			// The thread is stopped first: stopping sets the event, so it must still be open.
+			m_ChildDiscoveryThread.Dispose();
 			m_DeviceChildDiscoveryEvent.Close();
 			m_DeviceChildDiscoveryEvent = null;
-			m_ChildDiscoveryThread.Dispose();
 		}
 
 		#endregion
