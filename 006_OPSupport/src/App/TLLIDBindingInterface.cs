@@ -64,11 +64,10 @@ namespace OPSupport.App
 
         #region Native Methods
 
-        [DllImport("Kernel32.dll", EntryPoint = "QueryPerformanceCounter")]
-        private static extern bool QueryPerformanceCounter(out long lpPerformanceCount);
+        // Stopwatch reads the same performance counter, and has one where Kernel32.dll is absent (Mono).
+        private static bool QueryPerformanceCounter(out long lpPerformanceCount) { lpPerformanceCount = System.Diagnostics.Stopwatch.GetTimestamp(); return true; }
 
-        [DllImport("Kernel32.dll", EntryPoint = "QueryPerformanceFrequency")]
-        private static extern bool QueryPerformanceFrequency(out long lpFrequency);
+        private static bool QueryPerformanceFrequency(out long lpFrequency) { lpFrequency = System.Diagnostics.Stopwatch.Frequency; return true; }
 
         #endregion //Native Methods
 

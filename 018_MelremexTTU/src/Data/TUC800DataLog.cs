@@ -122,9 +122,8 @@ namespace Melremex.TTU.Data
 					{
 						// Some devices return the logName as an empty string. Check this case.
 						TSmartValue logName = dataLogSV.GetSmartValue("logName");
-						// Takes the display text of the value, not the raw value, so a device
-						// returning an empty name gives an empty string.
-						if (logName != null) retDataLog.LogName = logName.InstanceMetadata.Display;
+						// Takes the value that CreateDataLogAsSmartValue writes.
+						if (logName != null) retDataLog.LogName = Convert.ToString(logName.GetValue());
 					}
 					if (dataLogSV.Contains("enabled"))
 					{

@@ -1,0 +1,70 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using ControllerStub;
+using Melremex.TTU.Data;
+using Melremex.TTU.TTUFramework;
+using OPSupport;
+using TOPBase;
+using Xunit;
+using IDevice = Melremex.TTU.Data.IDevice;
+
+namespace TTU.Tests
+{
+    [Collection("TMetadata")]
+    public class UC800DataLogsTests
+    {
+        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+
+        private static object Call(Type a_Type, object a_Target, string a_Name, params object[] a_Args)
+        {
+            return a_Type.GetMethods(Any).First(m => m.Name == a_Name && m.GetParameters().Length == a_Args.Length).Invoke(a_Target, a_Args);
+        }
+
+        [Fact]
+        public void UC800DataLogsBackUpAndRestoreThroughTheDevice()
+        {
+            typeof(Functions.Utilities.Utilities_Directory).GetField("m_StartupDirectory", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
+            StubController stub = new StubController(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs", "uc800.xml"), StubControllerFixture.FreePort());
+            stub.Start();
+            TDeviceManager manager = new TDeviceManager();
+            string folder = Path.Combine(Path.GetTempPath(), "uc800logs" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                IDevice device = manager.Create(new ConnectionInfo("stand-in", ConnectionType.IP, stub.Address));
+                Assert.Equal("TUC800Device", device.GetType().Name);
+                Type logsType = device.GetType().Assembly.GetType("Melremex.TTU.Data.TUC800DataLogs");
+                Type logType = device.GetType().Assembly.GetType("Melremex.TTU.Data.TUC800DataLog");
+                object logs = device.GetType().GetProperty("DataLogs", Any).GetValue(device);
+                IDictionary list = (IDictionary)logsType.GetProperty("DataLogList").GetValue(logs);
+                Assert.Equal(2, list.Count);
+
+                // Backup writes the user log (not Default); Restore deletes it on the device and makes it anew
+                // from the file, under the number freed.
+                Assert.Equal(TStatus.OK, Call(logsType, logs, "Backup", null, folder));
+                stub.SetValue("/evox/dataLogs/2/logName/", "Renamed");
+                Assert.Equal(TStatus.OK, Call(logsType, null, "Restore", null, device, folder));
+
+                object reread = Call(logsType, null, "GetDataLogsListFromDevice", device);
+                IDictionary relist = (IDictionary)logsType.GetProperty("DataLogList").GetValue(reread);
+                Assert.Equal(2, relist.Count);
+                object made = relist.Values.Cast<object>().Last();
+                object log = Call(logType, null, "GetDataLogFromDevice", made);
+                Assert.Equal("Chiller Temps", logType.GetProperty("LogName").GetValue(log));
+                Assert.Equal(true, logType.GetProperty("Enabled").GetValue(log));
+                Assert.Equal(true, logType.GetProperty("StopWhenFull").GetValue(log));
+                Assert.EndsWith("dataLogs/2/", (string)made.GetType().GetProperty("Href").GetValue(made));
+            }
+            finally
+            {
+                manager.Dispose();
+                stub.Stop();
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
