@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using ControllerStub;
@@ -26,9 +25,6 @@ namespace TTU.Tests
 
         public ScWtuFixture()
         {
-            // The host's entry assembly names the run folder; under the test runner there is none.
-            typeof(Functions.Utilities.Utilities_Directory).GetField("m_StartupDirectory", BindingFlags.NonPublic | BindingFlags.Static)
-                .SetValue(null, AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
             string stubs = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs");
             Sc = new StubController(Path.Combine(stubs, "sc.xml"), StubControllerFixture.FreePort());
             Wtu = new StubController(Path.Combine(stubs, "wtu.xml"), StubControllerFixture.FreePort());

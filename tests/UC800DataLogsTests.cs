@@ -26,8 +26,6 @@ namespace TTU.Tests
         [Fact]
         public void UC800DataLogsBackUpAndRestoreThroughTheDevice()
         {
-            typeof(Functions.Utilities.Utilities_Directory).GetField("m_StartupDirectory", BindingFlags.NonPublic | BindingFlags.Static)
-                .SetValue(null, AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
             StubController stub = new StubController(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs", "uc800.xml"), StubControllerFixture.FreePort());
             stub.Start();
             TDeviceManager manager = new TDeviceManager();
