@@ -551,6 +551,20 @@ namespace TTU.Tests
             Assert.Equal("7", m_Stub.GetValue("/evox/var/chilledWaterSetpoint/"));
         }
 
+        [Fact]
+        public void ChillerStatusRoleFileKeepsTheKeywordsTheControllerKnows()
+        {
+            AppRole role = new AppRole { ServerAddress = m_Stub.Address };
+            Assert.Equal(TStatus.OK, role.ReadRoleDocument(AppRole.RoleType.Status, AppRole.DeviceType.Chiller, null, null));
+            Assert.Equal("Chiller Status", Assert.Single(role.RoleGroups).Name);
+            Assert.Equal("/evox/var/leavingWaterTemp/", role.GetUriForKey("leavingWaterTemp/"));
+            Assert.Equal(TStatus.OK, role.ReadRoleValues(null, null));
+            Assert.Equal(7.2, role.GetObjectValue("leavingWaterTemp/"));
+
+            // A role type with no local file reads nothing.
+            Assert.NotEqual(TStatus.OK, new AppRole { ServerAddress = m_Stub.Address }.ReadRoleDocument(AppRole.RoleType.CustomRole, AppRole.DeviceType.Chiller, null, null));
+        }
+
         /// <summary>A device as the device model gives it to the application classes.</summary>
         private class StandInDevice : TDevice
         {
