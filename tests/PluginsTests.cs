@@ -203,6 +203,19 @@ namespace TTU.Tests
             Assert.Equal("melremex:Unit/degC_v1", m_Stub.GetValue("/evox/config/dimensionality/temperature/unit/"));
         }
 
+        /// <summary>
+        /// On a UC600 that holds analog points, the new units go through the points: their active
+        /// priorities are read back to re-send any overridden slot.
+        /// </summary>
+        [Fact]
+        public void AUnitSystemChangeOnAControllerWithPointsSavesThePoints()
+        {
+            var device = (IUCDevice)m_Fixture.Connect(m_Fixture.Uc600);
+            var units = new Dictionary<OPSupport.Dimensionality, IUnit> { { OPSupport.Dimensionality.Temperature, new TUnit("melremex:Unit/degF_v1/") } };
+
+            Assert.True(device.SavePointWithNewUnits(new System.ComponentModel.BackgroundWorker(), null, units));
+        }
+
         [Fact]
         public void CancelPutsBackWhatWasLoaded()
         {

@@ -2004,7 +2004,7 @@ namespace OPSupport.App
             drProfile["SWPartNum"] = nSWPartNum;
 
             drProfile["FullHWPartNum"] = a_SVProfile.GetSmartValue("FullHWPartNum").GetValue();
-            drProfile["FullSWPartNum"] = a_SVProfile.GetSmartValue("FullHWPartNum").GetValue();
+            drProfile["FullSWPartNum"] = a_SVProfile.GetSmartValue("FullSWPartNum").GetValue();
 
 
             m_DeviceListDataSet.Tables[sProfileHeaderTable].Rows.Add(drProfile);

@@ -2056,7 +2056,7 @@ namespace Plugin_Settings_Base_Module_Config
         {
             cb_timeZone.DisplayMember = "value";
             cb_timeZone.ValueMember = "key";
-            cb_timeZone.DataSource = new BindingSource(((IUC600TimeConfig)m_Config.Time).GetTimeOffset(), null);
+            cb_timeZone.DataSource = new BindingSource(new List<KeyValuePair<string, string>>(((IUC600TimeConfig)m_Config.Time).GetTimeOffset()), null);
         }
         private void UC400ctlConfig_Click(object sender, EventArgs e)
         {
