@@ -1706,7 +1706,7 @@ namespace OPSupport.App
                     {
                         nBitValue = 0;
                     }
-                    nBitNumber = nBitNumber + Convert.ToInt32(Math.Pow(BITVALUE_SHIFTFACTOR * nBitValue, n));
+                    nBitNumber = nBitNumber + nBitValue * Convert.ToInt32(dr["BitDefValue"]);
                     n++;
 
                 nSum = nSum + Convert.ToInt32(dr["BitDefValue"]);
