@@ -30,53 +30,40 @@ namespace TTU.Tests
             string[] offline = null, online = null;
             string plugin = null;
             ToolStripItem pluginItem = null;
-            Exception error = null;
-            var thread = new Thread(() =>
+            UiThread.Run(() =>
             {
-                try
+                using (var form = new Form1())
                 {
-                    using (var form = new Form1())
+                    form.Show();
+                    // Forms another test left open are not this test's dialogs.
+                    Form[] before = Application.OpenForms.Cast<Form>().ToArray();
+                    offline = form.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Name).ToArray();
+                    // The address prompt gets the stand-in's address; a refusal message after it is closed.
+                    bool answered = false;
+                    var answer = new System.Windows.Forms.Timer { Interval = 100 };
+                    answer.Tick += delegate
                     {
-                        form.Show();
-                        // Forms another test left open are not this test's dialogs.
-                        Form[] before = Application.OpenForms.Cast<Form>().ToArray();
-                        offline = form.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Name).ToArray();
-                        // The address prompt gets the stand-in's address; a refusal message after it is closed.
-                        bool answered = false;
-                        var answer = new System.Windows.Forms.Timer { Interval = 100 };
-                        answer.Tick += delegate
+                        Form modal = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && !before.Contains(f));
+                        if (modal == null)
+                            return;
+                        if (answered)
                         {
-                            Form modal = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && !before.Contains(f));
-                            if (modal == null)
-                                return;
-                            if (answered)
-                            {
-                                modal.Close();
-                                return;
-                            }
-                            answered = true;
-                            modal.Controls.OfType<TextBox>().Single().Text = stub.Address;
-                            ((Button)modal.AcceptButton).PerformClick();
-                        };
-                        answer.Start();
-                        form.Menu_Click(Find(form.MainMenuStrip.Items, "mnuConnectMain"), EventArgs.Empty);
-                        answer.Stop();
-                        online = form.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Name).ToArray();
-                        plugin = ((ControllerPluginsInfo)Services.PluginManager.ControllerPluginsArray[0]).pluginName;
-                        pluginItem = Find(form.MainMenuStrip.Items, plugin);
-                        form.Close();
-                    }
+                            modal.Close();
+                            return;
+                        }
+                        answered = true;
+                        modal.Controls.OfType<TextBox>().Single().Text = stub.Address;
+                        ((Button)modal.AcceptButton).PerformClick();
+                    };
+                    answer.Start();
+                    form.Menu_Click(Find(form.MainMenuStrip.Items, "mnuConnectMain"), EventArgs.Empty);
+                    answer.Stop();
+                    online = form.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Name).ToArray();
+                    plugin = ((ControllerPluginsInfo)Services.PluginManager.ControllerPluginsArray[0]).pluginName;
+                    pluginItem = Find(form.MainMenuStrip.Items, plugin);
+                    form.Close();
                 }
-                catch (Exception ex)
-                {
-                    error = ex;
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            thread.Start();
-            Assert.True(thread.Join(60000), "the host did not finish");
-            Assert.Null(error);
+            }, TimeSpan.FromSeconds(60), "the host");
             Assert.DoesNotContain("mnuView", offline);
             Assert.Contains("mnuView", online);
             Assert.Contains("mnuUtilities", online);

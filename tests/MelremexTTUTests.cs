@@ -14,28 +14,42 @@ using IDevice = Melremex.TTU.Data.IDevice;
 namespace TTU.Tests
 {
     /// <summary>
-    /// A UC400-like and a UC600-like stand-in controller, each on a free 127.0.0.1 port, and the
-    /// device manager the host makes.
+    /// Stand-in controllers of the UC400, UC600, SC and WTU families, each on a free 127.0.0.1
+    /// port, and the device manager the host makes.
     /// </summary>
     public class DeviceManagerFixture : IDisposable
     {
         public StubController Uc400 { get; private set; }
         public StubController Uc600 { get; private set; }
+        public StubController Sc { get; private set; }
+        public StubController Wtu { get; private set; }
         public TDeviceManager Manager { get; private set; }
 
         public DeviceManagerFixture()
         {
-            string stubs = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs");
-            Uc400 = new StubController(Path.Combine(stubs, "uc400.xml"), StubControllerFixture.FreePort());
-            Uc600 = new StubController(Path.Combine(stubs, "uc600.xml"), StubControllerFixture.FreePort());
-            Uc400.Start();
-            Uc600.Start();
+            Uc400 = Start("uc400.xml");
+            Uc600 = Start("uc600.xml");
+            Sc = Start("sc.xml");
+            Wtu = Start("wtu.xml");
             Manager = new TDeviceManager();
+        }
+
+        private static StubController Start(string a_DataFile)
+        {
+            StubController stub = new StubController(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs", a_DataFile), StubControllerFixture.FreePort());
+            stub.Start();
+            return stub;
+        }
+
+        /// <summary>The device the manager makes for a stand-in, of whatever family it answers.</summary>
+        public IDevice Create(StubController a_Stub)
+        {
+            return Manager.Create(new ConnectionInfo("stand-in", ConnectionType.IP, a_Stub.Address));
         }
 
         public IPointDevice Connect(StubController a_Stub)
         {
-            return (IPointDevice)Manager.Create(new ConnectionInfo("stand-in", ConnectionType.IP, a_Stub.Address));
+            return (IPointDevice)Create(a_Stub);
         }
 
         public void Dispose()
@@ -43,6 +57,8 @@ namespace TTU.Tests
             Manager.Dispose();
             Uc400.Stop();
             Uc600.Stop();
+            Sc.Stop();
+            Wtu.Stop();
         }
     }
 

@@ -78,24 +78,14 @@ namespace TTU.Tests
         static DialogResult ShowModal(Func<DialogResult> a_Show, Action<System.Windows.Forms.Timer> a_Tick)
         {
             DialogResult result = DialogResult.None;
-            Exception error = null;
-            var thread = new Thread(() =>
+            UiThread.Run(() =>
             {
-                try
-                {
-                    var timer = new System.Windows.Forms.Timer { Interval = 200 };
-                    timer.Tick += delegate { a_Tick(timer); };
-                    timer.Start();
-                    result = a_Show();
-                    timer.Stop();
-                }
-                catch (Exception ex) { error = ex; }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            Assert.True(thread.Join(60000), "the dialog did not close");
-            if (error != null)
-                throw new Exception("UI thread failed", error);
+                var timer = new System.Windows.Forms.Timer { Interval = 200 };
+                timer.Tick += delegate { a_Tick(timer); };
+                timer.Start();
+                result = a_Show();
+                timer.Stop();
+            }, TimeSpan.FromSeconds(60), "the dialog");
             return result;
         }
 

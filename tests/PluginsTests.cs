@@ -44,54 +44,39 @@ namespace TTU.Tests
         /// </summary>
         private void OnScreen(Func<IPluginHost, IPlugin> a_Plugin, Func<Control, bool> a_Loaded, Action<IPlugin, Control, List<string>> a_Body)
         {
-            Exception error = null;
-            var thread = new Thread(() =>
+            UiThread.Run(() =>
             {
-                try
+                var host = new PluginHost();
+                IHostConfiguration config = host;
+                config.NewActiveDevice();
+                config.SetDevice(m_Fixture.Manager.Create(new ConnectionInfo("stand-in", ConnectionType.IP, m_Stub.Address)));
+                host.PrepareConnection(ConnectionType.Direct, "stand-in", m_Stub.Address);
+                IPlugin plugin = a_Plugin(host);
+                Control screen = plugin.CreateMainControl();
+                var boxes = new List<string>();
+                var answer = new System.Windows.Forms.Timer { Interval = 50 };
+                answer.Tick += delegate
                 {
-                    var host = new PluginHost();
-                    IHostConfiguration config = host;
-                    config.NewActiveDevice();
-                    config.SetDevice(m_Fixture.Manager.Create(new ConnectionInfo("stand-in", ConnectionType.IP, m_Stub.Address)));
-                    host.PrepareConnection(ConnectionType.Direct, "stand-in", m_Stub.Address);
-                    IPlugin plugin = a_Plugin(host);
-                    Control screen = plugin.CreateMainControl();
-                    var boxes = new List<string>();
-                    var answer = new System.Windows.Forms.Timer { Interval = 50 };
-                    answer.Tick += delegate
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is Functions.Utilities.Utilities_ProgressWindow)).ToList())
                     {
-                        foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is Functions.Utilities.Utilities_ProgressWindow)).ToList())
-                        {
-                            boxes.Add(box is SkinControls.TCustomMessagebox ? ((SkinControls.TCustomMessagebox)box).MessageText : box.Text);
-                            box.Close();
-                        }
-                    };
-                    answer.Start();
-                    using (var form = new Form { Width = 1200, Height = 950 })
-                    {
-                        form.Controls.Add(screen);
-                        form.Show();
-                        // Mono's WindowsFormsSynchronizationContext posts to one control made on the first UI
-                        // thread of the process: the screen's background workers report to this thread instead.
-                        typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, form);
-                        Until(() => a_Loaded(screen));
-                        a_Body(plugin, screen, boxes);
-                        form.Close();
+                        boxes.Add(box is SkinControls.TCustomMessagebox ? ((SkinControls.TCustomMessagebox)box).MessageText : box.Text);
+                        box.Close();
                     }
-                    answer.Stop();
-                }
-                catch (Exception ex)
+                };
+                answer.Start();
+                using (var form = new Form { Width = 1200, Height = 950 })
                 {
-                    error = ex;
+                    form.Controls.Add(screen);
+                    form.Show();
+                    // Mono's WindowsFormsSynchronizationContext posts to one control made on the first UI
+                    // thread of the process: the screen's background workers report to this thread instead.
+                    typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static)?.SetValue(null, form);
+                    Until(() => a_Loaded(screen));
+                    a_Body(plugin, screen, boxes);
+                    form.Close();
                 }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            thread.Start();
-            if (!thread.Join(TimeSpan.FromSeconds(120)))
-                throw new TimeoutException("the screen's thread did not finish");
-            if (error != null)
-                throw new Exception("UI thread failed", error);
+                answer.Stop();
+            }, TimeSpan.FromSeconds(120), "the screen's thread");
         }
 
         private static void Until(Func<bool> a_Done)

@@ -1,64 +1,28 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using ControllerStub;
 using Melremex.TTU.Data;
-using Melremex.TTU.TTUFramework;
 using OPSupport;
 using Xunit;
 using IDevice = Melremex.TTU.Data.IDevice;
 
 namespace TTU.Tests
 {
-    /// <summary>
-    /// An SC-family and a WTU-family stand-in controller, each on a free 127.0.0.1 port, and the
-    /// device manager the host makes.
-    /// </summary>
-    public class ScWtuFixture : IDisposable
-    {
-        public StubController Sc { get; private set; }
-        public StubController Wtu { get; private set; }
-        public TDeviceManager Manager { get; private set; }
-
-        public ScWtuFixture()
-        {
-            string stubs = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs");
-            Sc = new StubController(Path.Combine(stubs, "sc.xml"), StubControllerFixture.FreePort());
-            Wtu = new StubController(Path.Combine(stubs, "wtu.xml"), StubControllerFixture.FreePort());
-            Sc.Start();
-            Wtu.Start();
-            Manager = new TDeviceManager();
-        }
-
-        public IDevice Connect(StubController a_Stub)
-        {
-            return Manager.Create(new ConnectionInfo("stand-in", ConnectionType.IP, a_Stub.Address));
-        }
-
-        public void Dispose()
-        {
-            Manager.Dispose();
-            Sc.Stop();
-            Wtu.Stop();
-        }
-    }
-
     [Collection("TMetadata")]
-    public class ScWtuTests : IClassFixture<ScWtuFixture>
+    public class ScWtuTests : IClassFixture<DeviceManagerFixture>
     {
-        private readonly ScWtuFixture m_Fixture;
+        private readonly DeviceManagerFixture m_Fixture;
 
-        public ScWtuTests(ScWtuFixture a_Fixture)
+        public ScWtuTests(DeviceManagerFixture a_Fixture)
         {
             m_Fixture = a_Fixture;
         }
 
         private ISCDevice ConnectSc()
         {
-            return Assert.IsAssignableFrom<ISCDevice>(m_Fixture.Connect(m_Fixture.Sc));
+            return Assert.IsAssignableFrom<ISCDevice>(m_Fixture.Create(m_Fixture.Sc));
         }
 
         [Fact]
@@ -153,7 +117,7 @@ namespace TTU.Tests
         [Fact]
         public void WtuIsCreatedWithItsFirmwareVersions()
         {
-            IDevice wtu = m_Fixture.Connect(m_Fixture.Wtu);
+            IDevice wtu = m_Fixture.Create(m_Fixture.Wtu);
             Assert.Equal(DeviceType.WTU, wtu.DeviceType);
             Assert.Equal("1.20.0034 (release)", wtu.About.ProductVersion.Value);
 

@@ -25,25 +25,15 @@ namespace TTU.Tests
         /// </summary>
         static void OnForm(Action<Form> body)
         {
-            Exception error = null;
-            var t = new Thread(() =>
+            UiThread.Run(() =>
             {
-                try
+                using (var form = new Form { Width = 600, Height = 500 })
                 {
-                    using (var form = new Form { Width = 600, Height = 500 })
-                    {
-                        form.Show();
-                        body(form);
-                        form.Close();
-                    }
+                    form.Show();
+                    body(form);
+                    form.Close();
                 }
-                catch (Exception ex) { error = ex; }
-            });
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-            t.Join();
-            if (error != null)
-                throw new Exception("UI thread failed", error);
+            }, Timeout.InfiniteTimeSpan, "the form");
         }
 
         /// <summary>
