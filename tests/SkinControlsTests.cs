@@ -126,7 +126,7 @@ namespace TTU.Tests
                 var doc = new XmlDocument();
                 doc.LoadXml(TreeXml);
                 var controllers = new List<DeviceTreeDeviceSC>();
-                var dev = BuildTree(tree, doc, new[] { new[] { "Bravo", "alpha", "Charlie" }, new[] { "Delta" } }, controllers);
+                var dev = BuildTree(tree, doc, new[] { new[] { "Alpha9", "alpha", "ALPHA10" }, new[] { "Delta" } }, controllers);
                 tree.expandAll();
                 Application.DoEvents();
 
@@ -144,7 +144,7 @@ namespace TTU.Tests
                 Assert.True(header.Visible);
                 Assert.True(controllers[0].isVisible());
                 Assert.False(controllers[1].isVisible());
-                Assert.True(dev["Bravo"].isVisible());
+                Assert.True(dev["Alpha9"].isVisible());
                 Assert.False(dev["alpha"].isVisible());
                 Assert.False(dev["Delta"].isVisible());
 
@@ -155,15 +155,15 @@ namespace TTU.Tests
                 Assert.False(controllers[0].isVisible());
                 Assert.True(controllers[1].isVisible());
                 Assert.True(dev["Delta"].isVisible());
-                Assert.False(dev["Bravo"].isVisible());
+                Assert.False(dev["Alpha9"].isVisible());
 
-                // Clicking the sort header orders the devices by name, then reverses them.
+                // Clicking the sort header orders the devices by name, digit runs by value, then reverses them.
                 Func<string, int> pos = n => dev[n].Parent.Controls.GetChildIndex(dev[n]);
                 Raise(header, "OnClick", EventArgs.Empty);
                 Assert.Equal(DeviceTreeSortMode.Ascending, header.SortMode);
-                Assert.True(pos("alpha") < pos("Bravo") && pos("Bravo") < pos("Charlie"));
+                Assert.True(pos("alpha") < pos("Alpha9") && pos("Alpha9") < pos("ALPHA10"));
                 Raise(header, "OnClick", EventArgs.Empty);
-                Assert.True(pos("Charlie") < pos("Bravo") && pos("Bravo") < pos("alpha"));
+                Assert.True(pos("ALPHA10") < pos("Alpha9") && pos("Alpha9") < pos("alpha"));
 
                 // Back to all rows; clicking a device row raises DeviceSelected with its XML.
                 tree.filterDeviceTree(DeviceTreeFilterType.All, "");
@@ -174,11 +174,11 @@ namespace TTU.Tests
                 IDeviceTreeNode selected = null;
                 DeviceTreeClickEventArgs args = null;
                 tree.DeviceSelected += (s, e) => { selected = s; args = e; };
-                Raise(Find<DeviceTreeDisplayRow>(dev["Charlie"]).displayRowIcon, "OnClick", EventArgs.Empty);
-                Assert.Same(dev["Charlie"], selected);
+                Raise(Find<DeviceTreeDisplayRow>(dev["ALPHA10"]).displayRowIcon, "OnClick", EventArgs.Empty);
+                Assert.Same(dev["ALPHA10"], selected);
                 Assert.Equal(DeviceTreeDisplayClickType.Select, args.ClickSourceType);
-                Assert.Same(dev["Charlie"].DeviceTreeNodeXml, args.NodeXml);
-                Assert.True(dev["Charlie"].isSelected());
+                Assert.Same(dev["ALPHA10"].DeviceTreeNodeXml, args.NodeXml);
+                Assert.True(dev["ALPHA10"].isSelected());
             });
         }
 

@@ -45,9 +45,14 @@ namespace SkinControls
 
         public int Compare(string x, string y)
         {
-            // shlwapi.dll exists only on Windows; elsewhere names compare ordinally, ignoring case.
+            // shlwapi.dll exists only on Windows; elsewhere digit runs are padded to one width, so
+            // that they compare by value, and the names compare ignoring case.
             try { return StrCmpLogicalW(x, y); }
-            catch (DllNotFoundException) { return string.Compare(x, y, StringComparison.OrdinalIgnoreCase); }
+            catch (DllNotFoundException)
+            {
+                Func<string, string> pad = s => System.Text.RegularExpressions.Regex.Replace(s, @"\d+", m => m.Value.PadLeft(20, '0'));
+                return string.Compare(pad(x), pad(y), StringComparison.OrdinalIgnoreCase);
+            }
         }
     }
 }
