@@ -300,6 +300,75 @@ namespace TTU.Tests
             });
         }
 
+        static StackedDataGridTable PointTable(string name, params string[] points)
+        {
+            var table = new DataTable();
+            table.Columns.Add("Name");
+            foreach (string p in points)
+                table.Rows.Add(p);
+            return new StackedDataGridTable { DataTable = table, DataTableName = name };
+        }
+
+        static string Names(DataGridView section)
+        {
+            return string.Join(",", section.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).Select(r => r.Cells[0].Value));
+        }
+
+        [Fact]
+        public void StackedDataGridShowsCellTextAndSortsEverySectionByItsHeader()
+        {
+            OnForm(form =>
+            {
+                // A sort asked for before the grid is shown is applied to every section when it loads.
+                var grid = new StackedDataGridView { Size = new Size(500, 300) };
+                grid.sort(0, System.ComponentModel.ListSortDirection.Descending);
+                grid.Columns.Add(new StackedDataGridColumn { ColumnHeading = "Name", BoundColumn = "Name" });
+                grid.Tables.Add(PointTable("Points", "Flow", "Temp", "Alarm"));
+                grid.Tables.Add(PointTable("Others", "b", "c", "a"));
+                form.Controls.Add(grid);
+                Application.DoEvents();
+                Assert.Equal("Temp,Flow,Alarm", Names(grid.DataGrids[0]));
+                Assert.Equal("c,b,a", Names(grid.DataGrids[1]));
+
+                // A click on the header's column turns every section ascending.
+                Raise(grid.HeaderGrid, "OnColumnHeaderMouseClick", new DataGridViewCellMouseEventArgs(0, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)));
+                Assert.Equal("Alarm,Flow,Temp", Names(grid.DataGrids[0]));
+                Assert.Equal("a,b,c", Names(grid.DataGrids[1]));
+
+                // The first cell paints its text (black) inside the cell padding.
+                DataGridView points = grid.DataGrids[0];
+                Rectangle cell = points.GetCellDisplayRectangle(0, 0, false);
+                using (var bmp = new Bitmap(points.Width, points.Height))
+                {
+                    points.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+                    Assert.Contains(Enumerable.Range(cell.Left, cell.Width), x => Enumerable.Range(cell.Top, cell.Height).Any(y => bmp.GetPixel(x, y).R < 100));
+                }
+            });
+        }
+
+        [Fact]
+        public void StackedDataGridRemovedTableLeavesTheScreen()
+        {
+            OnForm(form =>
+            {
+                var grid = new StackedDataGridView { Size = new Size(500, 300) };
+                form.Controls.Add(grid);
+                grid.Columns.Add(new StackedDataGridColumn { ColumnHeading = "Name", BoundColumn = "Name" });
+                var others = PointTable("Others", "a");
+                grid.Tables.Add(PointTable("Points", "Flow"));
+                grid.Tables.Add(others);
+                Application.DoEvents();
+                Control section = grid.DataGrids[1].Parent, sections = section.Parent;
+
+                // Its section leaves the screen and its grid the list; the other table stays.
+                grid.Tables.Remove(others);
+                Application.DoEvents();
+                Assert.False(sections.Controls.Contains(section));
+                Assert.Single(sections.Controls);
+                Assert.Equal("Flow", Names(grid.DataGrids.Single()));
+            });
+        }
+
         /// <summary>
         /// Shows the box modally over the owner, as TMessageBox does; once painted, looks at it and clicks a button.
         /// </summary>

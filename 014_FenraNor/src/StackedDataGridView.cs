@@ -197,7 +197,7 @@ namespace FenraNor
 
                 flowLayoutPanel1.Resize += flowLayoutPanel1_Resize;
                 dataGridViewHeaders.ColumnWidthChanged += dataGridViewHeaders_ColumnWidthChanged;
-                dataGridViewHeaders.Sorted += dataGridViewHeaders_Sorted;
+                dataGridViewHeaders.ColumnHeaderMouseClick += dataGridViewHeaders_Sorted;
                 dataGridViewHeaders.MouseDown += dataGridViewHeaders_MouseDown;
                 dataGridViewHeaders.MouseMove += dataGridViewHeaders_MouseMove;
                 dataGridViewHeaders.MouseUp += dataGridViewHeaders_MouseUp;
@@ -226,6 +226,7 @@ namespace FenraNor
             if (sortColIdx != -1 && sortColIdx < dataGridViewHeaders.Columns.Count)
             {
                 dataGridViewHeaders.Sort(dataGridViewHeaders.Columns[sortColIdx], sortColDirection);
+                dataGridViewHeaders_Sorted(this, e);
             }
         }
 
@@ -571,6 +572,9 @@ namespace FenraNor
             dgw.DefaultCellStyle = getDefaultCellStyle();
             dgw.AlternatingRowsDefaultCellStyle = getAlternatingRowsDefaultCellStyle();
             dgw.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.AllCellsExceptHeaders;
+            // Mono sizes rows without the cell padding, leaving no room for the text; the template
+            // row holds it (under .NET the row sizing replaces this height).
+            dgw.RowTemplate.Height += dgw.DefaultCellStyle.Padding.Vertical;
 
             dgw.MultiSelect = false;
             dgw.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
@@ -674,16 +678,18 @@ namespace FenraNor
                     if (!Tables.Contains(existingTables[i]))
                     {
                         StackedDataGridTable t = existingTables[i];
-                        // The loop breaks right after Remove because changing Controls during a
-                        // foreach over it would break the enumeration.
-                        foreach (Control c in flowLayoutPanel1.Controls)
+                        // The loop breaks right after Remove because changing dataGrids during a
+                        // foreach over it would break the enumeration. Disposing the grid's section
+                        // takes it out of the flow panel; only removed, Mono would still paint it
+                        // without a parent.
+                        foreach (DataGridView c in dataGrids)
                         {
-                            if (c is DataGridView)
-                                if (((DataGridView)c).DataSource == t.DataTable)
-                                {
-                                    flowLayoutPanel1.Controls.Remove(c);
-                                    break;
-                                }
+                            if (c.DataSource == t.DataTable)
+                            {
+                                c.Parent.Dispose();
+                                dataGrids.Remove(c);
+                                break;
+                            }
                         }
                         existingTables.Remove(t);
                     }
@@ -772,10 +778,13 @@ namespace FenraNor
         /// <summary>
         /// Applies the header's sort to every section that has rows. Grids with no rows are
         /// skipped. The direction is kept in sortOrder for RetainSortOrder, and the column index is
-        /// kept in sortColIdx.
+        /// kept in sortColIdx. Called after a header click and at Load, not from the header's
+        /// Sorted event, which Mono does not raise for a grid without rows.
         /// </summary>
         private void dataGridViewHeaders_Sorted(object sender, EventArgs e)
         {
+            if (dataGridViewHeaders.SortedColumn == null)
+                return;
 
             for (int i = 0; i < dataGrids.Count; i++)
             {
