@@ -205,6 +205,35 @@ namespace TTU.Tests
         }
 
         [Fact]
+        public void BinaryControllerTakesAWriteAndAnswersTheNextRead()
+        {
+            StubController stub = new StubController(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs", "uc600.xml"), StubControllerFixture.FreePort()) { Binary = true };
+            stub.Start();
+            try
+            {
+                TSmartValue lobby;
+                bool binary;
+                Assert.Equal(TStatus.eOK, ((IMelremexObix)m_Fixture.Link).AddDevice(new TEvoxURI("http://" + stub.Address + "/evox/"), out lobby, out binary));
+                Assert.True(binary);
+                TSmartData write = TSmartDataFactory.CreateSmartData();
+                write.InstanceURI = new TEvoxURI("http://" + stub.Address);
+                write.AddSmartValue("/evox/point/av/1/value/", Value("real", 23.5));
+                Assert.Equal(TStatus.eOK, Run(TCommand.CommandType.CT_WRITE, write));
+                Assert.Equal("23.5", stub.GetValue("/evox/point/av/1/value/"));
+
+                TSmartData read = TSmartDataFactory.CreateSmartData();
+                read.InstanceURI = write.InstanceURI;
+                read.AddSmartValue("/evox/about/productName/", null);
+                Assert.Equal(TStatus.eOK, Run(TCommand.CommandType.CT_READ, read));
+                Assert.Equal(stub.GetValue("/evox/about/productName/"), read.GetSmartValue("/evox/about/productName/").GetValue());
+            }
+            finally
+            {
+                stub.Stop();
+            }
+        }
+
+        [Fact]
         public void FileWrittenToTheControllerReadsBack()
         {
             byte[] content = Encoding.ASCII.GetBytes("program body");

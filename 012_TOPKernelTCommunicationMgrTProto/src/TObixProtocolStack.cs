@@ -389,11 +389,6 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
 
                     retStatus = TStatus.Good;
                     request.Method = "PUT";
-                    Stream writer = request.GetRequestStream();
-                    retStatus = TObixServices.EncodeWriteRequest(writer, a_svToWrite, isBinary);
-                    // The headers are set after the body has been encoded into the request stream.
-                    // This relies on GetRequestStream not yet having sent the headers, which holds
-                    // for buffered requests.
                     if (isBinary == true)
                     {
                         request.ContentType = "application/x-evox-binary";
@@ -403,6 +398,8 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
                     {
                         request.ContentType = "text/xml";
                     }
+                    Stream writer = request.GetRequestStream();
+                    retStatus = TObixServices.EncodeWriteRequest(writer, a_svToWrite, isBinary);
                     writer.Close();
 
                     // When encoding fails the request is never sent, and the encoder status is
@@ -612,6 +609,15 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
 
                     status = TStatus.Good;
                     request.Method = "POST";
+                    if (isBinary == true)
+                    {
+                        request.ContentType = "application/x-evox-binary";
+                        request.Accept = "application/x-evox-binary";
+                    }
+                    else
+                    {
+                        request.ContentType = "text/xml";
+                    }
                     Stream requestStream = request.GetRequestStream();
 
                     // The encoder creates the header parser and hands it back. The same instance
@@ -631,16 +637,6 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
                     }
                     finally
                     {
-
-                        if (isBinary == true)
-                        {
-                            request.ContentType = "application/x-evox-binary";
-                            request.Accept = "application/x-evox-binary";
-                        }
-                        else
-                        {
-                            request.ContentType = "text/xml";
-                        }
                         requestStream.Close();
                     }
 
@@ -738,6 +734,15 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
 
                     status = TStatus.Good;
                     request.Method = "POST";
+                    if (isBinary == true)
+                    {
+                        request.ContentType = "application/x-evox-binary";
+                        request.Accept = "application/x-evox-binary";
+                    }
+                    else
+                    {
+                        request.ContentType = "text/xml";
+                    }
                     Stream requestStream = request.GetRequestStream();
 
                     TObixBatchEncoderDecoder m_BatchHeaderParser = null;
@@ -753,15 +758,6 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
                         status = TObixServices.EncodeBatchWriteRequest(requestStream, a_smartData,
                                     a_Lobby.LobbyServerRoot,
                                     ref m_BatchHeaderParser, a_noEcho, isBinary);
-                    }
-                    if (isBinary == true)
-                    {
-                        request.ContentType = "application/x-evox-binary";
-                        request.Accept = "application/x-evox-binary";
-                    }
-                    else
-                    {
-                        request.ContentType = "text/xml";
                     }
                     requestStream.Close();
 
@@ -851,11 +847,9 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
 
                     status = TStatus.Good;
                     request.Method = "POST";
-                    Stream writer = request.GetRequestStream();
                     // With a null input the POST body is empty and no content type is set.
                     if (a_SVIn != null)
                     {
-                        status = TObixServices.EncodeWriteRequestForPost(writer, a_SVIn, isBinary);
                         if (isBinary == true)
                         {
                             request.ContentType = "application/x-evox-binary";
@@ -865,6 +859,11 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
                         {
                             request.ContentType = "text/xml";
                         }
+                    }
+                    Stream writer = request.GetRequestStream();
+                    if (a_SVIn != null)
+                    {
+                        status = TObixServices.EncodeWriteRequestForPost(writer, a_SVIn, isBinary);
                     }
                     writer.Close();
 
