@@ -340,7 +340,8 @@ namespace TTU.Tests
             AppEvent events = new AppEvent { ServerAddress = m_Stub.Address };
             TSmartData logs = null;
             Assert.True(events.GetEventLogList(ref logs));
-            Assert.Equal("Controller Events", logs.GetSmartValue("evox/eventLog/eventLog/1").GetSmartValue("name").GetValue());
+            Assert.Equal("Controller Events", logs.GetSmartValue("/evox/eventLog/eventLog/1").GetSmartValue("name").GetValue());
+            Assert.Equal("Alarm Events", logs.GetSmartValue("/evox/eventLog/eventLog/2").GetSmartValue("name").GetValue());
 
             TSmartValue buffer = null;
             Assert.True(events.GetEventLogBuffer("/evox/eventLog/eventLog/1/", ref buffer));

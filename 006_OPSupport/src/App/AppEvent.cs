@@ -21,9 +21,8 @@ namespace OPSupport.App
         {
             bool SmartValue = false;
             TSmartValue ListSmartVaue = null;
-            // This path has no leading slash, unlike the "/evox/..." paths elsewhere. Each
-            // instance value is appended straight onto it.
-            string EventListUri = "evox/eventLog/eventLog/";
+            // Each instance value is appended straight onto this path.
+            string EventListUri = "/evox/eventLog/eventLog/";
             SmartValue = ExecuteEventRead(EventListUri, ref ListSmartVaue);
             if (SmartValue)
             {
