@@ -177,6 +177,7 @@ namespace TTU.Tests
             string[] lines = ReadShared(logger.DataLogName);
             string[] uris = lines[1].Split(','), properties = lines[2].Split(','), values = lines[3].Split(',');
             Assert.True(uris.Length > 1);
+            Assert.Contains(uris, u => u.StartsWith("/evox/point/ai/", StringComparison.Ordinal));
             for (int i = 1; i < uris.Length; i++)
             {
                 Assert.Equal(double.Parse(m_Fixture.Uc600.GetValue(uris[i] + properties[i] + "/"), CultureInfo.InvariantCulture), double.Parse(values[i]));

@@ -83,13 +83,12 @@ namespace Melremex.TTU.Data
         All,
 
         /// <summary>
-        /// Display data, command, feedback, mixed analog input, terminating, differential
-        /// pressure, interlock and UC600 output point types
+        /// Display data, command, feedback, terminating, differential pressure, interlock and
+        /// UC600 output point types
         /// </summary>
         DisplayData,
         Command,
         Feedback,
-        MixedAnalogInput,
         TERMINATING,
         PT_DIFFP,
         Interlock,
@@ -109,6 +108,7 @@ namespace Melremex.TTU.Data
         BV = Binary_Variable, BinaryValue = Binary_Variable, BinaryVariable = Binary_Variable, POINT_BINARYVARIABLE = Binary_Variable,
         MI = MultiState_Input, MULTISTATE_INPUT = MultiState_Input, MultiStateInput = MultiState_Input, MultistateInput = MultiState_Input,
         multistateInput = MultiState_Input, EnumeratedInput = MultiState_Input, Multistate = MultiState_Input, PT_MI = MultiState_Input, MPR = MultiState_Input,
+        MixedAnalogInput = MultiState_Input,
         MO = MultiState_Output, MULTISTATE_OUTPUT = MultiState_Output, MultiStateOutput = MultiState_Output, MultistateOutput = MultiState_Output,
         multistateOutput = MultiState_Output, EnumeratedOutput = MultiState_Output, eMulti_State_Output = MultiState_Output, MOC = MultiState_Output,
         MV = MultiState_Variable, MULTISTATE_VALUE = MultiState_Variable, MultiStateValue = MultiState_Variable, MultistateValue = MultiState_Variable,
