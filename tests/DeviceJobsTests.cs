@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using ControllerStub;
 using Melremex.TTU.Data;
 using OPSupport;
+using OPSupport.App;
 using TOPBase;
 using Xunit;
 using IDevice = Melremex.TTU.Data.IDevice;
@@ -249,6 +250,14 @@ namespace TTU.Tests
             Assert.Equal("true", m_Fixture.Uc600.GetValue("/evox/tgp/paused/"));
             device.TGP.ResumeRuntime();
             Assert.Equal("false", m_Fixture.Uc600.GetValue("/evox/tgp/paused/"));
+        }
+
+        [Fact]
+        public void UsersAreReadThroughTheDevice()
+        {
+            AppSecurity security = ((IUC600Device)Device).m_appSecurity;
+            Assert.Equal(TStatus.OK, security.GetUsersListFromDevice());
+            Assert.Equal(1, security.m_AdminUsersList.PropertyCount);
         }
 
         [Fact]
