@@ -745,7 +745,7 @@ namespace Melremex.TTU.Data
         }
         public AppSecurity m_appSecurity
         {
-            get { return appSecurity ?? (appSecurity = new AppSecurity()); }
+            get { return appSecurity ?? (appSecurity = new AppSecurity { ServerAddress = ConnectionInfo.Address }); }
         }
 
         /// <summary>
