@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using ControllerStub;
 using Melremex.TTU.Data;
 using OPSupport;
+using OPSupport.App;
 using TOPBase;
 using Xunit;
 using IDevice = Melremex.TTU.Data.IDevice;
@@ -177,6 +178,7 @@ namespace TTU.Tests
             string[] lines = ReadShared(logger.DataLogName);
             string[] uris = lines[1].Split(','), properties = lines[2].Split(','), values = lines[3].Split(',');
             Assert.True(uris.Length > 1);
+            Assert.Contains(uris, u => u.StartsWith("/evox/point/ai/", StringComparison.Ordinal));
             for (int i = 1; i < uris.Length; i++)
             {
                 Assert.Equal(double.Parse(m_Fixture.Uc600.GetValue(uris[i] + properties[i] + "/"), CultureInfo.InvariantCulture), double.Parse(values[i]));
@@ -248,6 +250,14 @@ namespace TTU.Tests
             Assert.Equal("true", m_Fixture.Uc600.GetValue("/evox/tgp/paused/"));
             device.TGP.ResumeRuntime();
             Assert.Equal("false", m_Fixture.Uc600.GetValue("/evox/tgp/paused/"));
+        }
+
+        [Fact]
+        public void UsersAreReadThroughTheDevice()
+        {
+            AppSecurity security = ((IUC600Device)Device).m_appSecurity;
+            Assert.Equal(TStatus.OK, security.GetUsersListFromDevice());
+            Assert.Equal(1, security.m_AdminUsersList.PropertyCount);
         }
 
         [Fact]
