@@ -42,15 +42,15 @@ namespace TTU.Tests
         /// The host connected to the stand-in, the plug-in's screen on a shown form, loaded; modal
         /// boxes are answered (closed) and their texts kept in boxes.
         /// </summary>
-        private void OnScreen(Func<IPluginHost, IPlugin> a_Plugin, Func<Control, bool> a_Loaded, Action<IPlugin, Control, List<string>> a_Body)
+        private void OnScreen(StubController a_Stub, Func<IPluginHost, IPlugin> a_Plugin, Func<Control, bool> a_Loaded, Action<IPlugin, Control, List<string>> a_Body)
         {
             UiThread.Run(() =>
             {
                 var host = new PluginHost();
                 IHostConfiguration config = host;
                 config.NewActiveDevice();
-                config.SetDevice(m_Fixture.Manager.Create(new ConnectionInfo("stand-in", ConnectionType.IP, m_Stub.Address)));
-                host.PrepareConnection(ConnectionType.Direct, "stand-in", m_Stub.Address);
+                config.SetDevice(m_Fixture.Manager.Create(new ConnectionInfo("stand-in", ConnectionType.IP, a_Stub.Address)));
+                host.PrepareConnection(ConnectionType.Direct, "stand-in", a_Stub.Address);
                 IPlugin plugin = a_Plugin(host);
                 Control screen = plugin.CreateMainControl();
                 var boxes = new List<string>();
@@ -97,7 +97,27 @@ namespace TTU.Tests
 
         private void OnSettings(Action<IPlugin, Control, List<string>> a_Body)
         {
-            OnScreen(h => new PluginUC400BaseModuleConfig(h), s => Find<TextBox>(s, "txtUnitName").Enabled && Find<TextBox>(s, "txtUnitName").Text.Length > 0, a_Body);
+            OnSettings(m_Stub, a_Body);
+        }
+
+        private void OnSettings(StubController a_Stub, Action<IPlugin, Control, List<string>> a_Body)
+        {
+            OnScreen(a_Stub, h => new PluginUC400BaseModuleConfig(h), s => Find<TextBox>(s, "txtUnitName").Enabled && Find<TextBox>(s, "txtUnitName").Text.Length > 0, a_Body);
+        }
+
+        /// <summary>The settings screen on a UC600 stand-in of the test's own.</summary>
+        private void OnUc600Settings(Action<StubController, IPlugin, Control, List<string>> a_Body)
+        {
+            var uc600 = new StubController(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs", "uc600.xml"), StubControllerFixture.FreePort());
+            uc600.Start();
+            try
+            {
+                OnSettings(uc600, (plugin, screen, boxes) => a_Body(uc600, plugin, screen, boxes));
+            }
+            finally
+            {
+                uc600.Stop();
+            }
         }
 
         [Fact]
@@ -201,6 +221,32 @@ namespace TTU.Tests
             Assert.True(device.SavePointWithNewUnits(new System.ComponentModel.BackgroundWorker(), null, units));
         }
 
+        /// <summary>
+        /// The zone list holds the controller's zones, each under its offset; the chosen zone is
+        /// written with its offset and shown again after the screen reloads, and a later edit
+        /// still saves.
+        /// </summary>
+        [Fact]
+        public void AChosenUC600TimeZoneIsWrittenAndShownAfterTheReload()
+        {
+            OnUc600Settings((stub, plugin, screen, boxes) =>
+            {
+                ComboBox zones = Find<ComboBox>(screen, "cb_timeZone");
+                Assert.Equal(75, zones.Items.Count);
+                zones.SelectedValue = "PARIS,60";
+
+                Assert.True(plugin.DoAction(screen, ActionTypes.SAVE, null));
+                Assert.Equal("PARIS", stub.GetValue("/evox/config/time/1/timeZone/"));
+                Assert.Equal("60", stub.GetValue("/evox/config/time/1/tzOffset/"));
+                Assert.Equal("s100514", zones.Text);
+                Assert.Empty(boxes);
+
+                Find<TextBox>(screen, "txtUnitName").Text = "AHU-3";
+                Assert.True(plugin.DoAction(screen, ActionTypes.SAVE, null));
+                Assert.Equal("AHU-3", stub.GetValue("/evox/config/bacnet_global/name/"));
+            });
+        }
+
         [Fact]
         public void CancelPutsBackWhatWasLoaded()
         {
@@ -230,7 +276,7 @@ namespace TTU.Tests
         private void OnBasControl(Action<IPlugin, Control, List<string>> a_Body)
         {
             m_Stub.Files["equipment.role"] = Encoding.UTF8.GetBytes(Roles);
-            OnScreen(h => new PluginBaseNewPlugin(h), s => Find<Label>(s, "lblUnitName").Text.Length > 0, a_Body);
+            OnScreen(m_Stub, h => new PluginBaseNewPlugin(h), s => Find<Label>(s, "lblUnitName").Text.Length > 0, a_Body);
         }
 
         private static IEnumerable<Control> All(Control a_Parent)
