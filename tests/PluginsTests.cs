@@ -222,6 +222,24 @@ namespace TTU.Tests
         }
 
         /// <summary>
+        /// The screen shows the UC600's own clock (read from the device, in the device's zone),
+        /// and a rename writes that clock back unchanged.
+        /// </summary>
+        [Fact]
+        public void RenamingAUC600KeepsItsClock()
+        {
+            OnUc600Settings((stub, plugin, screen, boxes) =>
+            {
+                Assert.Equal(new DateTime(2024, 1, 15), Find<DateTimePicker>(screen, "dtServerDate").Value.Date);
+                Find<TextBox>(screen, "txtUnitName").Text = "AHU-2";
+
+                Assert.True(plugin.DoAction(screen, ActionTypes.SAVE, null));
+                Assert.Equal("AHU-2", stub.GetValue("/evox/config/bacnet_global/name/"));
+                Assert.Equal(DateTimeOffset.Parse("2024-01-15T10:00:00-05:00"), DateTimeOffset.Parse(stub.GetValue("/evox/config/time/1/currentTime/")));
+            });
+        }
+
+        /// <summary>
         /// The zone list holds the controller's zones, each under its offset; the chosen zone is
         /// written with its offset and shown again after the screen reloads, and a later edit
         /// still saves.

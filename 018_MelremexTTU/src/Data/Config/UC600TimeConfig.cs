@@ -457,7 +457,7 @@ namespace Melremex.TTU.Data.Config
 
         public DateTime GetTimeZoneTime()
         {
-            DateTime deviceTime = GetCurrentTime();
+            DateTime deviceTime = CurrentTime;
             // A time that is not marked UTC is treated as the PC's local time and converted to the
             // device zone. A UTC time is converted directly.
             if (deviceTime.Kind != DateTimeKind.Utc)
