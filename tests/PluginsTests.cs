@@ -222,6 +222,28 @@ namespace TTU.Tests
         }
 
         /// <summary>
+        /// The box is left as a user leaves it (Leave, then Validating): the screen's own range check
+        /// refuses the id with its warning and puts back the current one.
+        /// </summary>
+        [Fact]
+        public void ADeviceIdOutOfRangeIsRefusedWithTheWarning()
+        {
+            OnSettings((plugin, screen, boxes) =>
+            {
+                TextBox deviceId = Find<TextBox>(screen, "deviceIDValue");
+                deviceId.Text = "5000000";
+                deviceId.GetType().GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(deviceId, new object[] { EventArgs.Empty });
+                deviceId.GetType().GetMethod("OnValidating", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(deviceId, new object[] { new System.ComponentModel.CancelEventArgs() });
+                Until(() => boxes.Count > 0);
+
+                Assert.Equal(new[] { "s100051" }, boxes);
+                Assert.Equal("12", deviceId.Text);
+                plugin.DoAction(screen, ActionTypes.SAVE, null);
+            });
+            Assert.Equal("12", m_Stub.GetValue("/evox/config/bacnet_global/deviceId/"));
+        }
+
+        /// <summary>
         /// The screen shows the UC600's own clock (read from the device, in the device's zone),
         /// and a rename writes that clock back unchanged.
         /// </summary>

@@ -7,8 +7,7 @@ namespace SkinControls.TextBox
 {
     /// <summary>
     /// Text box that takes only a number: digits, a leading '-' when AllowNegative, and up to
-    /// MaxDecimalPlaces decimals, with at most MaxWholeDigits digits before the point. On leaving,
-    /// a value outside RangeMin..RangeMax is set to the nearer limit.
+    /// MaxDecimalPlaces decimals, with at most MaxWholeDigits digits before the point.
     /// </summary>
     public class NumericTextBox : System.Windows.Forms.TextBox
     {
@@ -45,14 +44,6 @@ namespace SkinControls.TextBox
                     if (!char.IsDigit(c))
                         return false;
             return true;
-        }
-
-        protected override void OnLeave(EventArgs e)
-        {
-            double value;
-            if (RangeMax > RangeMin && double.TryParse(Text, out value) && (value < RangeMin || value > RangeMax))
-                Text = Math.Max(RangeMin, Math.Min(RangeMax, value)).ToString();
-            base.OnLeave(e);
         }
     }
 }
