@@ -244,6 +244,22 @@ namespace TTU.Tests
         }
 
         /// <summary>
+        /// On a UC400 that holds points, the new units go through its points, whose hardware
+        /// references are read from every point list first.
+        /// </summary>
+        [Fact]
+        public void AUnitSystemChangeOnAUC400WithPointsSaves()
+        {
+            OnSettings((plugin, screen, boxes) =>
+            {
+                Find<RadioButton>(screen, "SIRadioButton").PerformClick();
+
+                Assert.True(plugin.DoAction(screen, ActionTypes.SAVE, null));
+            });
+            Assert.Equal("melremex:Unit/degC_v1", m_Stub.GetValue("/evox/config/dimensionality/temperature/unit/"));
+        }
+
+        /// <summary>
         /// The screen shows the UC600's own clock (read from the device, in the device's zone),
         /// and a rename writes that clock back unchanged.
         /// </summary>
