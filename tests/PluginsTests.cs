@@ -42,15 +42,15 @@ namespace TTU.Tests
         /// The host connected to the stand-in, the plug-in's screen on a shown form, loaded; modal
         /// boxes are answered (closed) and their texts kept in boxes.
         /// </summary>
-        private void OnScreen(Func<IPluginHost, IPlugin> a_Plugin, Func<Control, bool> a_Loaded, Action<IPlugin, Control, List<string>> a_Body)
+        private void OnScreen(StubController a_Stub, Func<IPluginHost, IPlugin> a_Plugin, Func<Control, bool> a_Loaded, Action<IPlugin, Control, List<string>> a_Body)
         {
             UiThread.Run(() =>
             {
                 var host = new PluginHost();
                 IHostConfiguration config = host;
                 config.NewActiveDevice();
-                config.SetDevice(m_Fixture.Manager.Create(new ConnectionInfo("stand-in", ConnectionType.IP, m_Stub.Address)));
-                host.PrepareConnection(ConnectionType.Direct, "stand-in", m_Stub.Address);
+                config.SetDevice(m_Fixture.Manager.Create(new ConnectionInfo("stand-in", ConnectionType.IP, a_Stub.Address)));
+                host.PrepareConnection(ConnectionType.Direct, "stand-in", a_Stub.Address);
                 IPlugin plugin = a_Plugin(host);
                 Control screen = plugin.CreateMainControl();
                 var boxes = new List<string>();
@@ -97,7 +97,27 @@ namespace TTU.Tests
 
         private void OnSettings(Action<IPlugin, Control, List<string>> a_Body)
         {
-            OnScreen(h => new PluginUC400BaseModuleConfig(h), s => Find<TextBox>(s, "txtUnitName").Enabled && Find<TextBox>(s, "txtUnitName").Text.Length > 0, a_Body);
+            OnSettings(m_Stub, a_Body);
+        }
+
+        private void OnSettings(StubController a_Stub, Action<IPlugin, Control, List<string>> a_Body)
+        {
+            OnScreen(a_Stub, h => new PluginUC400BaseModuleConfig(h), s => Find<TextBox>(s, "txtUnitName").Enabled && Find<TextBox>(s, "txtUnitName").Text.Length > 0, a_Body);
+        }
+
+        /// <summary>The settings screen on a UC600 stand-in of the test's own.</summary>
+        private void OnUc600Settings(Action<StubController, IPlugin, Control, List<string>> a_Body)
+        {
+            var uc600 = new StubController(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs", "uc600.xml"), StubControllerFixture.FreePort());
+            uc600.Start();
+            try
+            {
+                OnSettings(uc600, (plugin, screen, boxes) => a_Body(uc600, plugin, screen, boxes));
+            }
+            finally
+            {
+                uc600.Stop();
+            }
         }
 
         [Fact]
@@ -201,6 +221,88 @@ namespace TTU.Tests
             Assert.True(device.SavePointWithNewUnits(new System.ComponentModel.BackgroundWorker(), null, units));
         }
 
+        /// <summary>
+        /// The box is left as a user leaves it (Leave, then Validating): the screen's own range check
+        /// refuses the id with its warning and puts back the current one.
+        /// </summary>
+        [Fact]
+        public void ADeviceIdOutOfRangeIsRefusedWithTheWarning()
+        {
+            OnSettings((plugin, screen, boxes) =>
+            {
+                TextBox deviceId = Find<TextBox>(screen, "deviceIDValue");
+                deviceId.Text = "5000000";
+                deviceId.GetType().GetMethod("OnLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(deviceId, new object[] { EventArgs.Empty });
+                deviceId.GetType().GetMethod("OnValidating", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(deviceId, new object[] { new System.ComponentModel.CancelEventArgs() });
+                Until(() => boxes.Count > 0);
+
+                Assert.Equal(new[] { "s100051" }, boxes);
+                Assert.Equal("12", deviceId.Text);
+                plugin.DoAction(screen, ActionTypes.SAVE, null);
+            });
+            Assert.Equal("12", m_Stub.GetValue("/evox/config/bacnet_global/deviceId/"));
+        }
+
+        /// <summary>
+        /// On a UC400 that holds points, the new units go through its points, whose hardware
+        /// references are read from every point list first.
+        /// </summary>
+        [Fact]
+        public void AUnitSystemChangeOnAUC400WithPointsSaves()
+        {
+            OnSettings((plugin, screen, boxes) =>
+            {
+                Find<RadioButton>(screen, "SIRadioButton").PerformClick();
+
+                Assert.True(plugin.DoAction(screen, ActionTypes.SAVE, null));
+            });
+            Assert.Equal("melremex:Unit/degC_v1", m_Stub.GetValue("/evox/config/dimensionality/temperature/unit/"));
+        }
+
+        /// <summary>
+        /// The screen shows the UC600's own clock (read from the device, in the device's zone),
+        /// and a rename writes that clock back unchanged.
+        /// </summary>
+        [Fact]
+        public void RenamingAUC600KeepsItsClock()
+        {
+            OnUc600Settings((stub, plugin, screen, boxes) =>
+            {
+                Assert.Equal(new DateTime(2024, 1, 15), Find<DateTimePicker>(screen, "dtServerDate").Value.Date);
+                Find<TextBox>(screen, "txtUnitName").Text = "AHU-2";
+
+                Assert.True(plugin.DoAction(screen, ActionTypes.SAVE, null));
+                Assert.Equal("AHU-2", stub.GetValue("/evox/config/bacnet_global/name/"));
+                Assert.Equal(DateTimeOffset.Parse("2024-01-15T10:00:00-05:00"), DateTimeOffset.Parse(stub.GetValue("/evox/config/time/1/currentTime/")));
+            });
+        }
+
+        /// <summary>
+        /// The zone list holds the controller's zones, each under its offset; the chosen zone is
+        /// written with its offset and shown again after the screen reloads, and a later edit
+        /// still saves.
+        /// </summary>
+        [Fact]
+        public void AChosenUC600TimeZoneIsWrittenAndShownAfterTheReload()
+        {
+            OnUc600Settings((stub, plugin, screen, boxes) =>
+            {
+                ComboBox zones = Find<ComboBox>(screen, "cb_timeZone");
+                Assert.Equal(75, zones.Items.Count);
+                zones.SelectedValue = "PARIS,60";
+
+                Assert.True(plugin.DoAction(screen, ActionTypes.SAVE, null));
+                Assert.Equal("PARIS", stub.GetValue("/evox/config/time/1/timeZone/"));
+                Assert.Equal("60", stub.GetValue("/evox/config/time/1/tzOffset/"));
+                Assert.Equal("s100514", zones.Text);
+                Assert.Empty(boxes);
+
+                Find<TextBox>(screen, "txtUnitName").Text = "AHU-3";
+                Assert.True(plugin.DoAction(screen, ActionTypes.SAVE, null));
+                Assert.Equal("AHU-3", stub.GetValue("/evox/config/bacnet_global/name/"));
+            });
+        }
+
         [Fact]
         public void CancelPutsBackWhatWasLoaded()
         {
@@ -230,7 +332,7 @@ namespace TTU.Tests
         private void OnBasControl(Action<IPlugin, Control, List<string>> a_Body)
         {
             m_Stub.Files["equipment.role"] = Encoding.UTF8.GetBytes(Roles);
-            OnScreen(h => new PluginBaseNewPlugin(h), s => Find<Label>(s, "lblUnitName").Text.Length > 0, a_Body);
+            OnScreen(m_Stub, h => new PluginBaseNewPlugin(h), s => Find<Label>(s, "lblUnitName").Text.Length > 0, a_Body);
         }
 
         private static IEnumerable<Control> All(Control a_Parent)
