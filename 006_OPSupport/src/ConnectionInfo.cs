@@ -71,7 +71,7 @@ namespace OPSupport
             }
             else if (ConnectionType == ConnectionType.Offline)
             {
-                this.Address = String.Empty;
+                this.ConnectionName = this.Address = String.Empty;
             }
         }
 

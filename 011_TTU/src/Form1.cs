@@ -90,6 +90,8 @@ namespace TTU
             PluginHead.CreateMainWindow();
             PluginHead.HostConfig.NewActiveDevice();
             PluginHead.HostConfig.SetModeChoice(PluginHead.Plugins.ModeOffline);
+            m_DeviceManager = new TDeviceManager();
+            PluginHead.HostConfig.SetDevice(m_DeviceManager.CreateOffline(null, DeviceType.UC400));
             PluginHead.LoadedPlugins.LoadAvailablePlugins();
             foreach (IPlugin plugin in PluginHead.LoadedPlugins)
                 plugin.InvokeMainRaised += Plugin_InvokeMainRaised;

@@ -236,7 +236,7 @@ namespace Melremex.TTU.Data
         public TUC400Device(IConnectionInfo a_connectionInfo)
             : base(a_connectionInfo)
 		{
-            if (!ConnectionInfo.ConnectionType.Equals(ConnectionType.eSerial))
+            if (!ConnectionInfo.ConnectionType.Equals(ConnectionType.eSerial) && !ConnectionInfo.ConnectionType.Equals(ConnectionType.File))
             {
                 Lobby = TLobby.ReadLobby(a_connectionInfo.Address);
                 About = new TAbout(a_connectionInfo.Address);
@@ -883,9 +883,9 @@ namespace Melremex.TTU.Data
 
             bool isUnitConfigurationSaved = true;
      
-            if (ConnectionInfo.ConnectionType == ConnectionType.eSerial)
+            if (ConnectionInfo.ConnectionType == ConnectionType.eSerial || ConnectionInfo.ConnectionType == ConnectionType.File)
             {
-                // A serial device counts as configured only if a file name is set.
+                // A serial or offline device counts as configured only if a file name is set.
                 isUnitConfigurationSaved = !string.IsNullOrEmpty(ConnectionInfo.FileName);
             }
             else if (string.CompareOrdinal((About.ProductName.Value).ToString(), "UC400") == 0 ||

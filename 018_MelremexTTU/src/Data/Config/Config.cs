@@ -14,8 +14,8 @@ namespace Melremex.TTU.Data.Config
    internal delegate void DeviceDimensionChangedHandler();
 
    /// <summary>
-   /// Configuration of a point device. COM devices load dimensions from a points file, and other
-   /// devices read and save through AppConfiguration at the device URI.
+   /// Configuration of a point device. COM and file devices load dimensions from a points file,
+   /// and other devices read and save through AppConfiguration at the device URI.
    /// </summary>
    internal class TConfig : IConfig
    {
@@ -104,11 +104,11 @@ namespace Melremex.TTU.Data.Config
          }
          m_ParentDevice = a_PointDevice;
 
-         // Construction failures are only written to the console. On a COM connection the time
-         // config and AppConfiguration stay null.
+         // Construction failures are only written to the console. On a COM or file connection the
+         // time config and AppConfiguration stay null.
          try
          {
-            if (a_PointDevice.ConnectionInfo.ConnectionType.Equals(ConnectionType.COM))
+            if (a_PointDevice.ConnectionInfo.ConnectionType.Equals(ConnectionType.COM) || a_PointDevice.ConnectionInfo.ConnectionType.Equals(ConnectionType.File))
             {
                UpdateConfigFromFile();
             }
