@@ -111,6 +111,32 @@ namespace TTU.Tests
             Assert.Equal("23.5", device.Points.GetPoint("/evox/point/ai/1/").PointStatusInfo.Value);
         }
 
+        /// <summary>
+        /// Connected as the host connects, an analog value written out of service reaches the
+        /// controller in its unit and reads back as written; in service it is not written.
+        /// </summary>
+        [Fact]
+        public void AnalogValueWriteAfterConnectReachesTheController()
+        {
+            IPointDevice device = m_Fixture.Connect(m_Fixture.Uc400);
+            m_Fixture.Manager.SetConnect(device);
+            try
+            {
+                Assert.Equal(TStatus.OK, device.LoadPointsData(null, null));
+                IPointBaseLight setpoint = device.Points.GetPoint("/evox/point/av/1/").PointStatusInfo;
+                Assert.Equal(TStatus.NotSet, setpoint.SetValueOnDevice("21.5"));
+                Assert.Equal(TStatus.OK, setpoint.SetOutOfServiceOnDevice(true, false));
+                Assert.Equal(TStatus.OK, setpoint.SetValueOnDevice("21.5"));
+                Assert.Equal("21.5", setpoint.Value);
+                Assert.NotEqual("70.0", m_Fixture.Uc400.GetValue("/evox/point/av/1/value/"));
+            }
+            finally
+            {
+                // The unit table is the process's: the next test connects afresh.
+                m_Fixture.Manager.SetConnect(null);
+            }
+        }
+
         [Fact]
         public void ConfigReadsRefusesAndSaves()
         {

@@ -5,6 +5,7 @@ using System.Threading;
 using OPSupport;
 using OPSupport.App;
 using Melremex.TTU.Data;
+using Melremex.TTU.Helper;
 using TOPBase.Threading;
 using IDevice = Melremex.TTU.Data.IDevice;
 
@@ -125,6 +126,7 @@ namespace Melremex.TTU.TTUFramework
 		public void SetConnect(IDevice a_device)
 		{
 			ConnectedDevice = a_device;
+			TUnitsHelper.Initialize(GetConnectedPointDevice());
 		}
 
 		public IDevice CreateEmpty(DeviceType a_DeviceType)
