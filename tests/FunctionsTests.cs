@@ -30,16 +30,16 @@ namespace TTU.Tests
         {
             var current = TracerTU("Service Logs", "Current");
             var archive = TracerTU("Service Logs", "Archive");
-            Directory.CreateDirectory(current);
-            Directory.CreateDirectory(archive);
+            // On a new machine neither folder is there: the first write makes Current, the archiving Archive.
+            foreach (var folder in new[] { current, archive })
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
+            var mark = Guid.NewGuid().ToString("N");
+            LogWriter.WriteAppLogItem("app " + mark);
             var big = Path.Combine(current, "fileTransferLogFile.txt");
             File.WriteAllText(big, new string('x', 600 * 1024));
-            // The archive name carries only the date: an archive left from today would block the move.
             var archived = Path.Combine(archive, "FileTransfer_" + string.Format("{0:D}.log", DateTime.Now));
-            File.Delete(archived);
-            var mark = Guid.NewGuid().ToString("N");
 
-            LogWriter.WriteAppLogItem("app " + mark);
             LogWriter.WriteErrorLogItem("error " + mark);
             LogWriter.WriteSystemLogItem("system " + mark);
             LogWriter.WriteFileTransferLogItem("transfer " + mark);

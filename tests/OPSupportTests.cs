@@ -144,10 +144,11 @@ namespace TTU.Tests
         [Fact]
         public void UserPreferencesAreSavedAndReloaded()
         {
-            // The file sits in the Personal folder, whose subfolders Save does not create.
+            // The file sits in the Personal folder; Save makes its folder where there is none.
             string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "Tracer TU", "User Preferences");
             string file = Path.Combine(folder, "UserPreferences.xml");
-            Directory.CreateDirectory(folder);
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
             try
             {
                 TUserPreferences.TUHeartBeatInterval = 9;

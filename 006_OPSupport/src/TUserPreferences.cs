@@ -15,8 +15,8 @@ namespace OPSupport
     {
         #region Constants
         /// <summary>
-        /// The file sits in the user's Personal folder. Neither Save nor Load creates the folders
-        /// on this path.
+        /// The file sits in the user's Personal folder. Save creates the folders on this path;
+        /// Load does not.
         /// </summary>
         private static readonly string UserPreferencesFilePath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal) + "\\Tracer TU\\User Preferences\\UserPreferences.xml";
         private const string USER_PREFERENCES = "UserPreferences";
@@ -109,6 +109,7 @@ namespace OPSupport
                     File.Delete(UserPreferencesFilePath);
                 }
 
+                Directory.CreateDirectory(Path.GetDirectoryName(UserPreferencesFilePath));
                 // A null encoding makes XmlTextWriter write UTF-8.
                 XmlWriter writer = new XmlTextWriter(UserPreferencesFilePath, null);
                 writer.WriteStartDocument();

@@ -102,6 +102,7 @@ namespace Melremex.TracerTU.Logger
                 // the long time.
                 logLine = string.Format("[{0:D}] : [{0:T}] - {1}", DateTime.Now, sLogLine);
 
+				Directory.CreateDirectory(Path.GetDirectoryName(currentLogFilePath));
 				using (StreamWriter sw = File.AppendText(currentLogFilePath))
 				{
 					sw.WriteLine(logLine);
