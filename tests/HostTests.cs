@@ -1,22 +1,28 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using ControllerStub;
 using Melremex.TracerTU;
+using Melremex.TracerTU.Enums;
 using Melremex.TracerTU.Support;
+using PluginInterface;
 using Xunit;
 
 namespace TTU.Tests
 {
     [Collection("TMetadata")]
-    public class HostTests
+    public class HostTests : IClassFixture<DeviceManagerFixture>
     {
+        private const string SettingsPlugin = "Settings Base Module Config";
         private readonly StubController stub;
+        private readonly DeviceManagerFixture families;
 
-        public HostTests(StubControllerFixture a_Fixture)
+        public HostTests(StubControllerFixture a_Fixture, DeviceManagerFixture a_Families)
         {
             stub = a_Fixture.Stub;
+            families = a_Families;
         }
 
         /// <summary>
@@ -28,46 +34,91 @@ namespace TTU.Tests
         public void ConnectToTheStandInGivesTheOnlineMenuWithThePlugins()
         {
             string[] offline = null, online = null;
-            string plugin = null;
             ToolStripItem pluginItem = null;
+            WithHost(form =>
+            {
+                offline = form.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Name).ToArray();
+                Connect(form, stub.Address);
+                online = form.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Name).ToArray();
+                string plugin = ((ControllerPluginsInfo)Services.PluginManager.ControllerPluginsArray[0]).pluginName;
+                pluginItem = Find(form.MainMenuStrip.Items, plugin);
+            });
+            Assert.DoesNotContain("mnuView", offline);
+            Assert.Contains("mnuView", online);
+            Assert.Contains("mnuUtilities", online);
+            Assert.NotNull(pluginItem);
+        }
+
+        /// <summary>
+        /// The host from the run folder, shown on a test's own UI thread; while the body runs, a box
+        /// that opens is closed, and the address prompt of Connect is answered first.
+        /// </summary>
+        private static void WithHost(Action<Form1> a_Body)
+        {
             UiThread.Run(() =>
             {
                 using (var form = new Form1())
                 {
                     form.Show();
-                    // Forms another test left open are not this test's dialogs.
                     Form[] before = Application.OpenForms.Cast<Form>().ToArray();
-                    offline = form.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Name).ToArray();
-                    // The address prompt gets the stand-in's address; a refusal message after it is closed.
-                    bool answered = false;
-                    var answer = new System.Windows.Forms.Timer { Interval = 100 };
-                    answer.Tick += delegate
+                    var closer = new System.Windows.Forms.Timer { Interval = 100 };
+                    closer.Tick += delegate
                     {
-                        Form modal = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && !before.Contains(f));
-                        if (modal == null)
-                            return;
-                        if (answered)
+                        Form modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !before.Contains(f));
+                        if (modal != null && modal.GetType() == typeof(Form) && s_Address != null)
                         {
-                            modal.Close();
-                            return;
+                            modal.Controls.OfType<TextBox>().Single().Text = s_Address;
+                            s_Address = null;
+                            ((Button)modal.AcceptButton).PerformClick();
                         }
-                        answered = true;
-                        modal.Controls.OfType<TextBox>().Single().Text = stub.Address;
-                        ((Button)modal.AcceptButton).PerformClick();
+                        else if (modal != null)
+                            modal.Close();
                     };
-                    answer.Start();
-                    form.Menu_Click(Find(form.MainMenuStrip.Items, "mnuConnectMain"), EventArgs.Empty);
-                    answer.Stop();
-                    online = form.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Name).ToArray();
-                    plugin = ((ControllerPluginsInfo)Services.PluginManager.ControllerPluginsArray[0]).pluginName;
-                    pluginItem = Find(form.MainMenuStrip.Items, plugin);
-                    form.Close();
+                    closer.Start();
+                    try { a_Body(form); }
+                    finally { form.Close(); closer.Stop(); }
                 }
             }, TimeSpan.FromSeconds(60), "the host");
-            Assert.DoesNotContain("mnuView", offline);
-            Assert.Contains("mnuView", online);
-            Assert.Contains("mnuUtilities", online);
-            Assert.NotNull(pluginItem);
+        }
+
+        private static string s_Address;
+
+        /// <summary>File > Connect, the prompt answered with the address.</summary>
+        private static void Connect(Form1 a_Form, string a_Address)
+        {
+            s_Address = a_Address;
+            a_Form.Menu_Click(Find(a_Form.MainMenuStrip.Items, "mnuConnectMain"), EventArgs.Empty);
+        }
+
+        private static bool Offers(Form1 a_Form, string a_Plugin)
+        {
+            return Services.PluginManager.ControllerPluginsArray.Cast<ControllerPluginsInfo>().Any(p => p.pluginName == a_Plugin)
+                && Find(a_Form.MainMenuStrip.Items, a_Plugin) != null;
+        }
+
+        /// <summary>A UC800 simplex chiller: its build part number makes the chiller's plug-ins offered.</summary>
+        [Fact]
+        public void AUc800GetsItsBuildPartNumberAndThePluginsOfItsChillerKind()
+        {
+            StubController uc800 = new StubController(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs", "uc800.xml"), StubControllerFixture.FreePort());
+            uc800.Start();
+            string partNumber = null;
+            bool offered = false;
+            try
+            {
+                WithHost(form =>
+                {
+                    Connect(form, uc800.Address);
+                    partNumber = PluginHead.Plugins.ActiveDevice.buildPartNumber;
+                    offered = Offers(form, SettingsPlugin);
+                });
+            }
+            finally
+            {
+                uc800.Stop();
+            }
+            Assert.Equal("6200-0456", partNumber);
+            Assert.True(offered);
         }
 
         /// <summary>The menu item of that name at any depth (Mono's Items.Find does not search drop-downs).</summary>

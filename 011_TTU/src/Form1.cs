@@ -183,6 +183,7 @@ namespace TTU
             PluginHead.HostConfig.SetModeChoice(PluginHead.Plugins.ModeLive);
             PluginHead.HostConfig.NewActiveDevice();
             PluginHead.Plugins.ActiveDevice.objectName = PluginHead.Plugins.ActiveDevice.objectAddress = address;
+            PluginHead.Plugins.ActiveDevice.buildPartNumber = device.About.BuildInformation.PartNumber.Value as string;
             PluginHead.Plugins.ActiveDevice.unitControllerVariantType =
                 device.DeviceType == DeviceType.UC400 ? UnitControllerVariantType.UC400 :
                 device.DeviceType == DeviceType.UC600 ? UnitControllerVariantType.UC600 :
