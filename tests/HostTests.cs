@@ -121,6 +121,28 @@ namespace TTU.Tests
             Assert.True(offered);
         }
 
+        /// <summary>
+        /// The UC settings plug-in is offered to a UC600, and not to an SC (a site's controller) nor
+        /// to a WTU, whose devices it cannot take.
+        /// </summary>
+        [Fact]
+        public void AnScAndAWtuAreOfferedNoUcSettings()
+        {
+            bool uc600 = false, sc = true, wtu = true;
+            WithHost(form =>
+            {
+                Connect(form, stub.Address);
+                uc600 = Offers(form, SettingsPlugin);
+                Connect(form, families.Sc.Address);
+                sc = Offers(form, SettingsPlugin);
+                Connect(form, families.Wtu.Address);
+                wtu = Offers(form, SettingsPlugin);
+            });
+            Assert.True(uc600);
+            Assert.False(sc);
+            Assert.False(wtu);
+        }
+
         /// <summary>The menu item of that name at any depth (Mono's Items.Find does not search drop-downs).</summary>
         private static ToolStripItem Find(ToolStripItemCollection items, string name)
         {

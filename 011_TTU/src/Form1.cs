@@ -215,13 +215,19 @@ namespace TTU
         }
 
         /// <summary>
-        /// Files the active plug-ins by category and shows the categories that have any.
+        /// Files the plug-ins the device's family gets by category and shows the categories that
+        /// have any. A plug-in is the family's when it is active for the device's variant and
+        /// loadable for its type: offline, those available offline; a Tracer SC is its site's
+        /// controller, whose plug-ins name its application; a WTU is of no type a plug-in loads for.
         /// </summary>
         private void LoadPlugins()
         {
             Services.PluginManager = new PluginManager();
+            UnitControllerVariantType variant = PluginHead.Plugins.ActiveDevice.unitControllerVariantType;
+            string deviceType = PluginHead.Plugins.ModeChoice != PluginHead.Plugins.ModeLive ? "Offline"
+                : variant == UnitControllerVariantType.SC ? "SiteSC" : variant.ToString();
             foreach (IPlugin plugin in PluginHead.LoadedPlugins)
-                if (plugin.IsActive)
+                if (plugin.IsActive && plugin.IsLoadable(PluginHead.Plugins.ActiveDevice.unitControllerType.ToString(), deviceType))
                     Services.PluginManager.AddPluginToArray(plugin);
             Services.PluginManager.SortMyList();
             rightButtonBar.TabStatusVisible = Services.PluginManager.StatusPluginsArray.Count > 0;
