@@ -96,6 +96,28 @@ namespace TTU.Tests
                 && Find(a_Form.MainMenuStrip.Items, a_Plugin) != null;
         }
 
+        /// <summary>
+        /// A refused address leaves the host on the controller it was connected to: the address
+        /// the plug-ins talk through, and the device's connection still the host's own.
+        /// </summary>
+        [Fact]
+        public void ARefusedConnectKeepsTheControllerConnectedBefore()
+        {
+            string address = null, deviceAddress = null;
+            bool sameConnection = false;
+            WithHost(form =>
+            {
+                Connect(form, stub.Address);
+                Connect(form, "127.0.0.1:" + StubControllerFixture.FreePort());
+                address = PluginHead.Plugins.FacilityInfo.connectAddress;
+                deviceAddress = PluginHead.Plugins.Device.ConnectionInfo.Address;
+                sameConnection = PluginHead.Plugins.Connection.DeviceURI == PluginHead.Plugins.Device.ConnectionInfo.DeviceURI;
+            });
+            Assert.Equal(stub.Address, address);
+            Assert.Equal(stub.Address, deviceAddress);
+            Assert.True(sameConnection);
+        }
+
         /// <summary>A UC800 simplex chiller: its build part number makes the chiller's plug-ins offered.</summary>
         [Fact]
         public void AUc800GetsItsBuildPartNumberAndThePluginsOfItsChillerKind()

@@ -155,7 +155,8 @@ namespace TTU
 
         /// <summary>
         /// Asks for the controller's address and connects to it; an empty or malformed address, or
-        /// one where no controller answers, is refused with a message.
+        /// one where no controller answers, is refused with a message, and the controller connected
+        /// before stays the connection.
         /// </summary>
         private void Connect(string title)
         {
@@ -169,6 +170,7 @@ namespace TTU
                 TMessageBox.Show(this, error, title, TMessageBoxButtons.OK, TMessageBoxIcon.Error);
                 return;
             }
+            FacilityConnectInfo previous = PluginHead.Plugins.FacilityInfo;
             PluginHead.ms_Host.PrepareConnection(ConnectionType.Direct, address, address);
             if (m_DeviceManager == null)
                 m_DeviceManager = new TDeviceManager();
@@ -176,7 +178,13 @@ namespace TTU
             if (device == null)
             {
                 TMessageBox.Show(this, address, title, TMessageBoxButtons.OK, TMessageBoxIcon.Error);
-                return;
+                // Online, the connection goes back to the previous address, and that device is made
+                // again on it (the Tools menu asks that the device's connection be the host's).
+                if (PluginHead.Plugins.ModeChoice != PluginHead.Plugins.ModeLive)
+                    return;
+                PluginHead.ms_Host.PrepareConnection(previous.connectionType, previous.facilityName, address = previous.connectAddress);
+                if ((device = m_DeviceManager.Create(PluginHead.Plugins.Connection)) == null)
+                    return;
             }
             m_DeviceManager.SetConnect(device);
             PluginHead.HostConfig.SetDevice(device);
