@@ -165,6 +165,29 @@ namespace TTU.Tests
             Assert.False(wtu);
         }
 
+        /// <summary>
+        /// Discovery on the connected controller: the devices found go under the controller's node,
+        /// and the clearing its dialog does before a new scan empties that node.
+        /// </summary>
+        [Fact]
+        public void DiscoveredDevicesGoUnderTheConnectedDevicesNode()
+        {
+            string[] found = null;
+            int afterClear = -1;
+            WithHost(form =>
+            {
+                Connect(form, stub.Address);
+                Melremex.TTU.Data.IDiscovery discovery = PluginHead.Plugins.Device.Discovery;
+                discovery.Start(20, 30, null, null);
+                TreeNode node = form.Controls.OfType<TreeView>().Single().Nodes[stub.Address];
+                found = node.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                discovery.DoClearTree();
+                afterClear = node.Nodes.Count;
+            });
+            Assert.Equal(new[] { "VAV-27" }, found);
+            Assert.Equal(0, afterClear);
+        }
+
         /// <summary>The menu item of that name at any depth (Mono's Items.Find does not search drop-downs).</summary>
         private static ToolStripItem Find(ToolStripItemCollection items, string name)
         {

@@ -14,6 +14,8 @@ using Melremex.TTU.TTUFramework;
 using OPSupport;
 using PluginInterface;
 using TTU.support;
+using DeviceDiscoveredEventArgs = Melremex.TTU.Data.DeviceDiscoveredEventArgs;
+using DeviceDiscoveredHandler = Melremex.TTU.Data.DeviceDiscoveredHandler;
 using IDevice = Melremex.TTU.Data.IDevice;
 using Utility = Melremex.TracerTU.Enums.Utility;
 
@@ -186,6 +188,11 @@ namespace TTU
                 if ((device = m_DeviceManager.Create(PluginHead.Plugins.Connection)) == null)
                     return;
             }
+            if (device.Discovery != null)
+            {
+                device.Discovery.DeviceDiscovered += Discovery_DeviceDiscovered;
+                device.Discovery.ClearTree += Discovery_ClearTree;
+            }
             m_DeviceManager.SetConnect(device);
             PluginHead.HostConfig.SetDevice(device);
             PluginHead.HostConfig.SetModeChoice(PluginHead.Plugins.ModeLive);
@@ -324,6 +331,31 @@ namespace TTU
                 progressBar.Visible = e.InvokeParam is bool ? (bool)e.InvokeParam : type == InvokeType.startProgressBar;
             else if (type == InvokeType.showInfoMsg || type == InvokeType.Status || type == InvokeType.StatusMessage || type == InvokeType.setPluginTitle)
                 lblStatus.Text = text;
+        }
+
+        /// <summary>
+        /// A device found behind the connected one goes under its node; ClearTree, raised before a
+        /// discovery starts, empties that node.
+        /// </summary>
+        private void Discovery_DeviceDiscovered(DeviceDiscoveredEventArgs e)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new DeviceDiscoveredHandler(Discovery_DeviceDiscovered), e);
+                return;
+            }
+            if (e.DiscoveredDevice != null)
+                foreach (TreeNode node in tvDevices.Nodes.Find(PluginHead.Plugins.FacilityInfo.connectAddress, false))
+                {
+                    node.Nodes.Add(e.DiscoveredDevice.DeviceUri, e.DiscoveredDevice.DeviceName, 1, 1);
+                    node.Expand();
+                }
+        }
+
+        private void Discovery_ClearTree()
+        {
+            foreach (TreeNode node in tvDevices.Nodes.Find(PluginHead.Plugins.FacilityInfo.connectAddress, false))
+                node.Nodes.Clear();
         }
     }
 }
