@@ -188,6 +188,38 @@ namespace TTU.Tests
             Assert.Equal(0, afterClear);
         }
 
+        /// <summary>
+        /// What the settings screen raises after a save: the node and the title line take the name
+        /// the device holds now, and the plug-in lists and the menu are built again.
+        /// </summary>
+        [Fact]
+        public void AfterASaveTheNodeTakesTheDevicesNameAndTheMenuIsBuiltAgain()
+        {
+            string node = null;
+            bool offered = false;
+            try
+            {
+                WithHost(form =>
+                {
+                    Connect(form, stub.Address);
+                    IPlugin plugin = PluginHead.LoadedPlugins.Find(SettingsPlugin);
+                    stub.SetValue("/evox/config/bacnet_global/name/", "AHU-7");
+                    plugin.InvokeMain(InvokeType.refreshParentTreeNodeAtIndex, plugin.Name);
+                    node = form.Controls.OfType<TreeView>().Single().Nodes[stub.Address].Text;
+                    Services.PluginManager = new PluginManager();
+                    form.MainMenuStrip.Items.Clear();
+                    plugin.InvokeMain(InvokeType.resetPluginRegions, PluginHead.Plugins.Device);
+                    offered = Offers(form, SettingsPlugin);
+                });
+            }
+            finally
+            {
+                stub.SetValue("/evox/config/bacnet_global/name/", "UC600-Stub");
+            }
+            Assert.Equal("AHU-7", node);
+            Assert.True(offered);
+        }
+
         /// <summary>The menu item of that name at any depth (Mono's Items.Find does not search drop-downs).</summary>
         private static ToolStripItem Find(ToolStripItemCollection items, string name)
         {

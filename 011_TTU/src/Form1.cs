@@ -331,6 +331,18 @@ namespace TTU
                 progressBar.Visible = e.InvokeParam is bool ? (bool)e.InvokeParam : type == InvokeType.startProgressBar;
             else if (type == InvokeType.showInfoMsg || type == InvokeType.Status || type == InvokeType.StatusMessage || type == InvokeType.setPluginTitle)
                 lblStatus.Text = text;
+            else if (type == InvokeType.refreshPluginTitle || type == InvokeType.refreshParentTreeNodeAtIndex)
+            {
+                // The device's node and the title line take the name the device holds now.
+                PluginHead.Plugins.Device.Refresh();
+                foreach (TreeNode node in tvDevices.Nodes.Find(PluginHead.Plugins.FacilityInfo.connectAddress, false))
+                    node.Text = lblStatus.Text = PluginHead.Plugins.Device.BacnetName;
+            }
+            else if (type == InvokeType.resetPluginRegions)
+            {
+                LoadPlugins();
+                BuildMenu(PluginHead.Plugins.ModeChoice == PluginHead.Plugins.ModeLive ? (IDevice)e.InvokeParam : null);
+            }
         }
 
         /// <summary>
