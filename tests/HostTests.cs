@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using ControllerStub;
@@ -218,6 +219,33 @@ namespace TTU.Tests
             }
             Assert.Equal("AHU-7", node);
             Assert.True(offered);
+        }
+
+        /// <summary>One click on a top tab shows its plug-in's screen once.</summary>
+        [Fact]
+        public void OneClickOnATopTabBuildsTheScreenOnce()
+        {
+            int built = 0;
+            WithHost(form =>
+            {
+                Connect(form, stub.Address);
+                form.Controls.OfType<RightButtonBar>().Single().SelectButtonByCategory(Category.Settings);
+                Panel work = form.Controls.OfType<Panel>().Single(p => p.GetType() == typeof(Panel));
+                work.ControlAdded += delegate { built++; };
+                Control tab = All(form.Controls.OfType<TopTabButtons>().Single()).OfType<CustomTopButton>().First(b => b.Visible);
+                typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tab, new object[] { EventArgs.Empty });
+            });
+            Assert.Equal(1, built);
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control a_Root)
+        {
+            foreach (Control c in a_Root.Controls)
+            {
+                yield return c;
+                foreach (Control inner in All(c))
+                    yield return inner;
+            }
         }
 
         /// <summary>The menu item of that name at any depth (Mono's Items.Find does not search drop-downs).</summary>

@@ -72,8 +72,12 @@ namespace TTU
                     subCategories.Add(info.pluginSubCategory);
                 topTabButtons.UpdateButtons(subCategories);
             };
+            // The bar raises this also to repaint the button already selected (old index = new index).
             topTabButtons.SelectedIndexChanged += (sender, e) =>
-                ShowPlugin(((ControllerPluginsInfo)CategoryPlugins(rightButtonBar.SelectedCategory)[e.NewSelectedIndex]).pluginName);
+            {
+                if (e.OldSelectedIndex != e.NewSelectedIndex)
+                    ShowPlugin(((ControllerPluginsInfo)CategoryPlugins(rightButtonBar.SelectedCategory)[e.NewSelectedIndex]).pluginName);
+            };
         }
 
         protected override void OnLoad(EventArgs e)
