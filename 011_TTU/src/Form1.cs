@@ -14,6 +14,8 @@ using Melremex.TTU.TTUFramework;
 using OPSupport;
 using PluginInterface;
 using TTU.support;
+using DeviceDiscoveredEventArgs = Melremex.TTU.Data.DeviceDiscoveredEventArgs;
+using DeviceDiscoveredHandler = Melremex.TTU.Data.DeviceDiscoveredHandler;
 using IDevice = Melremex.TTU.Data.IDevice;
 using Utility = Melremex.TracerTU.Enums.Utility;
 
@@ -70,8 +72,12 @@ namespace TTU
                     subCategories.Add(info.pluginSubCategory);
                 topTabButtons.UpdateButtons(subCategories);
             };
+            // The bar raises this also to repaint the button already selected (old index = new index).
             topTabButtons.SelectedIndexChanged += (sender, e) =>
-                ShowPlugin(((ControllerPluginsInfo)CategoryPlugins(rightButtonBar.SelectedCategory)[e.NewSelectedIndex]).pluginName);
+            {
+                if (e.OldSelectedIndex != e.NewSelectedIndex)
+                    ShowPlugin(((ControllerPluginsInfo)CategoryPlugins(rightButtonBar.SelectedCategory)[e.NewSelectedIndex]).pluginName);
+            };
         }
 
         protected override void OnLoad(EventArgs e)
@@ -157,7 +163,8 @@ namespace TTU
 
         /// <summary>
         /// Asks for the controller's address and connects to it; an empty or malformed address, or
-        /// one where no controller answers, is refused with a message.
+        /// one where no controller answers, is refused with a message, and the controller connected
+        /// before stays the connection.
         /// </summary>
         private void Connect(string title)
         {
@@ -171,6 +178,7 @@ namespace TTU
                 TMessageBox.Show(this, error, title, TMessageBoxButtons.OK, TMessageBoxIcon.Error);
                 return;
             }
+            FacilityConnectInfo previous = PluginHead.Plugins.FacilityInfo;
             PluginHead.ms_Host.PrepareConnection(ConnectionType.Direct, address, address);
             if (m_DeviceManager == null)
                 m_DeviceManager = new TDeviceManager();
@@ -178,13 +186,25 @@ namespace TTU
             if (device == null)
             {
                 TMessageBox.Show(this, address, title, TMessageBoxButtons.OK, TMessageBoxIcon.Error);
-                return;
+                // Online, the connection goes back to the previous address, and that device is made
+                // again on it (the Tools menu asks that the device's connection be the host's).
+                if (PluginHead.Plugins.ModeChoice != PluginHead.Plugins.ModeLive)
+                    return;
+                PluginHead.ms_Host.PrepareConnection(previous.connectionType, previous.facilityName, address = previous.connectAddress);
+                if ((device = m_DeviceManager.Create(PluginHead.Plugins.Connection)) == null)
+                    return;
+            }
+            if (device.Discovery != null)
+            {
+                device.Discovery.DeviceDiscovered += Discovery_DeviceDiscovered;
+                device.Discovery.ClearTree += Discovery_ClearTree;
             }
             m_DeviceManager.SetConnect(device);
             PluginHead.HostConfig.SetDevice(device);
             PluginHead.HostConfig.SetModeChoice(PluginHead.Plugins.ModeLive);
             PluginHead.HostConfig.NewActiveDevice();
             PluginHead.Plugins.ActiveDevice.objectName = PluginHead.Plugins.ActiveDevice.objectAddress = address;
+            PluginHead.Plugins.ActiveDevice.buildPartNumber = device.About.BuildInformation.PartNumber.Value as string;
             PluginHead.Plugins.ActiveDevice.unitControllerVariantType =
                 device.DeviceType == DeviceType.UC400 ? UnitControllerVariantType.UC400 :
                 device.DeviceType == DeviceType.UC600 ? UnitControllerVariantType.UC600 :
@@ -216,13 +236,19 @@ namespace TTU
         }
 
         /// <summary>
-        /// Files the active plug-ins by category and shows the categories that have any.
+        /// Files the plug-ins the device's family gets by category and shows the categories that
+        /// have any. A plug-in is the family's when it is active for the device's variant and
+        /// loadable for its type: offline, those available offline; a Tracer SC is its site's
+        /// controller, whose plug-ins name its application; a WTU is of no type a plug-in loads for.
         /// </summary>
         private void LoadPlugins()
         {
             Services.PluginManager = new PluginManager();
+            UnitControllerVariantType variant = PluginHead.Plugins.ActiveDevice.unitControllerVariantType;
+            string deviceType = PluginHead.Plugins.ModeChoice != PluginHead.Plugins.ModeLive ? "Offline"
+                : variant == UnitControllerVariantType.SC ? "SiteSC" : variant.ToString();
             foreach (IPlugin plugin in PluginHead.LoadedPlugins)
-                if (plugin.IsActive)
+                if (plugin.IsActive && plugin.IsLoadable(PluginHead.Plugins.ActiveDevice.unitControllerType.ToString(), deviceType))
                     Services.PluginManager.AddPluginToArray(plugin);
             Services.PluginManager.SortMyList();
             rightButtonBar.TabStatusVisible = Services.PluginManager.StatusPluginsArray.Count > 0;
@@ -311,6 +337,43 @@ namespace TTU
                 progressBar.Visible = e.InvokeParam is bool ? (bool)e.InvokeParam : type == InvokeType.startProgressBar;
             else if (type == InvokeType.showInfoMsg || type == InvokeType.Status || type == InvokeType.StatusMessage || type == InvokeType.setPluginTitle)
                 lblStatus.Text = text;
+            else if (type == InvokeType.refreshPluginTitle || type == InvokeType.refreshParentTreeNodeAtIndex)
+            {
+                // The device's node and the title line take the name the device holds now.
+                PluginHead.Plugins.Device.Refresh();
+                foreach (TreeNode node in tvDevices.Nodes.Find(PluginHead.Plugins.FacilityInfo.connectAddress, false))
+                    node.Text = lblStatus.Text = PluginHead.Plugins.Device.BacnetName;
+            }
+            else if (type == InvokeType.resetPluginRegions)
+            {
+                LoadPlugins();
+                BuildMenu(PluginHead.Plugins.ModeChoice == PluginHead.Plugins.ModeLive ? (IDevice)e.InvokeParam : null);
+            }
+        }
+
+        /// <summary>
+        /// A device found behind the connected one goes under its node; ClearTree, raised before a
+        /// discovery starts, empties that node.
+        /// </summary>
+        private void Discovery_DeviceDiscovered(DeviceDiscoveredEventArgs e)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new DeviceDiscoveredHandler(Discovery_DeviceDiscovered), e);
+                return;
+            }
+            if (e.DiscoveredDevice != null)
+                foreach (TreeNode node in tvDevices.Nodes.Find(PluginHead.Plugins.FacilityInfo.connectAddress, false))
+                {
+                    node.Nodes.Add(e.DiscoveredDevice.DeviceUri, e.DiscoveredDevice.DeviceName, 1, 1);
+                    node.Expand();
+                }
+        }
+
+        private void Discovery_ClearTree()
+        {
+            foreach (TreeNode node in tvDevices.Nodes.Find(PluginHead.Plugins.FacilityInfo.connectAddress, false))
+                node.Nodes.Clear();
         }
     }
 }
