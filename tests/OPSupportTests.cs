@@ -224,10 +224,13 @@ namespace TTU.Tests
         {
             AppWatchService watch = new AppWatchService(m_Stub.Address);
             Assert.Equal(TStatus.OK, watch.MakeWatch());
-            Assert.Equal(TStatus.OK, watch.AddUriToWatch("/evox/hardware/ai/1/value/"));
-            m_Stub.SetValue("/evox/hardware/ai/1/value/", "2.25");
+            // Two members of one name: each change is reported under its own href.
+            Assert.Equal(TStatus.OK, watch.AddUriToWatch("/evox/point/ai/1/value/"));
+            Assert.Equal(TStatus.OK, watch.AddUriToWatch("/evox/point/av/2/value/"));
+            m_Stub.SetValue("/evox/point/ai/1/value/", "2.25");
+            m_Stub.SetValue("/evox/point/av/2/value/", "19.5");
             Assert.Equal(TStatus.OK, watch.pollChanges());
-            Assert.Contains("/evox/hardware/ai/1/value/", watch.ChangedUriList);
+            Assert.Equal(new[] { "/evox/point/ai/1/value/", "/evox/point/av/2/value/" }, watch.ChangedUriList.OrderBy(u => u));
             Assert.Equal(TStatus.OK, watch.DeleteWatch());
         }
 
