@@ -105,10 +105,29 @@ namespace TTU.Tests
             Assert.Equal(TStatus.OK, device.SavePoints());
             Assert.Equal("Zone Cooling Setpoint", m_Fixture.Uc600.GetValue("/evox/point/av/1/name/"));
 
+            // A loaded point keeps its cached value until the point is refreshed from the controller.
             m_Fixture.Uc600.SetValue("/evox/point/ai/1/value/", "23.5");
-            Assert.Equal(TStatus.OK, device.LoadPointsData(null, null));
-            Assert.Equal(TStatus.OK, device.Points.RefreshPointsValues());
+            Assert.Equal(TStatus.OK, device.PointsLight.Refresh("/evox/point/ai/1/", null, null));
             Assert.Equal("23.5", device.Points.GetPoint("/evox/point/ai/1/").PointStatusInfo.Value);
+        }
+
+        [Fact]
+        public void PointsLoadIntoTheCacheAndAnAnalogWriteLands()
+        {
+            IPointDevice device = m_Fixture.Connect(m_Fixture.Uc600);
+            Assert.Equal(TStatus.OK, device.LoadPointsData(null, null));
+            // The batch read caches each point under the href it is looked up by.
+            Assert.Contains("/evox/point/ao/1/", device.AppConfig.SWPointData.ConstituantSmartValueKeys.Cast<string>());
+            Assert.Equal(TStatus.OK, device.Points.GetPoint("/evox/point/av/2/").Validate());
+            IPointBase valve = device.Points.GetPoint("/evox/point/ao/1/");
+            Assert.Equal(3.5, ((IAnalogHwPointBase)device.GetHwPoint(valve)).AnalogValue);
+
+            // The unit table that the host builds for the device it connects to.
+            Melremex.TTU.Helper.TUnitsHelper.Initialize(device);
+            Assert.Equal(TStatus.OK, valve.PointStatusInfo.SetOutOfServiceOnDevice(true, false));
+            Assert.Equal("true", m_Fixture.Uc600.GetValue("/evox/point/ao/1/outOfService/"));
+            Assert.Equal(TStatus.OK, valve.PointStatusInfo.SetValueOnDevice("42.5"));
+            Assert.Equal("42.5", m_Fixture.Uc600.GetValue("/evox/point/ao/1/value/"));
         }
 
         [Fact]

@@ -282,7 +282,7 @@ namespace TTU.Tests
         {
             AppPointConfig points = new AppPointConfig(new StandInDevice(new ConnectionInfo("stand-in", ConnectionType.IP, m_Stub.Address)));
             Assert.Equal(TStatus.OK, points.ReadSWPtConfigFromDevice());
-            Assert.True(points.PointExistsInDevice("/evox/point/ai/1"));
+            Assert.True(points.PointExistsInDevice("/evox/point/ai/1/"));
 
             // The device model changes a point and sends the points it changed.
             points.SWPointData.GetSmartValue("/evox/point/av/2/").GetSmartValue("name").SetValue("Heating Setpoint B");
