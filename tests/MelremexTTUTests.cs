@@ -131,6 +131,23 @@ namespace TTU.Tests
         }
 
         [Fact]
+        public void ImcModulesAreReadAndAMissingOneIsMadeAndRestored()
+        {
+            IPointDevice device = m_Fixture.Connect(m_Fixture.Uc600);
+            Assert.Equal(TStatus.OK, device.LoadPointsData(null, null));
+            OPSupport.App.AppIMCDeviceConfig imc = device.AppConfig.IMCDeviceConfig;
+            Assert.Equal(OPSupport.App.XMDeviceTypes.XM32, imc.GetDeviceType("/evox/imc/config/1/"));
+
+            // Module 1 goes from the controller and an XM30 is added as module 4: the send makes
+            // both, module 1 with what was read and module 4 with the XM30's defaults.
+            Assert.Equal(TStatus.OK, imc.DeleteIMCDeviceInstanceInDevice(1));
+            imc.IMCDevicesReferenceList["/evox/imc/config/4/"] = OPSupport.App.XMDeviceTypes.XM30;
+            Assert.Equal(TStatus.OK, imc.SendIMCDeviceConfigToDevice(imc.IMCDevicesReferenceList, true, true));
+            Assert.Equal(((int)OPSupport.App.XMDeviceTypes.XM32).ToString(), m_Fixture.Uc600.GetValue("/evox/imc/config/1/reqHwNum/"));
+            Assert.Equal(((int)OPSupport.App.XMDeviceTypes.XM30).ToString(), m_Fixture.Uc600.GetValue("/evox/imc/config/4/reqHwNum/"));
+        }
+
+        [Fact]
         public void ConfigReadsRefusesAndSaves()
         {
             IPointDevice device = m_Fixture.Connect(m_Fixture.Uc400);

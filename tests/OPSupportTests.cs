@@ -510,7 +510,7 @@ namespace TTU.Tests
         {
             AppIMCDeviceConfig imc = new AppIMCDeviceConfig { ServerAddress = m_Stub.Address };
             Assert.Equal(TStatus.OK, imc.GetIMCDevicesListFromDevice());
-            Assert.Equal(XMDeviceTypes.XM32, imc.GetDeviceType("/evox/imc/config/1"));
+            Assert.Equal(XMDeviceTypes.XM32, imc.GetDeviceType("/evox/imc/config/1/"));
 
             string reference;
             Assert.Equal(TStatus.OK, imc.CreateIMCDeviceInstanceInDevice(3, out reference));
