@@ -424,7 +424,7 @@ namespace TTU.Tests
         }
 
         [Fact]
-        public void UsersOnTheDeviceAreListedMadeAndDeleted()
+        public void UsersOnTheDeviceAreListedMadeSavedAndDeleted()
         {
             AppSecurity security = new AppSecurity { ServerAddress = m_Stub.Address };
             Assert.True(security.CheckControllerSupportforSecurity(m_Stub.Address));
@@ -436,8 +436,15 @@ namespace TTU.Tests
             Assert.Equal(TStatus.OK, security.CreateUserInstanceInDevice(out reference));
             Assert.Equal("/user/user/3/", reference);
             Assert.True(security.m_UsersRefList.ContainsKey("/evox/user/user/3/"));
+
+            security.m_UsersRefList["/evox/user/user/3/"].GetSmartValue("userId").SetValue("service");
+            Assert.Equal(TStatus.OK, security.SendUsersListToDevice());
+            Assert.Equal("service", m_Stub.GetValue("/evox/user/user/3/userId/"));
+
             Assert.Equal(TStatus.OK, security.DeleteUserInstanceInDevice(3));
             Assert.Null(m_Stub.Find("/evox/user/user/3/"));
+            // The listed users are kept under the keys the delete takes them out by.
+            Assert.Equal(new[] { "/evox/user/user/1/", "/evox/user/user/2/" }, security.m_UsersRefList.Keys.OrderBy(k => k));
         }
 
         [Fact]
