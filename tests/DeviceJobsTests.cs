@@ -120,6 +120,26 @@ namespace TTU.Tests
         }
 
         [Fact]
+        public void APointFindsItsDataLogOnTheController()
+        {
+            IPointDevice device = Device;
+            device.Datalogs.LoadDatalogs();
+            IDataLog log = device.Datalogs.CreateDatalog();
+            log.DataLogName = "Log_Cooling Setpoint";
+            log.PropertyURI = "/point/av/1/value";
+            Assert.Equal(TStatus.OK, device.Datalogs.SaveDatalogs(false));
+
+            // A device made afresh asks the controller for the logs of the point's value.
+            IPointDevice again = m_Fixture.Connect(m_Fixture.Uc600);
+            IDataLog found = again.Points.GetPoint("/evox/point/av/1/").DataLog;
+            Assert.Equal(log.LogIndex, found.LogIndex);
+            Assert.Equal("Log_Cooling Setpoint", found.DataLogName);
+
+            again.Datalogs.DeleteDatalog(found);
+            Assert.Equal(TStatus.OK, again.Datalogs.SaveDatalogs(false));
+        }
+
+        [Fact]
         public void TrendsListTheLoggedPointsAndWriteTheHistory()
         {
             IPointDevice device = Device;

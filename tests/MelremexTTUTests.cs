@@ -186,6 +186,8 @@ namespace TTU.Tests
             "<real name=\"value\" val=\"13.0\"/><int name=\"dimensionality\" val=\"1\"/></obj>" +
             "</point></SoftwarePoints>" +
             "<HardwarePoints/>" +
+            "<DataLogs><datalog href=\"/evox/trend/log/1/\"><obj is=\"melremex:trendLogDefinition_v1\"><str name=\"name\" val=\"Mixed Air Log\"/>" +
+            "<uri name=\"property\" val=\"/point/av/3/value\"/><int name=\"bufferSize\" val=\"100\"/></obj></datalog></DataLogs>" +
             "</PointsConfiguration>";
 
         [Fact]
@@ -200,6 +202,8 @@ namespace TTU.Tests
             configuration.Load();
             Assert.True(configuration.SaveToDevice(null, new DoWorkEventArgs(null)));
             Assert.Equal("Mixed Air Setpoint", m_Fixture.Uc600.GetValue("/evox/point/av/3/name/"));
+            // The file's log is made anew on the controller.
+            Assert.Contains("Mixed Air Log", m_Fixture.Uc600.Find("/evox/trend/log/").Elements("obj").Select(l => m_Fixture.Uc600.GetValue("/evox/trend/log/" + (string)l.Attribute("name") + "/name/")));
 
             IPointDevice offline = (IPointDevice)m_Fixture.Manager.CreateOffline(file, DeviceType.UC600);
             Assert.Equal(ConnectionType.File, offline.ConnectionInfo.ConnectionType);

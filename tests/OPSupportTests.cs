@@ -265,10 +265,10 @@ namespace TTU.Tests
         {
             AppDataLog dataLog = new AppDataLog(new StandInDevice(new ConnectionInfo("stand-in", ConnectionType.IP, m_Stub.Address)));
             string made = dataLog.CreateLogInstanceInDevice();
-            Assert.Equal("/evox/trend/log/2/", made);
+            Assert.Equal("/evox/trend/log/2", made);
             Assert.NotNull(m_Stub.Find(made));
 
-            Assert.Equal("/evox/trend/log/1/", dataLog.CheckLogExists("/evox/point/ai/1/"));
+            Assert.Equal("/evox/trend/log/1", dataLog.CheckLogExists("/evox/point/ai/1/"));
 
             Assert.Equal(100, dataLog.GetBufferSizeOfDataLog(1));
             Assert.Equal(1, dataLog.GetMemoryStatusofTrend().GetSmartValue("logCount").GetValue());
