@@ -57,6 +57,8 @@ namespace TTU.Tests
             // The backup waits on the controller's status code with no limit of its own.
             Assert.Equal(TStatus.OK, Bounded(() => device.BackupToZipFile(folder)));
             Assert.True(File.Exists(folder + ".zip"));
+            // The UC600's own check of a backup file takes the stand-in's backup.
+            Assert.True(device.IsFileValidForTransfer(folder + ".zip"));
 
             m_Fixture.Uc600.SetValue("/evox/point/av/2/name/", "Changed after backup");
             Assert.Equal(TStatus.OK, Bounded(() => device.RestoreDevice(folder + ".zip", false)));
