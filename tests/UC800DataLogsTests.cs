@@ -64,5 +64,31 @@ namespace TTU.Tests
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public void UC800BackupGivesItsZip()
+        {
+            StubController stub = new StubController(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs", "uc800.xml"), StubControllerFixture.FreePort());
+            stub.Start();
+            TDeviceManager manager = new TDeviceManager();
+            string folder = Path.Combine(Path.GetTempPath(), "uc800backup" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                IDevice device = manager.Create(new ConnectionInfo("stand-in", ConnectionType.IP, stub.Address));
+                Assert.Equal(TStatus.OK, device.BackupToZipFile(folder));
+                using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(folder + ".zip"))
+                {
+                    Assert.Contains("Setpoints.xml", zip.EntryFileNames);
+                    Assert.Contains("DataLogs.xml", zip.EntryFileNames);
+                    Assert.Contains("Others.xml", zip.EntryFileNames);
+                }
+            }
+            finally
+            {
+                manager.Dispose();
+                stub.Stop();
+                File.Delete(folder + ".zip");
+            }
+        }
     }
 }
