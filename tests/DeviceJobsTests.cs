@@ -58,6 +58,8 @@ namespace TTU.Tests
             // The backup waits on the controller's status code with no limit of its own.
             Assert.Equal(TStatus.OK, Bounded(() => device.BackupToZipFile(folder)));
             Assert.True(File.Exists(folder + ".zip"));
+            // The UC600's own check of a backup file takes the stand-in's backup.
+            Assert.True(device.IsFileValidForTransfer(folder + ".zip"));
 
             m_Fixture.Uc600.SetValue("/evox/point/av/2/name/", "Changed after backup");
             Assert.Equal(TStatus.OK, Bounded(() => device.RestoreDevice(folder + ".zip", false)));
@@ -118,6 +120,26 @@ namespace TTU.Tests
             Assert.Equal(TStatus.OK, again.Datalogs.SaveDatalogs(false));
             Assert.Null(m_Fixture.Uc600.Find(scheduledUri));
             Assert.Null(m_Fixture.Uc600.Find(triggeredUri));
+        }
+
+        [Fact]
+        public void APointFindsItsDataLogOnTheController()
+        {
+            IPointDevice device = Device;
+            device.Datalogs.LoadDatalogs();
+            IDataLog log = device.Datalogs.CreateDatalog();
+            log.DataLogName = "Log_Cooling Setpoint";
+            log.PropertyURI = "/point/av/1/value";
+            Assert.Equal(TStatus.OK, device.Datalogs.SaveDatalogs(false));
+
+            // A device made afresh asks the controller for the logs of the point's value.
+            IPointDevice again = m_Fixture.Connect(m_Fixture.Uc600);
+            IDataLog found = again.Points.GetPoint("/evox/point/av/1/").DataLog;
+            Assert.Equal(log.LogIndex, found.LogIndex);
+            Assert.Equal("Log_Cooling Setpoint", found.DataLogName);
+
+            again.Datalogs.DeleteDatalog(found);
+            Assert.Equal(TStatus.OK, again.Datalogs.SaveDatalogs(false));
         }
 
         [Fact]

@@ -105,9 +105,9 @@ namespace TTU.Tests
             Assert.Equal(TStatus.OK, device.SavePoints());
             Assert.Equal("Zone Cooling Setpoint", m_Fixture.Uc600.GetValue("/evox/point/av/1/name/"));
 
+            // A loaded point keeps its cached value until the point is refreshed from the controller.
             m_Fixture.Uc600.SetValue("/evox/point/ai/1/value/", "23.5");
-            Assert.Equal(TStatus.OK, device.LoadPointsData(null, null));
-            Assert.Equal(TStatus.OK, device.Points.RefreshPointsValues());
+            Assert.Equal(TStatus.OK, device.PointsLight.Refresh("/evox/point/ai/1/", null, null));
             Assert.Equal("23.5", device.Points.GetPoint("/evox/point/ai/1/").PointStatusInfo.Value);
         }
 
@@ -135,6 +135,42 @@ namespace TTU.Tests
                 // The unit table is the process's: the next test connects afresh.
                 m_Fixture.Manager.SetConnect(null);
             }
+        }
+
+        [Fact]
+        public void PointsLoadIntoTheCacheAndAnAnalogWriteLands()
+        {
+            IPointDevice device = m_Fixture.Connect(m_Fixture.Uc600);
+            Assert.Equal(TStatus.OK, device.LoadPointsData(null, null));
+            // The batch read caches each point under the href it is looked up by.
+            Assert.Contains("/evox/point/ao/1/", device.AppConfig.SWPointData.ConstituantSmartValueKeys.Cast<string>());
+            Assert.Equal(TStatus.OK, device.Points.GetPoint("/evox/point/av/2/").Validate());
+            IPointBase valve = device.Points.GetPoint("/evox/point/ao/1/");
+            Assert.Equal(3.5, ((IAnalogHwPointBase)device.GetHwPoint(valve)).AnalogValue);
+
+            // The unit table that the host builds for the device it connects to.
+            Melremex.TTU.Helper.TUnitsHelper.Initialize(device);
+            Assert.Equal(TStatus.OK, valve.PointStatusInfo.SetOutOfServiceOnDevice(true, false));
+            Assert.Equal("true", m_Fixture.Uc600.GetValue("/evox/point/ao/1/outOfService/"));
+            Assert.Equal(TStatus.OK, valve.PointStatusInfo.SetValueOnDevice("42.5"));
+            Assert.Equal("42.5", m_Fixture.Uc600.GetValue("/evox/point/ao/1/value/"));
+        }
+
+        [Fact]
+        public void ImcModulesAreReadAndAMissingOneIsMadeAndRestored()
+        {
+            IPointDevice device = m_Fixture.Connect(m_Fixture.Uc600);
+            Assert.Equal(TStatus.OK, device.LoadPointsData(null, null));
+            OPSupport.App.AppIMCDeviceConfig imc = device.AppConfig.IMCDeviceConfig;
+            Assert.Equal(OPSupport.App.XMDeviceTypes.XM32, imc.GetDeviceType("/evox/imc/config/1/"));
+
+            // Module 1 goes from the controller and an XM30 is added as module 4: the send makes
+            // both, module 1 with what was read and module 4 with the XM30's defaults.
+            Assert.Equal(TStatus.OK, imc.DeleteIMCDeviceInstanceInDevice(1));
+            imc.IMCDevicesReferenceList["/evox/imc/config/4/"] = OPSupport.App.XMDeviceTypes.XM30;
+            Assert.Equal(TStatus.OK, imc.SendIMCDeviceConfigToDevice(imc.IMCDevicesReferenceList, true, true));
+            Assert.Equal(((int)OPSupport.App.XMDeviceTypes.XM32).ToString(), m_Fixture.Uc600.GetValue("/evox/imc/config/1/reqHwNum/"));
+            Assert.Equal(((int)OPSupport.App.XMDeviceTypes.XM30).ToString(), m_Fixture.Uc600.GetValue("/evox/imc/config/4/reqHwNum/"));
         }
 
         [Fact]
@@ -176,6 +212,8 @@ namespace TTU.Tests
             "<real name=\"value\" val=\"13.0\"/><int name=\"dimensionality\" val=\"1\"/></obj>" +
             "</point></SoftwarePoints>" +
             "<HardwarePoints/>" +
+            "<DataLogs><datalog href=\"/evox/trend/log/1/\"><obj is=\"melremex:trendLogDefinition_v1\"><str name=\"name\" val=\"Mixed Air Log\"/>" +
+            "<uri name=\"property\" val=\"/point/av/3/value\"/><int name=\"bufferSize\" val=\"100\"/></obj></datalog></DataLogs>" +
             "</PointsConfiguration>";
 
         [Fact]
@@ -190,6 +228,8 @@ namespace TTU.Tests
             configuration.Load();
             Assert.True(configuration.SaveToDevice(null, new DoWorkEventArgs(null)));
             Assert.Equal("Mixed Air Setpoint", m_Fixture.Uc600.GetValue("/evox/point/av/3/name/"));
+            // The file's log is made anew on the controller.
+            Assert.Contains("Mixed Air Log", m_Fixture.Uc600.Find("/evox/trend/log/").Elements("obj").Select(l => m_Fixture.Uc600.GetValue("/evox/trend/log/" + (string)l.Attribute("name") + "/name/")));
 
             IPointDevice offline = (IPointDevice)m_Fixture.Manager.CreateOffline(file, DeviceType.UC600);
             Assert.Equal(ConnectionType.File, offline.ConnectionInfo.ConnectionType);

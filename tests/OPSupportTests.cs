@@ -225,10 +225,13 @@ namespace TTU.Tests
         {
             AppWatchService watch = new AppWatchService(m_Stub.Address);
             Assert.Equal(TStatus.OK, watch.MakeWatch());
-            Assert.Equal(TStatus.OK, watch.AddUriToWatch("/evox/hardware/ai/1/value/"));
-            m_Stub.SetValue("/evox/hardware/ai/1/value/", "2.25");
+            // Two members of one name: each change is reported under its own href.
+            Assert.Equal(TStatus.OK, watch.AddUriToWatch("/evox/point/ai/1/value/"));
+            Assert.Equal(TStatus.OK, watch.AddUriToWatch("/evox/point/av/2/value/"));
+            m_Stub.SetValue("/evox/point/ai/1/value/", "2.25");
+            m_Stub.SetValue("/evox/point/av/2/value/", "19.5");
             Assert.Equal(TStatus.OK, watch.pollChanges());
-            Assert.Contains("/evox/hardware/ai/1/value/", watch.ChangedUriList);
+            Assert.Equal(new[] { "/evox/point/ai/1/value/", "/evox/point/av/2/value/" }, watch.ChangedUriList.OrderBy(u => u));
             Assert.Equal(TStatus.OK, watch.DeleteWatch());
         }
 
@@ -263,10 +266,10 @@ namespace TTU.Tests
         {
             AppDataLog dataLog = new AppDataLog(new StandInDevice(new ConnectionInfo("stand-in", ConnectionType.IP, m_Stub.Address)));
             string made = dataLog.CreateLogInstanceInDevice();
-            Assert.Equal("/evox/trend/log/2/", made);
+            Assert.Equal("/evox/trend/log/2", made);
             Assert.NotNull(m_Stub.Find(made));
 
-            Assert.Equal("/evox/trend/log/1/", dataLog.CheckLogExists("/evox/point/ai/1/"));
+            Assert.Equal("/evox/trend/log/1", dataLog.CheckLogExists("/evox/point/ai/1/"));
 
             Assert.Equal(100, dataLog.GetBufferSizeOfDataLog(1));
             Assert.Equal(1, dataLog.GetMemoryStatusofTrend().GetSmartValue("logCount").GetValue());
@@ -280,7 +283,7 @@ namespace TTU.Tests
         {
             AppPointConfig points = new AppPointConfig(new StandInDevice(new ConnectionInfo("stand-in", ConnectionType.IP, m_Stub.Address)));
             Assert.Equal(TStatus.OK, points.ReadSWPtConfigFromDevice());
-            Assert.True(points.PointExistsInDevice("/evox/point/ai/1"));
+            Assert.True(points.PointExistsInDevice("/evox/point/ai/1/"));
 
             // The device model changes a point and sends the points it changed.
             points.SWPointData.GetSmartValue("/evox/point/av/2/").GetSmartValue("name").SetValue("Heating Setpoint B");
@@ -423,7 +426,7 @@ namespace TTU.Tests
         }
 
         [Fact]
-        public void UsersOnTheDeviceAreListedMadeAndDeleted()
+        public void UsersOnTheDeviceAreListedMadeSavedAndDeleted()
         {
             AppSecurity security = new AppSecurity { ServerAddress = m_Stub.Address };
             Assert.True(security.CheckControllerSupportforSecurity(m_Stub.Address));
@@ -435,8 +438,15 @@ namespace TTU.Tests
             Assert.Equal(TStatus.OK, security.CreateUserInstanceInDevice(out reference));
             Assert.Equal("/user/user/3/", reference);
             Assert.True(security.m_UsersRefList.ContainsKey("/evox/user/user/3/"));
+
+            security.m_UsersRefList["/evox/user/user/3/"].GetSmartValue("userId").SetValue("service");
+            Assert.Equal(TStatus.OK, security.SendUsersListToDevice());
+            Assert.Equal("service", m_Stub.GetValue("/evox/user/user/3/userId/"));
+
             Assert.Equal(TStatus.OK, security.DeleteUserInstanceInDevice(3));
             Assert.Null(m_Stub.Find("/evox/user/user/3/"));
+            // The listed users are kept under the keys the delete takes them out by.
+            Assert.Equal(new[] { "/evox/user/user/1/", "/evox/user/user/2/" }, security.m_UsersRefList.Keys.OrderBy(k => k));
         }
 
         [Fact]
@@ -509,7 +519,7 @@ namespace TTU.Tests
         {
             AppIMCDeviceConfig imc = new AppIMCDeviceConfig { ServerAddress = m_Stub.Address };
             Assert.Equal(TStatus.OK, imc.GetIMCDevicesListFromDevice());
-            Assert.Equal(XMDeviceTypes.XM32, imc.GetDeviceType("/evox/imc/config/1"));
+            Assert.Equal(XMDeviceTypes.XM32, imc.GetDeviceType("/evox/imc/config/1/"));
 
             string reference;
             Assert.Equal(TStatus.OK, imc.CreateIMCDeviceInstanceInDevice(3, out reference));
