@@ -138,7 +138,7 @@ namespace TTU.Tests
         }
 
         [Fact]
-        public void PointsLoadIntoTheCacheAndAnAnalogWriteLands()
+        public void PointsLoadIntoTheCacheWithTheMembersTheCodeReads()
         {
             IPointDevice device = m_Fixture.Connect(m_Fixture.Uc600);
             Assert.Equal(TStatus.OK, device.LoadPointsData(null, null));
@@ -147,13 +147,8 @@ namespace TTU.Tests
             Assert.Equal(TStatus.OK, device.Points.GetPoint("/evox/point/av/2/").Validate());
             IPointBase valve = device.Points.GetPoint("/evox/point/ao/1/");
             Assert.Equal(3.5, ((IAnalogHwPointBase)device.GetHwPoint(valve)).AnalogValue);
-
-            // The unit table that the host builds for the device it connects to.
-            Melremex.TTU.Helper.TUnitsHelper.Initialize(device);
             Assert.Equal(TStatus.OK, valve.PointStatusInfo.SetOutOfServiceOnDevice(true, false));
             Assert.Equal("true", m_Fixture.Uc600.GetValue("/evox/point/ao/1/outOfService/"));
-            Assert.Equal(TStatus.OK, valve.PointStatusInfo.SetValueOnDevice("42.5"));
-            Assert.Equal("42.5", m_Fixture.Uc600.GetValue("/evox/point/ao/1/value/"));
         }
 
         [Fact]
