@@ -126,23 +126,14 @@ namespace TTU.Tests
         [Fact]
         public void AUc800GetsItsBuildPartNumberAndThePluginsOfItsChillerKind()
         {
-            StubController uc800 = new StubController(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs", "uc800.xml"), StubControllerFixture.FreePort());
-            uc800.Start();
             string partNumber = null;
             bool offered = false;
-            try
+            WithHost(form =>
             {
-                WithHost(form =>
-                {
-                    Connect(form, uc800.Address);
-                    partNumber = PluginHead.Plugins.ActiveDevice.buildPartNumber;
-                    offered = Offers(form, SettingsPlugin);
-                });
-            }
-            finally
-            {
-                uc800.Stop();
-            }
+                Connect(form, families.Uc800.Address);
+                partNumber = PluginHead.Plugins.ActiveDevice.buildPartNumber;
+                offered = Offers(form, SettingsPlugin);
+            });
             Assert.Equal("6200-0456", partNumber);
             Assert.True(offered);
         }
@@ -235,20 +226,10 @@ namespace TTU.Tests
                 form.Controls.OfType<RightButtonBar>().Single().SelectButtonByCategory(Category.Settings);
                 Panel work = form.Controls.OfType<Panel>().Single(p => p.GetType() == typeof(Panel));
                 work.ControlAdded += delegate { built++; };
-                Control tab = All(form.Controls.OfType<TopTabButtons>().Single()).OfType<CustomTopButton>().First(b => b.Visible);
+                Control tab = UiThread.All(form.Controls.OfType<TopTabButtons>().Single()).OfType<CustomTopButton>().First(b => b.Visible);
                 typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tab, new object[] { EventArgs.Empty });
             });
             Assert.Equal(1, built);
-        }
-
-        private static IEnumerable<Control> All(Control a_Root)
-        {
-            foreach (Control c in a_Root.Controls)
-            {
-                yield return c;
-                foreach (Control inner in All(c))
-                    yield return inner;
-            }
         }
 
         /// <summary>
@@ -281,11 +262,11 @@ namespace TTU.Tests
                     answer.Start();
                     form.Menu_Click(Find(form.MainMenuStrip.Items, "Settings Base Module Config"), EventArgs.Empty);
                     // The screen reads the device on a worker and shows its panel when that is done.
-                    for (DateTime end = DateTime.Now.AddSeconds(30); !All(form).Any(c => c.Name == "devicePanel" && c.Visible) && DateTime.Now < end; Thread.Sleep(20))
+                    for (DateTime end = DateTime.Now.AddSeconds(30); !UiThread.All(form).Any(c => c.Name == "devicePanel" && c.Visible) && DateTime.Now < end; Thread.Sleep(20))
                         Application.DoEvents();
-                    units = All(form).OfType<ComboBox>().Count(c => c.Tag is TDimension);
+                    units = UiThread.All(form).OfType<ComboBox>().Count(c => c.Tag is TDimension);
                     PluginHead.Plugins.Device.ConnectionInfo.FileName = file;
-                    All(form).OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+                    UiThread.All(form).OfType<Button>().Single(b => b.Text == "Save").PerformClick();
                     form.Close();
                     answer.Stop();
                 }

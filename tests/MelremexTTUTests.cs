@@ -23,6 +23,7 @@ namespace TTU.Tests
         public StubController Uc600 { get; private set; }
         public StubController Sc { get; private set; }
         public StubController Wtu { get; private set; }
+        public StubController Uc800 { get; private set; }
         public TDeviceManager Manager { get; private set; }
 
         public DeviceManagerFixture()
@@ -31,6 +32,7 @@ namespace TTU.Tests
             Uc600 = Start("uc600.xml");
             Sc = Start("sc.xml");
             Wtu = Start("wtu.xml");
+            Uc800 = Start("uc800.xml");
             Manager = new TDeviceManager();
         }
 
@@ -59,6 +61,7 @@ namespace TTU.Tests
             Uc600.Stop();
             Sc.Stop();
             Wtu.Stop();
+            Uc800.Stop();
         }
     }
 

@@ -120,20 +120,10 @@ namespace TTU.Tests
             Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "DialogForm");
             if (dialog == null)
                 return false;
-            IEnumerable<Control> all = All(dialog);
+            IEnumerable<Control> all = UiThread.All(dialog);
             all.OfType<ComboBox>().Single(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = a_File;
             all.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
             return true;
-        }
-
-        static IEnumerable<Control> All(Control a_Root)
-        {
-            foreach (Control c in a_Root.Controls)
-            {
-                yield return c;
-                foreach (Control inner in All(c))
-                    yield return inner;
-            }
         }
 
         [Fact]

@@ -335,20 +335,15 @@ namespace TTU.Tests
             OnScreen(m_Stub, h => new PluginBaseNewPlugin(h), s => Find<Label>(s, "lblUnitName").Text.Length > 0, a_Body);
         }
 
-        private static IEnumerable<Control> All(Control a_Parent)
-        {
-            return a_Parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
-        }
-
         /// <summary>A group's BAS-control boxes: role key and whether it is checked.</summary>
         private static Dictionary<string, bool> Boxes(Control a_Screen, string a_Group)
         {
-            return All(a_Screen).OfType<GroupBox>().Single(g => g.Text == a_Group).Controls.OfType<CheckBox>().ToDictionary(c => (string)c.Tag, c => c.Checked);
+            return UiThread.All(a_Screen).OfType<GroupBox>().Single(g => g.Text == a_Group).Controls.OfType<CheckBox>().ToDictionary(c => (string)c.Tag, c => c.Checked);
         }
 
         private static CheckBox Box(Control a_Screen, string a_Key)
         {
-            return All(a_Screen).OfType<CheckBox>().Single(c => (string)c.Tag == a_Key);
+            return UiThread.All(a_Screen).OfType<CheckBox>().Single(c => (string)c.Tag == a_Key);
         }
 
         [Fact]
@@ -359,7 +354,7 @@ namespace TTU.Tests
                 Assert.Equal(new Dictionary<string, bool> { { "SpaceTemperatureSetpointBAS", true } }, Boxes(screen, "Setpoints"));
                 Assert.Equal(new Dictionary<string, bool> { { "SpaceTemperatureBAS", true } }, Boxes(screen, "Sensors"));
                 Assert.True(Box(screen, "LocalorRemoteControlCommand").Checked);
-                Assert.Contains(All(screen).OfType<Label>(), l => l.Text == "Space Setpoint");
+                Assert.Contains(UiThread.All(screen).OfType<Label>(), l => l.Text == "Space Setpoint");
             });
         }
 
@@ -384,7 +379,7 @@ namespace TTU.Tests
         {
             OnBasControl((plugin, screen, boxes) =>
             {
-                GroupBox sensors = All(screen).OfType<GroupBox>().Single(g => g.Text == "Sensors");
+                GroupBox sensors = UiThread.All(screen).OfType<GroupBox>().Single(g => g.Text == "Sensors");
                 sensors.Controls.OfType<Button>().Single(b => b.Text == "Unselect All").PerformClick();
                 Assert.False(Box(screen, "SpaceTemperatureBAS").Checked);
                 Assert.True(Find<Button>(screen, "saveButton").Enabled);

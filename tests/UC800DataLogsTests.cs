@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using ControllerStub;
 using Melremex.TTU.Data;
-using Melremex.TTU.TTUFramework;
 using OPSupport;
 using TOPBase;
 using Xunit;
@@ -14,9 +13,15 @@ using IDevice = Melremex.TTU.Data.IDevice;
 namespace TTU.Tests
 {
     [Collection("TMetadata")]
-    public class UC800DataLogsTests
+    public class UC800DataLogsTests : IClassFixture<DeviceManagerFixture>
     {
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+        private readonly DeviceManagerFixture m_Fixture;
+
+        public UC800DataLogsTests(DeviceManagerFixture a_Fixture)
+        {
+            m_Fixture = a_Fixture;
+        }
 
         private static object Call(Type a_Type, object a_Target, string a_Name, params object[] a_Args)
         {
@@ -26,14 +31,12 @@ namespace TTU.Tests
         [Fact]
         public void UC800DataLogsBackUpAndRestoreThroughTheDevice()
         {
-            StubController stub = new StubController(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs", "uc800.xml"), StubControllerFixture.FreePort());
-            stub.Start();
-            TDeviceManager manager = new TDeviceManager();
+            StubController stub = m_Fixture.Uc800;
             string folder = Path.Combine(Path.GetTempPath(), "uc800logs" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try
             {
-                IDevice device = manager.Create(new ConnectionInfo("stand-in", ConnectionType.IP, stub.Address));
+                IDevice device = m_Fixture.Create(stub);
                 Assert.Equal("TUC800Device", device.GetType().Name);
                 Type logsType = device.GetType().Assembly.GetType("Melremex.TTU.Data.TUC800DataLogs");
                 Type logType = device.GetType().Assembly.GetType("Melremex.TTU.Data.TUC800DataLog");
@@ -59,8 +62,6 @@ namespace TTU.Tests
             }
             finally
             {
-                manager.Dispose();
-                stub.Stop();
                 Directory.Delete(folder, true);
             }
         }
@@ -68,13 +69,10 @@ namespace TTU.Tests
         [Fact]
         public void UC800BackupGivesItsZip()
         {
-            StubController stub = new StubController(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "stubs", "uc800.xml"), StubControllerFixture.FreePort());
-            stub.Start();
-            TDeviceManager manager = new TDeviceManager();
             string folder = Path.Combine(Path.GetTempPath(), "uc800backup" + Guid.NewGuid().ToString("N"));
             try
             {
-                IDevice device = manager.Create(new ConnectionInfo("stand-in", ConnectionType.IP, stub.Address));
+                IDevice device = m_Fixture.Create(m_Fixture.Uc800);
                 Assert.Equal(TStatus.OK, device.BackupToZipFile(folder));
                 using (Ionic.Zip.ZipFile zip = Ionic.Zip.ZipFile.Read(folder + ".zip"))
                 {
@@ -85,8 +83,6 @@ namespace TTU.Tests
             }
             finally
             {
-                manager.Dispose();
-                stub.Stop();
                 File.Delete(folder + ".zip");
             }
         }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 
 namespace TTU.Tests
 {
@@ -25,6 +28,12 @@ namespace TTU.Tests
                 throw new TimeoutException(a_What + " did not finish");
             if (error != null)
                 throw new Exception("UI thread failed", error);
+        }
+
+        /// <summary>Every control under the root, at any depth.</summary>
+        public static IEnumerable<Control> All(Control a_Root)
+        {
+            return a_Root.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
     }
 }
