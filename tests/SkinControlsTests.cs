@@ -347,7 +347,7 @@ namespace TTU.Tests
         }
 
         [Fact]
-        public void StackedDataGridRemovedTableLeavesTheScreen()
+        public void StackedDataGridRemovedTableOrListLeavesTheScreen()
         {
             OnForm(form =>
             {
@@ -365,6 +365,17 @@ namespace TTU.Tests
                 Application.DoEvents();
                 Assert.False(sections.Controls.Contains(section));
                 Assert.Single(sections.Controls);
+                Assert.Equal("Flow", Names(grid.DataGrids.Single()));
+
+                // A list of points leaves the same way.
+                var doors = new StackedDataGridList { DataListName = "Doors" };
+                doors.Add(new { Name = "Front", Value = "Open" });
+                grid.PointsList.Add(doors);
+                Application.DoEvents();
+                section = grid.DataGrids[1].Parent;
+                grid.PointsList.Remove(doors);
+                Application.DoEvents();
+                Assert.Null(section.Parent);
                 Assert.Equal("Flow", Names(grid.DataGrids.Single()));
             });
         }

@@ -713,14 +713,14 @@ namespace FenraNor
                     if (!PointsList.Contains(existingLists[i]))
                     {
                         StackedDataGridList t = existingLists[i];
-                        foreach (Control c in flowLayoutPanel1.Controls)
+                        foreach (DataGridView c in dataGrids)
                         {
-                            if (c is DataGridView)
-                                if (((DataGridView)c).DataSource == t)
-                                {
-                                    flowLayoutPanel1.Controls.Remove(c);
-                                    break;
-                                }
+                            if (c.DataSource == t)
+                            {
+                                c.Parent.Dispose();
+                                dataGrids.Remove(c);
+                                break;
+                            }
                         }
                         existingLists.Remove(t);
                     }
