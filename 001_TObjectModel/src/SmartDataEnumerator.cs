@@ -101,13 +101,13 @@ namespace TObjectModel
                 res = _valueEnumerator.MoveNext();
 
                 // try to move to the next child-datastructure to enumerate over
-                if (!res && (_dataEnumerator != null) && _dataEnumerator.MoveNext())
+                while (!res && (_dataEnumerator != null) && _dataEnumerator.MoveNext())
                 {
                     newData = true;
                     _currentSmartData = _dataEnumerator.Current;
 
-                    // A child with no values makes MoveNext return false here, which ends the
-                    // whole enumeration even if later children still hold values.
+                    // A child with no values makes MoveNext return false here, so the loop goes
+                    // on to the next child.
                     _valueEnumerator = _dataEnumerator.Current.ConstituantSmartValues.Values.GetEnumerator();
                     res = _valueEnumerator.MoveNext();
                 }
@@ -134,6 +134,12 @@ namespace TObjectModel
 
                 _valueEnumerator = _currentSmartData.ConstituantSmartValues.Values.GetEnumerator();
                 res = _valueEnumerator.MoveNext();
+                while (!res && _dataEnumerator.MoveNext())
+                {
+                    _currentSmartData = _dataEnumerator.Current;
+                    _valueEnumerator = _currentSmartData.ConstituantSmartValues.Values.GetEnumerator();
+                    res = _valueEnumerator.MoveNext();
+                }
             }
             // Written on every call, so NewData reflects only the most recent step.
             NewData = newData;
