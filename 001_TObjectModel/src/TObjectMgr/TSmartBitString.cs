@@ -193,8 +193,11 @@ namespace TObjectModel.TObjectMgr
             TSmartBitString destinationValue = destination as TSmartBitString;
             // The clone already holds every bit, so the CopyTo that follows writes the same bits a
             // second time.
-            destinationValue.m_bitstring = (bool[])m_bitstring.Clone();
-            m_bitstring.CopyTo(destinationValue.m_bitstring, 0);
+            destinationValue.m_bitstring = (m_bitstring == null) ? null : (bool[])m_bitstring.Clone();
+            if (m_bitstring != null)
+            {
+                m_bitstring.CopyTo(destinationValue.m_bitstring, 0);
+            }
             // The source State overwrites whatever the base copy or the field writes produced on
             // the destination.
             destination.State = State;
