@@ -348,7 +348,13 @@ namespace TObjectModel.TObjectMgr
             SmartValueList.Insert(index - 1, value);
 
             // BACnet-WE: Set positional identifier
-            value.Index = SmartValueList.Count;
+            for (Int32 i = index - 1; i < SmartValueList.Count; ++i)
+            {
+                if (null != SmartValueList[i])
+                {
+                    SmartValueList[i].Index = i + 1;
+                }
+            }
 
             State = TPropertyStatus.VALUE_CHANGED;
 
