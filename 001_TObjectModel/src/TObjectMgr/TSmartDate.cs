@@ -229,7 +229,8 @@ namespace TObjectModel.TObjectMgr
             DayOfMonth = a_DayOfMonth;
             DayOfWeek = a_DayOfWeek;
             // m_tDate param must be set due to validation criteria
-            if ((a_Year != MaxByte) && (a_Month <= 12) && (a_DayOfMonth <= 31))
+            if ((a_Year != MaxByte) && (a_Month >= 1) && (a_Month <= 12) && (a_DayOfMonth >= 1)
+                && (a_DayOfMonth <= DateTime.DaysInMonth(a_Year, a_Month)))
             {
                 // For example, 2024, 3, 15 builds 15 March 2024; the day of week argument is
                 // stored as given and never checked against the date.
