@@ -328,8 +328,9 @@ namespace TObjectModel.TObjectMgr
         	IsNull = true;
 
         	// Check if values are not in wildcard range
-            if ((Year <= 9999) && (a_Month <= 12) && (a_DayOfMonth <= 31) &&
-                (a_Hour <= 59) && (a_Minute <= 59) && (a_Second <= 59))
+            if ((Year <= 9999) && (a_Month >= 1) && (a_Month <= 12) && (a_DayOfMonth >= 1) &&
+                (a_Hour <= 23) && (a_Minute <= 59) && (a_Second <= 59) &&
+                (a_DayOfMonth <= DateTime.DaysInMonth(Year, a_Month)))
             {
                 // The name says tenths, but the value is milliseconds: for example, hundredths 45
                 // become 450 ms.
