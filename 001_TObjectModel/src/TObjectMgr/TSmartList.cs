@@ -61,8 +61,8 @@ namespace TObjectModel.TObjectMgr
 				TSmartValue val = (TSmartValue)value;
 				ValidateSmartValue(val);
 				// Example: with Count 2, index 5 creates elements for 3 and 4 and then appends
-				// val. Note that index == Count also appends rather than replacing.
-				if (Count <= index)
+				// val. Note that index == Count replaces the last element.
+				if (Count < index)
 				{
 					for (int i = Count + 1; i < index; i++)
 					{
