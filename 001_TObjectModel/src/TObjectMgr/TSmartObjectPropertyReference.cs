@@ -33,11 +33,11 @@ namespace TObjectModel.TObjectMgr
             {
                 // The object id is deep copied so that the copy and the source never share one
                 // mutable id.
-                ObjectId = propertyReference.ObjectId.DeepCopy() as TSmartObjectId;
+                m_objectId = propertyReference.ObjectId.DeepCopy() as TSmartObjectId;
             }
 
-            PropertyIdentifier = propertyReference.PropertyIdentifier;
-            PropertyIndex = propertyReference.PropertyIndex;
+            m_propertyIdentifier = propertyReference.PropertyIdentifier;
+            m_propertyIndex = propertyReference.PropertyIndex;
         }
 
         /// <summary>
