@@ -100,16 +100,13 @@ namespace TObjectModel.TObjectMgr
 				}
 				return returnValue;
 			}
-			// Only sets flags and never clears them, so previously set flags survive. The top bit
+			// Sets every flag from its bit, so flags whose bit is zero are cleared. The top bit
 			// maps to index 0.
 			set
 			{
 				for (int i = 0; i < 16; i++)
 				{
-					if (value < 0)
-					{
-						m_memberFlags[i] = true;
-					}
+					m_memberFlags[i] = value < 0;
 					value <<= 1;
 				}
 			}
