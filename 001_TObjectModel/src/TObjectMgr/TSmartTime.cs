@@ -248,7 +248,7 @@ namespace TObjectModel.TObjectMgr
 			IsNull = true;
 
 			// A range check on hour, minute and second decides whether a DateTime is built.
-			if (a_Hour <= 59 && a_Minute <= 59 && a_Second <= 59)
+			if (a_Hour <= 23 && a_Minute <= 59 && a_Second <= 59)
 			{
 				int millisecond = 0;
 				// A hundredths part above 99 is not rejected; it falls back to 0 ms while the raw
@@ -330,7 +330,7 @@ namespace TObjectModel.TObjectMgr
 			a_DateTime = (Object)m_tTime;
 			// The same hour, minute and second test as the four-part SetValue; an out-of-range
 			// hundredths part does not lead to an error status.
-			if ((Hour > 59) || (Minute > 59) || (Second > 59))
+			if ((Hour > 23) || (Minute > 59) || (Second > 59))
 			{
 				status = TStatus.INVALID_DATA_TYPE;
 			}
