@@ -108,7 +108,7 @@ namespace TObjectModel
         /// <param name="arrayIndex">The zero-based index in Array at which copying begins.</param>
         public void CopyTo(TSmartValue[] array, int arrayIndex)
         {
-            Dictionary.CopyTo(array, arrayIndex);
+            Values.CopyTo(array, arrayIndex);
         }
 
         /// <summary>
