@@ -135,6 +135,7 @@ namespace TObjectModel
                     // refer back to each other from recursing forever.
                     if ( false == a_DestMetaHolder.m_bIsFacetProcessed )
                     {
+                        a_DestMetaHolder.m_bIsFacetProcessed = true;
                         int nicFacets = facets.Count;
                         for ( int icFacet = 0 ; icFacet < nicFacets ; icFacet++ )
                         {
