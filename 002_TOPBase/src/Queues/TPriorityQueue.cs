@@ -110,6 +110,8 @@ namespace TOPBase.Queues
       {
         // Serves the first non-empty sub-queue in priority order; within one priority, items leave
         // in FIFO order. Empty sub-queues are kept.
+        lock (EnqueueSyncRoot)
+        {
         foreach (int iKey in m_AssociativeArray.Keys)
         {
           TDoubleBufferedQueue<T> queue = m_AssociativeArray[iKey];
@@ -122,6 +124,7 @@ namespace TOPBase.Queues
             Interlocked.Decrement(ref m_Size);
             break;
           }
+        }
         }
 
         if (m_QueuedItemsEvent != null)
