@@ -191,7 +191,7 @@ namespace TOPBase
                 if (!DeviceOnly)
                 {
                     // Gives -1 for a device-only address.
-                    type = ((int)ObjectId & unchecked((int)ObjectTypeMask)) >> 22;
+                    type = (int)((ObjectId & ObjectTypeMask) >> 22);
                 }
                 return type;
             }
