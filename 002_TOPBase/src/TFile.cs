@@ -61,6 +61,7 @@ namespace TOPBase
             }
             file.Flush();
             file.Close();
+            file = null;
         }
 
         // Writes a character string to a file
@@ -129,11 +130,22 @@ namespace TOPBase
 
             try
             {
-                // Reads the whole file into one buffer, so files must be under 2 GB. A single Read
-                // call may return fewer bytes than this.
+                // Reads the whole file into one buffer, so files must be under 2 GB. Reading starts
+                // at the beginning and repeats until the buffer is full or the stream ends.
                 length = (int)file.Length;
                 data = new byte[file.Length];
-                file.Read(data, 0, length);
+                file.Seek(0, SeekOrigin.Begin);
+                int total = 0;
+                while (total < length)
+                {
+                    int n = file.Read(data, total, length - total);
+                    if (n == 0)
+                    {
+                        break;
+                    }
+                    total += n;
+                }
+                length = total;
             }
             catch (Exception ex)
             {
