@@ -22,8 +22,8 @@ namespace TOPBase
 
         private bool IsMatch(T x)
         {
-            // Throws if the tested item is null.
-            return x.Equals(xValue);
+            // A null tested item never matches.
+            return x != null && x.Equals(xValue);
         }
         private T xValue;
     }
