@@ -29,8 +29,13 @@ namespace TOPBase
             }
             set
             {
-                // Replaces the pair at its existing position so insertion order is kept; the key
-                // must already exist, because this setter never adds.
+                // Replaces the pair at its existing position so insertion order is kept; a key
+                // that is not yet present is added at the end.
+                if (!keyPairs.Contains(key))
+                {
+                    keyPairs.Add(new KeyValuePair<TKey, TValue>(key, value));
+                    return;
+                }
                 KeyValuePair<TKey, TValue> keyPair = keyPairs[key];
                 int index = keyPairs.IndexOf(keyPair);
                 keyPairs[index] = new KeyValuePair<TKey, TValue>(key, value);
