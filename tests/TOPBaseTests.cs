@@ -51,6 +51,11 @@ namespace TTU.Tests
 
             object result;
             Assert.Equal(TStatus.Error, rule.Result(out result, new Hashtable()));
+
+            // A later statement that lacks its parameter fails too, whatever the statement before it gave.
+            var twoSteps = Rule("<FncDef id='area' name='area'><stmt var1='const|System.Double|1' var2='const|System.Double|2' op='+' />" +
+                                "<stmt var1='parm|System.Double|width' var2='const|System.Double|2.5' op='*' /></FncDef>");
+            Assert.Equal(TStatus.Error, twoSteps.Result(out result, new Hashtable()));
         }
 
         [Fact]

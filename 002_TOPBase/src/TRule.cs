@@ -65,6 +65,8 @@ namespace TOPBase
 				{
 					// Statements of every process are initialized. Only "init" processes are also
 					// run, and they run here once with no input parameters.
+					if (p.Statements == null)
+						continue;
 					foreach (FncDef.StatementDef s in p.Statements)
 						initStmt(s);
 
@@ -410,7 +412,8 @@ namespace TOPBase
 					if (status != TStatus.Ok)
 						return status;
 
-					status = evalStmts(m_FncDef.Statement, ref x, htParm);
+					if (m_FncDef.Statement != null)
+						status = evalStmts(m_FncDef.Statement, ref x, htParm);
 
 					// post eval
 					if (TStatus.Ok == status)
@@ -431,7 +434,7 @@ namespace TOPBase
 
 				// convert to the FncDef return type if we didn't end up with it as a type.
 				// the object may be an enum in which case no conversion is necessary.
-				if (m_FncDef.ReturnType != null && x.GetType().ToString() != m_FncDef.ReturnType)
+				if (m_FncDef.ReturnType != null && x != null && x.GetType().ToString() != m_FncDef.ReturnType)
 					x = Convert.ChangeType(x, Type.GetType(m_FncDef.ReturnType));
 			}
 			catch
@@ -500,6 +503,7 @@ namespace TOPBase
 					// this is the only case in which individual results are returned.
 					eval(statement.Return, ref x, htParm, oResults);
 					oResults[idx] = x;
+					idx++;
 					continue;
 				}
 			
@@ -608,6 +612,8 @@ namespace TOPBase
 
 			// A null result from any operator, including a failed evaluation of the operands,
 			// turns the statement into an Error.
+			if (status != TStatus.Ok)
+				return TStatus.Error;
 			if (retVal == null)
 				return TStatus.Error;
 
