@@ -89,11 +89,10 @@ namespace TOPBase {
                         // Kept from the last successful parse only. A later failed Load leaves the
                         // attributes of the earlier document in place.
                         m_docAttributes = doc.DocumentElement.Attributes;
-                        // Parsing starts from the first child of the document, which is the XML
-                        // declaration when one is present, not the document element. checkNode
-                        // walks only that node's children, so "rules" elements under the document
-                        // element are never reached when a declaration comes first.
-                        Rtn = checkNode(doc.ChildNodes[0]);
+                        // Parsing starts from the document element, so an XML declaration or
+                        // other nodes before it are skipped. checkNode walks that element's
+                        // children and reaches every "rules" element beneath it.
+                        Rtn = checkNode(doc.DocumentElement);
 
                     } catch {
                     }
