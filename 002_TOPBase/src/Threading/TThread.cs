@@ -99,8 +99,17 @@ namespace TOPBase.Threading
 
         public void Start()
         {
-            if (!m_IsBusy) 
+            if ((m_Thread.ThreadState & System.Threading.ThreadState.Unstarted) != 0) 
             {
+                m_Thread.Start();
+            }
+            else if (!m_Thread.IsAlive) 
+            {
+                String name = m_Thread.Name;
+                m_StopThread = false;
+                m_Thread = new Thread(privateWaitOnEvent);
+                m_Thread.IsBackground = true;
+                m_Thread.Name = name;
                 m_Thread.Start();
             }
 
