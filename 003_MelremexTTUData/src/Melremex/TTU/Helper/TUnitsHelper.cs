@@ -341,7 +341,7 @@ namespace Melremex.TTU.Helper
                 // the given scale and offset are ignored.
                 if (ConversionTable[a_dimensionality].DeviceUnit.Equals(ConversionTable[a_dimensionality].DisplayUnit))
                 {
-                    result = Math.Round(ValueToConvert, iToUnitPrecision);
+                    result = iToUnitPrecision >= 0 ? Math.Round(ValueToConvert, iToUnitPrecision) : ValueToConvert;
                 }
                 else
                 {
@@ -418,10 +418,10 @@ namespace Melremex.TTU.Helper
                 result = ValueToConvert;
             }
             else
-                if (ConversionTable.Count > 0 && !ConversionTable[dimensionality].DisplayUnit.Equals(unitContractName))
+                if (ConversionTable.Count > 0 && !string.Equals(ConversionTable[dimensionality].DisplayUnit, unitContractName))
                 {
                     IUnit ToUnit = GetUnit(dimensionality, unitContractName);
-                    result = DoConvert(ToUnit.Scale, ToUnit.Offset,
+                    result = ToUnit == null ? ValueToConvert : DoConvert(ToUnit.Scale, ToUnit.Offset,
                                           ConversionTable[dimensionality].DisplayUnitScale, ConversionTable[dimensionality].DisplayUnitOffset,
                                           ValueToConvert, UNITS_NO_ROUNDING);
 
@@ -694,6 +694,7 @@ namespace Melremex.TTU.Helper
                         if (deviceUnit != null)
                         {
                             ConversionTableItem item = new ConversionTableItem();
+                            item.DimensionValue = (int)dimensionality;
                             item.DeviceUnit = deviceUnit.UnitContract;
                             item.DeviceUnitScale = deviceUnit.Scale;
                             item.DeviceUnitOffset = deviceUnit.Offset;
