@@ -44,6 +44,16 @@ namespace Melremex.TTU.Data
             // If no day code is found, the method returns an empty string.
             string day = string.Empty;
 
+            // When the rule has a BYDAY part, only that part is searched for day codes.
+            int byDayStart = a_recurrenceString.IndexOf("BYDAY=", StringComparison.Ordinal);
+            if (byDayStart >= 0)
+            {
+                a_recurrenceString = a_recurrenceString.Substring(byDayStart + 6);
+                int byDayEnd = a_recurrenceString.IndexOf(';');
+                if (byDayEnd >= 0)
+                    a_recurrenceString = a_recurrenceString.Substring(0, byDayEnd);
+            }
+
             // Only the first match in this order is returned, so a rule with several days gives
             // one day. The search is a plain substring test, so a code may match inside other
             // text, and a null argument throws.
