@@ -131,10 +131,9 @@ namespace Melremex.TTU.Data
 
                     if (isFilenameMatches && string.IsNullOrEmpty(templateFilename) == false)
                     {
-                        // The stored name is always prefixed with the device-type folder here. If
-                        // it already holds a full path, the lookup fails, unlike in
-                        // GetTemplateFileName.
-                        templateFilename = String.Format(@"{0}\{1}\{2}", DATALOG_FOLDER, aDevice.DeviceType, templateFilename);
+                        // The stored name is prefixed with the device-type folder here unless it
+                        // already holds the full data log path, as in GetTemplateFileName.
+                        templateFilename = templateFilename.Contains(DATALOG_FOLDER) ? templateFilename : String.Format(@"{0}\{1}\{2}", DATALOG_FOLDER, aDevice.DeviceType, templateFilename);
                         isFileAvail = Utilities_Files.fileExists(templateFilename);
                     }
                 }
