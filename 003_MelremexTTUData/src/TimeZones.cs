@@ -267,7 +267,7 @@ namespace Melremex.TTU.Data
 
         /// <summary>Colombo</summary>
         [TEnumDescriptionAttribute("s100537")]
-        [TWindowsTimeZone("Bangladesh Standard Time")]
+        [TWindowsTimeZone("Sri Lanka Standard Time")]
         COLOMBO,
 
         /// <summary>Rangoon</summary>
