@@ -209,7 +209,9 @@ namespace BrilaLio
                }
             }
          }
-         else if (inputStream.NodeType != XmlNodeType.Comment)
+         else if (inputStream.NodeType != XmlNodeType.Comment &&
+            inputStream.NodeType != XmlNodeType.Whitespace &&
+            inputStream.NodeType != XmlNodeType.SignificantWhitespace)
          {
             // Did not find what we expected to find, but we won't fail the Load()
             // simply because it is not expected
