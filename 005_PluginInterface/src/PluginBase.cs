@@ -266,7 +266,10 @@ namespace PluginInterface
 							if ((Host.ModeChoice.Equals(Host.ModeLive)) && (returnValue) && ((Name.Equals("Custom Reports") || Name.Equals("Settings Medium Display"))))
 							{
 								double swVersion = 0.0;
-								Double.TryParse(Host.Device.About.ProductVersion.Value.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out swVersion);
+								if (null != Host.Device.About)
+								{
+									Double.TryParse(Host.Device.About.ProductVersion.Value.ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out swVersion);
+								}
 								returnValue = OPSupport.App.TControllerInfo.isFileExists(Host.ActiveDevice.objectAddress, "/index.html") && swVersion >= 2.0;
 							}
 							break;
