@@ -278,7 +278,7 @@ namespace OPSupport.App
                                 ap.Index = ++sno;
                                 ap.PointURI = pointURI;
                                 ap.PointName = (string)GetValueFromConstituentSV(pointSV, "name");
-                                ap.NotificationClassID = (int)GetValueFromConstituentSV(pointSV, "notificationClass");
+                                ap.NotificationClassID = (GetValueFromConstituentSV(pointSV, "notificationClass") as int?) ?? 0;
 
 
                                 string notificationClassName = string.Empty;
@@ -301,7 +301,7 @@ namespace OPSupport.App
                                 ap.NotificationClassName = notificationClassName;
 
 
-                                int eventState = (int)GetValueFromConstituentSV(pointSV, "eventState");
+                                int eventState = (GetValueFromConstituentSV(pointSV, "eventState") as int?) ?? 0;
                                 // Event states 0 to 2 map directly onto AlarmState; any higher
                                 // value is reported as offNormal.
                                 if (eventState < 3)
@@ -316,7 +316,7 @@ namespace OPSupport.App
                                 // state's name. AlarmState member names must therefore match the
                                 // member names the server returns.
                                 ap.AckRequired = GetAcknowledgementStatus(ncSmartValue, ap.AlarmState);
-                                ap.AlarmTimeStamp = (DateTime)GetEventTimeStamp(pointSV, ap.AlarmState);
+                                ap.AlarmTimeStamp = (GetEventTimeStamp(pointSV, ap.AlarmState) as DateTime?) ?? default(DateTime);
 
                                 AlarmSummary.Add(ap);
 
@@ -380,7 +380,7 @@ namespace OPSupport.App
                 ((ncSV.Error) == null))
             {
                 if (ncSV.ConstituantSmartValues.Contains("ackRequired"))
-                    return (bool)GetValueFromConstituentSV(ncSV.ConstituantSmartValues["ackRequired"], alarmState.ToString());
+                    return (GetValueFromConstituentSV(ncSV.ConstituantSmartValues["ackRequired"], alarmState.ToString()) as bool?) ?? false;
             }
 
             return false;
