@@ -361,7 +361,7 @@ namespace OPSupport.App
                     byte[] byteBuffer = new byte[4096];
                     // A missing local file throws here and is reported as Failure, not
                     // NetworkError.
-                    System.IO.FileStream fileStream = new System.IO.FileStream(a_localFileName, FileMode.Open);
+                    System.IO.FileStream fileStream = new System.IO.FileStream(a_localFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
                     int bytesRead = fileStream.Read(byteBuffer, 0, byteBuffer.Length);
 
                     while (bytesRead > 0)
