@@ -132,7 +132,7 @@ namespace OPSupport.App
             {
                 // Closing a FileStream that is already closed does nothing, so this is fine even
                 // if the failure came after the Close in the try block.
-                xmlWriter.Flush();
+                if (xmlWriter.CanWrite) xmlWriter.Flush();
                 xmlWriter.Close();
 
                 if (File.Exists(filePath))
@@ -233,22 +233,23 @@ namespace OPSupport.App
                                 if (!appObjectRead.HasError(eachLog))
                                 {
                                     TSmartValue innerLogData = new TSmartValue();
-                                    appObjectRead.ClearAllUri();
+                                    AppObjectRead propReader = new AppObjectRead();
+                                    propReader.ServerAddress = this.ServerAddress;
                                     // Only the properties named in GetLimitedPropUriList are
                                     // fetched for each log, in one batched read.
-                                    ArrayList innerLogProperty = GetLimitedPropUriList(ref appObjectRead, eachLog);
+                                    ArrayList innerLogProperty = GetLimitedPropUriList(ref propReader, eachLog);
                                     if (innerLogProperty.Count > 0)
                                     {
-                                        if (appObjectRead.Read() == TStatus.Ok)
+                                        if (propReader.Read() == TStatus.Ok)
                                         {
                                             foreach (string innerProp in innerLogProperty)
                                             {
-                                                if (!appObjectRead.HasError(innerProp))
+                                                if (!propReader.HasError(innerProp))
                                                 {
                                                     // The key is the last path segment. For example,
                                                     // "/evox/trend/log/3/bufferSize" gives "bufferSize".
                                                     string keyName = innerProp.Substring(innerProp.LastIndexOf('/') + 1);
-                                                    TSmartValue innerpropSv = appObjectRead.GetObjectSmartValue(innerProp);
+                                                    TSmartValue innerpropSv = propReader.GetObjectSmartValue(innerProp);
                                                     innerLogData.AddSmartValue(keyName, innerpropSv);
                                                 }
                                             }
