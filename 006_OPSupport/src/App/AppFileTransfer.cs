@@ -484,8 +484,8 @@ namespace OPSupport.App
         }
 
         /// <summary>
-        /// Reads a program by its device name and saves it to a local path only on OK. OpenWrite
-        /// does not shorten an existing file, so a longer old file keeps its leftover bytes.
+        /// Reads a program by its device name and saves it to a local path only on OK. An existing
+        /// file at that path is truncated first, so no old bytes remain.
         /// </summary>
         public TStatus GetTGPProgramFromDevice(string a_FileUri,string progNameinDevice)
         {
@@ -499,7 +499,7 @@ namespace OPSupport.App
 
             if (tStatus == TStatus.OK)
             {
-                FileStream fileStream = File.OpenWrite(a_FileUri);
+                FileStream fileStream = File.Create(a_FileUri);
                 tgpMemoryStream.WriteTo(fileStream);
                 fileStream.Flush();
                 fileStream.Close();
