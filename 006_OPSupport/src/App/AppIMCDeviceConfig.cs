@@ -197,11 +197,13 @@ namespace OPSupport.App
 				{
 					TObjectMgr.TSmartValue devices;
 					TSmartData tempSmartData;
+					ArrayList knownKeys;
 					// The discovered lists are guarded by m_LockObject, so other threads can read
 					// them while this refresh runs. Between the clear and the refill, readers see
 					// empty lists.
 					lock (m_LockObject)
 					{
+						knownKeys = new ArrayList(m_IMCDiscoveredDevicesRefList);
 						m_IMCDiscoveredDeviceList.ClearContents();
 						m_IMCDiscoveredDevicesRefList.Clear();
 					}
@@ -219,7 +221,7 @@ namespace OPSupport.App
 						foreach (string key in tempSmartData.ConstituantSmartValueKeys)
 						{
 							TObjectMgr.TSmartValue imcValue = tempSmartData.GetSmartValue(key);
-							if (!m_IMCDiscoveredDeviceList.ConstituantSmartValueKeys.Contains(key))
+							if (!knownKeys.Contains(key))
 							{
 								if (imcValue.ConstituantSmartValues.Contains("hwNum"))
 								{
@@ -241,7 +243,7 @@ namespace OPSupport.App
 							{
 								lock (m_LockObject)
 								{
-									m_IMCDiscoveredDeviceList.SetSmartValue(key, imcValue);
+									m_IMCDiscoveredDeviceList.AddSmartValue(key, imcValue);
 									if (!m_IMCDiscoveredDevicesRefList.Contains(key))
 									{
 										m_IMCDiscoveredDevicesRefList.Add(key);
@@ -524,9 +526,11 @@ namespace OPSupport.App
 
 				if (instancesToDelete.Count > 0)
 				{
-					// The result of the delete is not checked. A failed delete still marks the
-					// module for restart, and the method goes on to create and write.
-					DeleteIMCDeviceInstanceInDevice(instancesToDelete);
+					// A failed delete ends the method with that status before any create or write.
+					if (TStatus.OK != (status = DeleteIMCDeviceInstanceInDevice(instancesToDelete)))
+					{
+						return status;
+					}
 					doIMCRestart = true;
 				}
 
@@ -738,10 +742,13 @@ namespace OPSupport.App
 				}
 				else
 				{
-					// Unlike the online send, defaults are applied again even when the type is
-					// unchanged. Existing entries whose index is set by the defaults are
+					// As in the online send, defaults are applied only when the type changes.
+					// Existing entries whose index is set by the defaults are
 					// overwritten, and other entries are kept.
-					PopulateDefaultIMCConfigValues(ref imcConfigValue, a_DeviceInstanceList[instancekey]);
+					if (a_DeviceInstanceList[instancekey] != GetIMCDeviceType(imcConfigValue))
+					{
+						PopulateDefaultIMCConfigValues(ref imcConfigValue, a_DeviceInstanceList[instancekey]);
+					}
 					UpdateIMCDeviceConfig(instancekey, imcConfigValue);
 				}
 			}
