@@ -93,8 +93,8 @@ namespace OPSupport.App
                     {
                         TSmartValue val = smartvalue.ConstituantSmartValues["value"];
                         dictionaryValues.Add(pointUri, val);
-                        // The value is taken out of the write. It is put back into the cache only
-                        // for points whose write reported an error.
+                        // The value is taken out of the write. It is put back into the cache for
+                        // points whose write reported an error, or for all points on cancel.
                         smartvalue.ConstituantSmartValues.Remove("value");
                     }
 
@@ -110,15 +110,15 @@ namespace OPSupport.App
                     // progress goes 10, 22, 35, 47, 60 after the (int) truncation. An empty list
                     // skips the loop, so the division is never reached.
                     Utility.SetProgress(a_BgWorker, a_DoArgs, (int)(progressRatio += 50d / count), out isCancelled);
-                    if (isCancelled) return TStatus.FAIL;
+                    if (isCancelled) { RestoreSwLocksAndValues(dictionaryLocks, dictionaryValues); return TStatus.FAIL; }
                 }
                 Utility.SetProgress(a_BgWorker, a_DoArgs, (int)(progressRatio += 10), out isCancelled);
-                if (isCancelled) return TStatus.FAIL;
+                if (isCancelled) { RestoreSwLocksAndValues(dictionaryLocks, dictionaryValues); return TStatus.FAIL; }
 
                 objectWrite.BatchSize = 10;
                 returnStatus = objectWrite.Write();
                 Utility.SetProgress(a_BgWorker, a_DoArgs, (int)(progressRatio += 10), out isCancelled);
-                if (isCancelled) return TStatus.FAIL;
+                if (isCancelled) { RestoreSwLocksAndValues(dictionaryLocks, dictionaryValues); return TStatus.FAIL; }
 
                 count = dictionaryLocks.Keys.Count;
                 foreach (string uri in dictionaryLocks.Keys)
@@ -128,7 +128,7 @@ namespace OPSupport.App
                     m_swPtData.GetSmartValue(uri).SetSmartValue("factoryLocks", dictionaryLocks[uri]);
                     progressRatio += 50d / count;
                     Utility.SetProgress(a_BgWorker, a_DoArgs, (int)(progressRatio += 10d / count), out isCancelled);
-                    if (isCancelled) return TStatus.FAIL;
+                    if (isCancelled) { RestoreSwLocksAndValues(dictionaryLocks, dictionaryValues); return TStatus.FAIL; }
                 }
 
                 count = objectWrite.AddedURIList.Count;
@@ -177,6 +177,14 @@ namespace OPSupport.App
             if (isCancelled) returnStatus = TStatus.FAIL;
 
             return returnStatus;
+        }
+
+        private void RestoreSwLocksAndValues(Dictionary<string, TSmartValue> locks, Dictionary<string, TSmartValue> values)
+        {
+            foreach (KeyValuePair<string, TSmartValue> pair in locks)
+                m_swPtData.GetSmartValue(pair.Key).SetSmartValue("factoryLocks", pair.Value);
+            foreach (KeyValuePair<string, TSmartValue> pair in values)
+                m_swPtData.GetSmartValue(pair.Key).SetSmartValue("value", pair.Value);
         }
 
         /// <summary>
@@ -416,13 +424,21 @@ namespace OPSupport.App
                         // write stops the loop at that point.
                         returnStatus = cmdObjectWriteNoEcho.Write();
                         if (!returnStatus.Equals(TStatus.OK))
+                        {
+                            if (factoryLocks != null)
+                                sendSmartData.SetSmartValue("factoryLocks", factoryLocks);
                             break;
+                        }
 
                         cmdObjectWriteNoEcho.WriteUri = URI.Add(key, "factoryLocks/");
                         cmdObjectWriteNoEcho.SetValue(factoryLocks);
                         returnStatus = cmdObjectWriteNoEcho.Write();
                         if (!returnStatus.Equals(TStatus.OK))
+                        {
+                            if (factoryLocks != null)
+                                sendSmartData.SetSmartValue("factoryLocks", factoryLocks);
                             break;
+                        }
                         sendSmartData.SetSmartValue("factoryLocks", factoryLocks);
                     }
                 }
@@ -456,7 +472,13 @@ namespace OPSupport.App
                                     pointUri.Substring(indexBeforeInstance).Trim('/'));
 
                         if (status != TStatus.OK)
+                        {
+                            foreach (string uri in dictLocks.Keys)
+                            {
+                                m_swPtData.GetSmartValue(uri).SetSmartValue("factoryLocks", dictLocks[uri]);
+                            }
                             return status;
+                        }
 
                         m_pointURIs.Add(pointUri);
 
@@ -581,10 +603,12 @@ namespace OPSupport.App
                         cmd.ServerAddress = ServerAddress;
                         cmd._DeviceType = _DeviceType;
 
-                        iRet = cmd.Write();
-                        // A non-OK Write status does not stop the loop. Only the status of the
-                        // last write is returned.
-                        if (iRet == TStatus.OK && cmd.HasError())
+                        TStatus writeStatus = cmd.Write();
+                        if (iRet == TStatus.OK)
+                            iRet = writeStatus;
+                        // A non-OK Write status does not stop the loop. The first non-OK status
+                        // is returned.
+                        if (writeStatus == TStatus.OK && cmd.HasError())
                         {
                             return TStatus.FAIL;
                         }
@@ -974,7 +998,7 @@ namespace OPSupport.App
                     {
                         if (m_hwPtData.ConstituantSmartValueKeys.Contains(uri) || m_hwPtData.ConstituantSmartValueKeys.Contains(uri + @"/"))
                         {
-                            m_hwPtData.SetSmartValue(uri, point);
+                            m_hwPtData.SetSmartValue(m_hwPtData.ConstituantSmartValueKeys.Contains(uri) ? uri : uri + @"/", point);
                         }
                         else
                         {
@@ -991,7 +1015,7 @@ namespace OPSupport.App
                 m_IsControllerDimensionsUsed = true;
                 // A deep copy is kept, so later edits to the live hardware data do not change the
                 // retrieved snapshot used for comparisons.
-                retr_swPtData = hwPointsFromDev.DeepCopy();
+                retr_hwPtData = hwPointsFromDev.DeepCopy();
             }
 
             return iRet;
