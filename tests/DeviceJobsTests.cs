@@ -201,9 +201,16 @@ namespace TTU.Tests
             string[] uris = lines[1].Split(','), properties = lines[2].Split(','), values = lines[3].Split(',');
             Assert.True(uris.Length > 1);
             Assert.Contains(uris, u => u.StartsWith("/evox/point/ai/", StringComparison.Ordinal));
+            // All variables: the instances of every point type, not only the user-created points.
+            Assert.Contains("/evox/point/bi/1/", uris);
             for (int i = 1; i < uris.Length; i++)
             {
-                Assert.Equal(double.Parse(m_Fixture.Uc600.GetValue(uris[i] + properties[i] + "/"), CultureInfo.InvariantCulture), double.Parse(values[i]));
+                string expected = m_Fixture.Uc600.GetValue(uris[i] + properties[i] + "/");
+                double number;
+                if (double.TryParse(expected, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+                    Assert.Equal(number, double.Parse(values[i]));
+                else
+                    Assert.Equal(expected, values[i], true);
             }
             File.SetAttributes(logger.DataLogName, FileAttributes.Normal);
             File.Delete(logger.DataLogName);

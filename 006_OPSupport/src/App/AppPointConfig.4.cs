@@ -29,9 +29,10 @@ namespace OPSupport.App
             var urisNotListedInMetadata = new ArrayList();
             foreach (string swpointuri in a_pointUriList)
             {
-                TSmartValue existingValue = m_swPtData.GetSmartValue(swpointuri);
+                string cacheKey = swpointuri.EndsWith("/") ? swpointuri : swpointuri + "/";
+                TSmartValue existingValue = m_swPtData.GetSmartValue(cacheKey);
                 //fix for bug no.SAS 13878: unable to  change values for ctrl in Databuilder.
-                if (!m_pointURIs.Contains(swpointuri) || existingValue == null)
+                if (!m_pointURIs.Contains(cacheKey) || existingValue == null)
                 {
                     urisNotListedInMetadata.Add(swpointuri);
                 }
@@ -375,8 +376,14 @@ namespace OPSupport.App
                         }
                     }
                 }
-                // Only user-created points are appended. identifierUri starts empty and is never
-                // filled from the device instances read above.
+                // The device instances read above and the user-created points of this type are
+                // appended.
+                var instanceUriList = new ArrayList();
+                foreach (string constituentSVKey in instance.ConstituantSmartValues.Keys)
+                {
+                    instanceUriList.Add(URI.Add(pointTypeWithInstance.RelativeURI, instance.ConstituantSmartValues[constituentSVKey].GetValue().ToString()));
+                }
+                UpdateUriWithLimitedProperties(ref identifierUri, instanceUriList);
                 UpdateUriWithLimitedProperties(ref identifierUri, userDefinedPointsList);
             }
             returnStatus = ReadLimitedProperites(identifierUri);
@@ -496,6 +503,9 @@ namespace OPSupport.App
                 }
                 if (!pointExpandedUri.EndsWith("/"))
                     pointExpandedUri = pointExpandedUri + "/";
+                // A point that is both a device instance and user-created is listed once.
+                if (l_pointUriList.Contains(pointExpandedUri + "name"))
+                    continue;
                 l_pointUriList.Add(pointExpandedUri + "name");
                 // Value objects (av, bv, mv) have no reference property, so it is not requested
                 // for them.
