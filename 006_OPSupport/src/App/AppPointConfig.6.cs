@@ -818,17 +818,29 @@ namespace OPSupport.App
 
                         TSmartValue tempSV = m_swPtData.GetSmartValue(strKey);
 
+                        Dictionary<String, TSmartValue> removedInfos = new Dictionary<String, TSmartValue>();
                         foreach (String delInfo in writeonlyObixInfos)
                         {
                             if (tempSV.ConstituantSmartValues.Contains(delInfo))
                             {
+                                removedInfos[delInfo] = tempSV.ConstituantSmartValues[delInfo];
                                 tempSV.ConstituantSmartValues.Remove(delInfo);
                             }
                         }
 
                         // The encoded point is written between its point tags, so the file stays
-                        // well formed.
-                        TObixEncoder.EncodeWriteRequest(fs, tempSV);
+                        // well formed. The removed members are put back on the cached point afterwards.
+                        try
+                        {
+                            TObixEncoder.EncodeWriteRequest(fs, tempSV);
+                        }
+                        finally
+                        {
+                            foreach (KeyValuePair<String, TSmartValue> removedInfo in removedInfos)
+                            {
+                                tempSV.ConstituantSmartValues[removedInfo.Key] = removedInfo.Value;
+                            }
+                        }
 
                         info = ConverttoByteArray("\r\n</point>\r\n");
                         fs.Write(info, 0, info.Length);
