@@ -1110,6 +1110,10 @@ namespace OPSupport.App
             // The controller's "make" operation on the trend log list creates the log and returns
             // its reference.
             TStatus status = operation.PerformOperation(URI.Add("evox/trend/log", "/make"), input, result, null, null);
+            if (status != TStatus.C_COM_SUCCESS)
+            {
+                return null;
+            }
             if (status == TStatus.C_COM_SUCCESS && result != null)
             {
                 // An error result from the controller returns null.
