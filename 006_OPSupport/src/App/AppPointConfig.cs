@@ -216,9 +216,9 @@ namespace OPSupport.App
                     m_appIMCDeviceConfig = new AppIMCDeviceConfig();
                 if (!string.IsNullOrEmpty(ServerAddress))
                     m_appIMCDeviceConfig.ServerAddress = ServerAddress;
-                // The device type is copied only when the child's type is already defined. A child
-                // that is still Undefined keeps Undefined after this get.
-                if (m_appIMCDeviceConfig._DeviceType != DeviceType.Undefined)
+                // The device type is copied only while the child's type is still Undefined. A child
+                // that already has a type keeps it after this get.
+                if (m_appIMCDeviceConfig._DeviceType == DeviceType.Undefined)
                     m_appIMCDeviceConfig._DeviceType = this._DeviceType;
                 
                 return m_appIMCDeviceConfig;
@@ -236,7 +236,7 @@ namespace OPSupport.App
                     m_appTGP2Info = new AppTGP2Info();
                 if (!string.IsNullOrEmpty(ServerAddress))
                     m_appTGP2Info.ServerAddress = ServerAddress;
-                if (m_appTGP2Info._DeviceType != DeviceType.Undefined)
+                if (m_appTGP2Info._DeviceType == DeviceType.Undefined)
                     m_appTGP2Info._DeviceType = this._DeviceType;
                
                 return m_appTGP2Info;
@@ -446,6 +446,14 @@ namespace OPSupport.App
             }
             return isMerge;
         }
+        private void RestoreMergeSnapshot(TSmartData a_swPtData, TSmartData a_hwPtData, TSmartData a_dataLogData, List<TDimension> a_mergedDimension)
+        {
+            m_swPtData = a_swPtData;
+            m_hwPtData = a_hwPtData;
+            m_dataLogData = a_dataLogData;
+            m_MergedDimension.Clear();
+            m_MergedDimension.AddRange(a_mergedDimension);
+        }
         /// <summary>
         /// Merge Point Data between offline config file and current point configuration
         /// </summary>
@@ -480,24 +488,28 @@ namespace OPSupport.App
                     if (!CompareSmartData(m_swPtData, swptData, ref a_conflictingPtList))
                     {
                         isMerge = false;
+                        RestoreMergeSnapshot(localm_swPtData, localm_hwPtData, localm_dataLogData, localm_MergedDimension);
                         throw new TMergePointConfigExceptions(string.Format("AppPointConfig.MergePtConfigFromFile() --> Software Point mismatch while merging points from {0} ", a_ptConfigFilePath), a_conflictingPtList);
                     }
 
                     if (!CompareSmartData(m_hwPtData, hwptData, ref a_conflictingPtList))
                     {
                         isMerge = false;
+                        RestoreMergeSnapshot(localm_swPtData, localm_hwPtData, localm_dataLogData, localm_MergedDimension);
                         throw new TMergePointConfigExceptions(string.Format("AppPointConfig.MergePtConfigFromFile() --> Hardware Point mismatch while merging points from {0} ", a_ptConfigFilePath), a_conflictingPtList);
                     }
 
                     if (!CompareSmartData(m_dataLogData, dataLog, ref a_conflictingPtList))
                     {
                         isMerge = false;
+                        RestoreMergeSnapshot(localm_swPtData, localm_hwPtData, localm_dataLogData, localm_MergedDimension);
                         throw new TMergePointConfigExceptions(string.Format("AppPointConfig.MergePtConfigFromFile() --> Data Log mismatch while merging points from {0} ", a_ptConfigFilePath), a_conflictingPtList);
                     }
 
                     if (!MergeDimension(readDimensionList, m_MergedDimension))
                     {
                         isMerge = false;
+                        RestoreMergeSnapshot(localm_swPtData, localm_hwPtData, localm_dataLogData, localm_MergedDimension);
                         throw new TMergePointConfigExceptions(string.Format("AppPointConfig.MergeDimension() --> Merge Dimension Exception while merging dimensions from {0} ", a_ptConfigFilePath), a_conflictingPtList);
                     }
 
