@@ -67,11 +67,12 @@ namespace OPSupport.App
             this.m_DimensionData = TSmartDataFactory.CreateSmartData();
         }
         /// <summary>
-        /// Only for DimensionListInstance, which sets the reader itself; m_DimensionData stays null
-        /// until GetDimensionListFromDevice creates it.
+        /// Only for DimensionListInstance, which sets the reader itself; m_DimensionData starts
+        /// empty.
         /// </summary>
         private AppPointDimensionList()
         {
+            this.m_DimensionData = TSmartDataFactory.CreateSmartData();
         }
         /// <summary>
         /// Linear search by unit contract; the first match wins and an unknown contract gives an
@@ -89,14 +90,15 @@ namespace OPSupport.App
             return string.Empty;
         }
         /// <summary>
-        /// Loads at once instead of on first use; the reader is given a_address, but
-        /// GetDimensionListFromDevice then sets it to this object's ServerAddress.
+        /// Loads at once instead of on first use; the reader and this object are both given
+        /// a_address, which GetDimensionListFromDevice then uses.
         /// </summary>
         public static AppPointDimensionList DimensionListInstance(string a_address)
         {
             AppPointDimensionList instance = new AppPointDimensionList();
             instance.m_ObjectReader = new AppObjectRead();
             instance.m_ObjectReader.ServerAddress = a_address;
+            instance.ServerAddress = a_address;
             instance.GetDimensionListFromDevice();
             return instance;
         }
@@ -262,6 +264,10 @@ namespace OPSupport.App
         public void PopulateDimensionList(TSmartData dimensionData)
         {
             this.m_DimensionData.ClearContents();
+            if (null == this.m_dimensionList)
+            {
+                this.m_dimensionList = new Dictionary<int, AppPointDimension>();
+            }
             this.m_dimensionList.Clear();
             foreach (string key in dimensionData.ConstituantSmartValueKeys)
             {
