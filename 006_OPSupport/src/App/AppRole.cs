@@ -336,9 +336,12 @@ namespace OPSupport.App
             status = roleDoc.ReadRoleDocument(ServerAddress, a_roleType, a_deviceType);
             if( TStatus.OK == status )
             {
-                foreach (RoleGroup roleGroup in roleDoc.RoleGroups)
+                lock (m_roleGroups)
                 {
-                    m_roleGroups.Add(roleGroup.Name, roleGroup);
+                    foreach (RoleGroup roleGroup in roleDoc.RoleGroups)
+                    {
+                        m_roleGroups[roleGroup.Name] = roleGroup;
+                    }
                 }
 
                 InitializeKeyURIMap();
@@ -375,9 +378,12 @@ namespace OPSupport.App
             status = roleDoc.ReadRoleDocument(ServerAddress, a_RoleDoc);
             if (TStatus.OK == status)
             {
-                foreach (RoleGroup roleGroup in roleDoc.RoleGroups)
+                lock (m_roleGroups)
                 {
-                    m_roleGroups.Add(roleGroup.Name, roleGroup);
+                    foreach (RoleGroup roleGroup in roleDoc.RoleGroups)
+                    {
+                        m_roleGroups[roleGroup.Name] = roleGroup;
+                    }
                 }
 
                 InitializeKeyURIMap();
@@ -415,7 +421,10 @@ namespace OPSupport.App
             // roleGroup is assumed set by the manager whenever it returns OK.
             if (TStatus.OK == status && roleGroup.RoleItems.Count > 0)
             {
-                m_roleGroups.Add("EquipmentRole", roleGroup);
+                lock (m_roleGroups)
+                {
+                    m_roleGroups["EquipmentRole"] = roleGroup;
+                }
                 InitializeKeyURIMap();
             }
 
@@ -526,6 +535,8 @@ namespace OPSupport.App
         /// </summary>
         public void InitializeKeyURIMap()
         {
+            lock (m_smartValues)
+            {
             m_smartValues.Clear();
             m_keyToUri.Clear();
 
@@ -555,6 +566,7 @@ namespace OPSupport.App
                         }
                     }
                 }
+            }
             }
         }
         /// <summary>
