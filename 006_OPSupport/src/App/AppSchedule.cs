@@ -244,10 +244,10 @@ namespace OPSupport.App
         {
             StringBuilder l_Uri = new StringBuilder();
             // BuildScheduleUri already ends in "/", so for instance 5 this yields
-            // "/evox/schedule/schedule/5/viewEffectiveSchedule//" with a double slash.
+            // "/evox/schedule/schedule/5/viewEffectiveSchedule/".
             l_Uri.AppendFormat("{0}{1}{2}",
                 this.BuildScheduleUri(a_ScheduleInstance),
-                "viewEffectiveSchedule/",
+                "viewEffectiveSchedule",
                 "/");
             string l_UriString = l_Uri.ToString();
             return this.ExecuteOperation(l_UriString, a_DateRangeSV, ref a_EffectiveScheduleSV);
