@@ -402,10 +402,19 @@ namespace OPSupport.App
             {
                 throw new ArgumentNullException("a_watchVariable", "Invalid/Null watch variable");
             }
-            // This overwrites the stored watch href with the watch service path. After this call,
-            // add, remove and poll target "/evox/watchService/" unless the href is set again.
+            // The stored watch href is switched to the watch service path for this read only,
+            // and the previous href is put back afterwards.
+            string strPrevWatchHref = WatchAtomRelativeLocation;
             WatchAtomRelativeLocation = WATCH_SERVICE;
-            TSmartValue SmartVlaue = ReadWatch();
+            TSmartValue SmartVlaue;
+            try
+            {
+                SmartVlaue = ReadWatch();
+            }
+            finally
+            {
+                WatchAtomRelativeLocation = strPrevWatchHref;
+            }
             IDictionaryEnumerator oEnumerator = ((TSmartValueDictionary)SmartVlaue.ConstituantSmartValues).GetEnumerator();
             while (oEnumerator.MoveNext())
             {
