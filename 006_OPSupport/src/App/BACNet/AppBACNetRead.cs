@@ -240,11 +240,14 @@ namespace OPSupport.App.BACNet
 
         private void UpdateBACNetReadObjects()
         {
-            foreach (var item in this.BACNetReadList)
+            lock (BACNetReadList)
             {
-                // An object whose URI is not in the collection gets whatever GetSmartValue returns
-                // for a missing key.
-                item.SetSmartValue(this.GetObjectSmartValue(item));
+                foreach (var item in this.BACNetReadList)
+                {
+                    // An object whose URI is not in the collection gets whatever GetSmartValue returns
+                    // for a missing key.
+                    item.SetSmartValue(this.GetObjectSmartValue(item));
+                }
             }
         }
 
