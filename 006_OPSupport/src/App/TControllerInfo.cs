@@ -38,7 +38,7 @@ namespace OPSupport.App
 
             // The write result alone is not enough: a successful request can still come back with
             // an error on the pushed value.
-            l_Status = WriteController(opTimeOut, "/evox/config/bacnet_global/", statusPush);
+            l_Status = WriteController(device.ConnectionInfo.Address, "/evox/config/bacnet_global/", statusPush);
 
             if (l_Status == TStatus.SUCCESS && statusPush.Error != null)
             {
@@ -654,8 +654,8 @@ namespace OPSupport.App
             } while (j++ <= 40);
 
 
-            //now verify the connectivity to the unit
-            while (!connected)
+            //now verify the connectivity to the unit, until the progress reaches 100
+            while (!connected && m_progress < 100)
             {
                 if (m_progress < 100)
                 {
@@ -680,7 +680,7 @@ namespace OPSupport.App
             }
 
             Thread.Sleep(3000);
-            return restartStatus;
+            return restartStatus && connected;
         }
 
         /// <summary>
