@@ -27,8 +27,8 @@ namespace OPSupport.App
         /// <param name="a_device">Device whose config needs to be updated.</param>
         public static void UpdatePtConfigFile(string a_ptConfigfile, string a_secInfoFile, TPtConfigInfo a_ptInfo, IDevice a_device)
         {
-            // Any failure here (missing secinfo file, bad XML, IO error) is swallowed, and the
-            // caller cannot tell whether the file was written.
+            // Any failure here (missing secinfo file, bad XML, IO error) is passed on to the
+            // caller, so it can tell that the file was not written.
             try
             {
                 // Create new config file if its not there.
@@ -137,6 +137,7 @@ namespace OPSupport.App
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
