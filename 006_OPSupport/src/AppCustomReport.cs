@@ -111,13 +111,14 @@ namespace OPSupport
                     TStatus blobStatus = appBlob.ExecuteGetRequest(a_Uri, out responseStream);
                     if (blobStatus != TStatus.OK)
                     {
+                        status = TStatus.BAD;
                         Console.WriteLine("Error reading URI.");
                     }
                     else
                     {
                         // HeaderPointData is replaced even when decoding fails, because
                         // serverValue may then be null. When the GET itself fails, the old data is
-                        // kept and OK is still returned.
+                        // kept and BAD is returned.
                         status = TObixDecoder.DecodeReadRequest(responseStream, ref serverValue);
                             this.HeaderPointData = serverValue;
                     }
@@ -138,8 +139,8 @@ namespace OPSupport
         public TStatus ReadCustomReportXmlFromDevice(List<string> l_reportUrisList)
         {
             
-                // Only the status of the last decoded report is returned. A GET failure is only
-                // logged, and the loop carries on with the next URI.
+                // A failed GET or decode of any report is returned as the status, and the loop
+                // carries on with the next URI.
                 TStatus status = TStatus.OK;
                 foreach (string l_reportUri in l_reportUrisList)
                 {
@@ -164,14 +165,17 @@ namespace OPSupport
                             TStatus blobStatus = appBlob.ExecuteGetRequest(l_CustomReportUri, out responseStream);
                             if (blobStatus != TStatus.OK)
                             {
+                                status = TStatus.BAD;
                                 Console.WriteLine("Error reading URI.");
                             }
                             else
                             {
-                                status = TObixDecoder.DecodeReadRequest(responseStream, ref serverValue);
+                                TStatus decodeStatus = TObixDecoder.DecodeReadRequest(responseStream, ref serverValue);
+                                if (decodeStatus != TStatus.OK)
+                                    status = decodeStatus;
                                 // Reading the same URI again replaces its stored value instead of
                                 // adding a duplicate key.
-                                if (CustomReportData.ConstituantSmartValueKeys.Contains(l_CustomReportUri))
+                                else if (CustomReportData.ConstituantSmartValueKeys.Contains(l_CustomReportUri))
                                 {
                                     CustomReportData.SetSmartValue(l_CustomReportUri, serverValue);
                                 }
@@ -298,7 +302,7 @@ namespace OPSupport
                 try
                 {
                     // The temp file is deleted only when the PUT succeeds. A failed PUT leaves it
-                    // behind and still returns OK.
+                    // behind and returns BAD.
                     if (m_headerPointUri.Length > 0)
                     {
                         if (!m_headerPointUri.StartsWith("/"))
@@ -306,6 +310,7 @@ namespace OPSupport
                         TStatus PutStatus = appBlob.ExecutePutRequest(m_headerPointUri, scDeviceFileLocation);
                         if (PutStatus != TStatus.OK)
                         {
+                            status = TStatus.BAD;
                             Console.WriteLine("Error reading URI.");
                         }
                         else
@@ -347,7 +352,7 @@ namespace OPSupport
             customScreenContents.Append(@"<?xml version=""1.0"" encoding=""utf-8"" ?>");
             // Create the custom report
             customScreenContents.Append(@"<obj name=""" + uriName + @""" is=""melremex:OD/ui/customReport_v1/"">" + "\r\n");
-            customScreenContents.Append(@"<str name=""reportName"" val=""" + l_customReportData.GetSmartValue("reportName").GetValue().ToString() +
+            customScreenContents.Append(@"<str name=""reportName"" val=""" + System.Security.SecurityElement.Escape(l_customReportData.GetSmartValue("reportName").GetValue().ToString()) +
                         ("\" is=\"obix:str\" />\r\n"));
             // Save the list of uri to the file.
             customScreenContents.Append(@"<list name=""dataItems"" is=""obix:list"" of=""obix:ref"">" + "\r\n");
