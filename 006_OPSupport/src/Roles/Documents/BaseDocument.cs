@@ -67,15 +67,12 @@ namespace OPSupport.Roles.Documents
                 {
                     foreach (RoleInfo roleInfo in lstRoleItems)
                     {
-                        // The copy keeps one RoleInfo per keyword. If the source holds several
-                        // entries under a keyword, each one replaces the previous, and only the
-                        // last survives in the new document.
-                        if (m_RoleItems.ContainsKey(roleInfo.Keyword))
+                        // The copy keeps every RoleInfo of a keyword, in the source's order.
+                        if (!m_RoleItems.ContainsKey(roleInfo.Keyword))
                         {
-                            m_RoleItems.Remove(roleInfo.Keyword);
+                            m_RoleItems.Add(roleInfo.Keyword, new List<RoleInfo>());
                         }
 
-                        m_RoleItems.Add(roleInfo.Keyword, new List<RoleInfo>());
                         m_RoleItems[roleInfo.Keyword].Add(new RoleInfo(roleInfo));
                     }
                 }
@@ -304,13 +301,13 @@ namespace OPSupport.Roles.Documents
                 {
                     foreach (RoleInfo role in m_RoleItems[a_strKey])
                     {
-                        // Matching entries are keyed "key\property", for example "Fan\value". bSet
-                        // becomes true whenever the list is non-empty, even if no entry matched.
-                        if (role.Keyword.Equals(a_strKey + "\\" + a_property))
+                        // Matching entries have a URI containing the first entry's URI followed by
+                        // the property, as in GetConstantValue. bSet is true only if an entry matched.
+                        if (role.Uri != null && role.Uri.Contains(GetUri(a_strKey) + a_property))
                         {
                             role.Constant = a_strConstantValue;
+                            bSet = true;
                         }
-                        bSet = true;
                     }
                 }
             }
@@ -342,13 +339,13 @@ namespace OPSupport.Roles.Documents
                 {
                     foreach (RoleInfo role in m_RoleItems[a_strKey])
                     {
-                        // As in the constant setter, the result is true once any entry exists,
-                        // whether or not the property matched.
-                        if (role.Keyword.Equals(a_strKey + "\\" + a_property))
+                        // As in the constant setter, the result is true only if the property
+                        // matched.
+                        if (role.Uri != null && role.Uri.Contains(GetUri(a_strKey) + a_property))
                         {
                             role.OverrideType = a_strOverrideType;
+                            bSet = true;
                         }
-                        bSet = true;
                     }
                 }
             }
@@ -1860,8 +1857,12 @@ namespace OPSupport.Roles.Documents
 
             string strFragment = GetPointUri(a_Key);
             
-            // GetPointUri returns null when the key has no URI, so callers must check HasOverride
-            // or CanOverride first. Otherwise EndsWith throws here.
+            // GetPointUri returns null when the key has no URI, and then the generic failure
+            // status is returned without sending anything.
+            if (strFragment == null)
+            {
+                return unchecked((TStatus)(-1));
+            }
             if(strFragment.EndsWith("/",StringComparison.Ordinal))
             {
                 // Trims every trailing copy of the last character, so "a/b//" becomes "a/b" before
