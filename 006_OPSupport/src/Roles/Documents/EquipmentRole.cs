@@ -431,10 +431,11 @@ namespace OPSupport.Roles.Documents
                                 AddRole(ri);
                             }
 
-                            // This runs even when ri is null, so a node without a keyword throws a
-                            // NullReferenceException. The catch below then ends the whole keyword
-                            // pass silently.
-                            lstAllRoleKeys.Add(ri.Keyword);
+                            // Nodes without a keyword give no RoleInfo and are skipped here.
+                            if (ri != null)
+                            {
+                                lstAllRoleKeys.Add(ri.Keyword);
+                            }
 
                         }
                     }
