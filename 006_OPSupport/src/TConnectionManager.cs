@@ -1195,6 +1195,16 @@ namespace OPSupport
             catch(Exception ex)
             {
                Console.WriteLine(ex.Message);
+               if ((a_bw != null) && a_bw.CancellationPending)
+               {
+                  if (a_ea != null)
+                  {
+                     a_ea.Cancel = true;
+                  }
+                  return;
+               }
+               // Sleep before the next attempt
+               Thread.Sleep(2000);
             }
          } while (ChillerIdle != stopStatus);
 
