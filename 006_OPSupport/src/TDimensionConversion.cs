@@ -164,15 +164,15 @@ namespace OPSupport
                     }
                     if (destDimension.Equals("melremex:Unit/ftH2O_v1"))
                     {
-                        conversionFunction = Convert_kPaToftH2O;
+                        conversionFunction = v => PerformConversion(v, 1, m_ftH2O);
                     }
                     else if (destDimension.Equals("melremex:Unit/psi_v1"))
                     {
-                        conversionFunction = Convert_kPaTopsi;
+                        conversionFunction = v => PerformConversion(v, 1, m_psi);
                     }
                     else if(destDimension.Equals("melremex:Unit/kgfPerCm2_v1"))
                     {
-                        conversionFunction = Convert_kPaTokgfPerCm2;
+                        conversionFunction = v => PerformConversion(v, 1, m_kgfperCm2);
                     }
                     break;
                 case "melremex:Unit/kPa_v1":
