@@ -134,7 +134,7 @@ namespace Functions.Utilities
 
 			if(!GetDiskFreeSpaceEx(mDrive, out freeBytesAvail, out totalNumOfBytes, out totalNumOfFreeBytes))
 			{
-				string msg = Marshal.GetExceptionForHR(Marshal.GetLastWin32Error()).Message;
+				string msg = Marshal.GetExceptionForHR(Marshal.GetHRForLastWin32Error()).Message;
 				Console.Error.WriteLine("Error occurred: {0}", msg);
 
 				return 0;
