@@ -226,8 +226,8 @@ namespace Functions.Utilities {
 
         /// <summary>
         /// Searches depth-first by display Text, not Name, so an item's own match beats anything in
-        /// its submenus. Any item that is neither a separator nor a menu item throws on the cast,
-        /// and the catch then stops the search at this level.
+        /// its submenus. Any item that is not a menu item is skipped,
+        /// and the search goes on with the next item at this level.
         /// </summary>
         public static ToolStripItem findToolStripMenuItem(ToolStripItemCollection tio, String name)
         {
@@ -236,7 +236,7 @@ namespace Functions.Utilities {
                 ToolStripMenuItem ts;
                 foreach (ToolStripItem tsi in tio)
                 {
-                    if (tsi is ToolStripSeparator)
+                    if (!(tsi is ToolStripMenuItem))
                         continue;
 
                     ts = (ToolStripMenuItem)tsi;
