@@ -162,6 +162,12 @@ namespace Functions.Utilities
         {
             try
             {
+                if (InvokeRequired)
+                {
+                    Invoke(new MethodInvoker(delegate { SetMarquee(marqueeSpeed, message); }));
+                    return;
+                }
+
                 //Set to a marquee progress bar
                 progressBar.Style = ProgressBarStyle.Marquee;
 
