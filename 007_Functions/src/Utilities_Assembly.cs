@@ -38,7 +38,10 @@ namespace Functions.Utilities
                             try
                             {
                                 // Load the resource as an image object
-                                img = Image.FromStream(resStream);
+                                // Copy into a memory stream that stays open for the image's lifetime
+                                MemoryStream imageStream = new MemoryStream();
+                                resStream.CopyTo(imageStream);
+                                img = Image.FromStream(imageStream);
                                 if (img != null)
                                 {
                                     return img;
