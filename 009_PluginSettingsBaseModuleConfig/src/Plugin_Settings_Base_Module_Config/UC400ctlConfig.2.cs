@@ -225,10 +225,9 @@ namespace Plugin_Settings_Base_Module_Config
             try
             {
                 m_Plugin.HasChanges = m_Host.ActiveDevice.hasChanges = false;
-                // The date/time panel and the Save/Cancel buttons are used only in live mode.
+                // The date/time panel and the Cancel button are used only in live mode.
                 // Offline, Save takes Cancel's place further down.
                 cancelButton.Visible = dateTimeDropDownPanel.Visible = (m_Host.ModeChoice == m_Host.ModeLive);
-                saveButton.Visible = (m_Host.ModeChoice == m_Host.ModeLive);
                 Cursor = Cursors.WaitCursor;
                 initResources();
                 resetLanguage();
@@ -560,10 +559,13 @@ namespace Plugin_Settings_Base_Module_Config
                     configTime.DayLightEnd = this.m_EndRecurrence;
                 }
 
-                // UC600 devices are given UTC. This overwrites the local time assigned in
-                // SaveChanges, so the picker value is always converted before it is saved.
-                DateTime serverDateTimeInUtc = configTime.ConvertToUtcTime(m_selectedDateTime);
-                m_Config.Time.CurrentTime = serverDateTimeInUtc;
+                // UC600 devices are given UTC. When the time was changed, this overwrites the local
+                // time assigned in SaveChanges, so the picker value is converted before it is saved.
+                if (m_bDateTimeChanged)
+                {
+                    DateTime serverDateTimeInUtc = configTime.ConvertToUtcTime(m_selectedDateTime);
+                    m_Config.Time.CurrentTime = serverDateTimeInUtc;
+                }
             }
             return true;
         }
@@ -2085,7 +2087,7 @@ namespace Plugin_Settings_Base_Module_Config
                 {
                     // The name goes into the config only in live mode and only if it passes
                     // validation. An invalid name is silently skipped while the rest still saves.
-                    if (ValidateUnitName(txtUnitName.Text)) m_Config.BacnetGlobal.Name = txtUnitName.Text;
+                    Invoke(new MethodInvoker(() => { if (ValidateUnitName(txtUnitName.Text)) m_Config.BacnetGlobal.Name = txtUnitName.Text; }));
                 }
 
                 if (status && m_bUnitsChanged)
@@ -2114,9 +2116,9 @@ namespace Plugin_Settings_Base_Module_Config
                 // recorded. It later drives the full title and tree refresh.
                 m_IsUserSavesConfigToCleanDevice = m_Host.ModeChoice.Equals(m_Host.ModeLive) && !m_UCDevice.TTUConfiguration.DeviceUnit.HasValue;
                 bw.ReportProgress(90, (hasPoints && m_bUnitsChanged) ? "Converting device units..." : "Saving config...");
-                // This overwrites the unit-conversion status, so a failed point conversion can
-                // still end up reported as success.
-                status = m_UCDevice.SaveConfig();
+                // The unit-conversion status is kept, so a failed point conversion is still
+                // reported as failure.
+                status = m_UCDevice.SaveConfig() && status;
 
 
                 if (status)
@@ -2144,9 +2146,9 @@ namespace Plugin_Settings_Base_Module_Config
                 m_ProgCallback.StepTo(100);
                 m_ProgCallback.End();
 
-                // The result is non-bool only if DoWork threw, in which case reading e.Result
-                // rethrows. That path is therefore reached only when the result is not a bool.
-                if (e.Result is bool)
+                // If DoWork threw, e.Error is set and reading e.Result would rethrow, so that
+                // case goes to the else branch without reading it.
+                if (e.Error == null && e.Result is bool)
                 {
                     bool status = (bool)e.Result;
                     if (status)
