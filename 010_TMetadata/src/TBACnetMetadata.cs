@@ -248,7 +248,7 @@ namespace TMetadata
     public ICollection<TBACnetMetadata> GetChildrenWithRule(Attrib nAttrib)
     {  
       List<TBACnetMetadata> exceptions = new List<TBACnetMetadata>();
-      foreach (TBACnetMetadata child in m_listChild)
+      foreach (TBACnetMetadata child in m_listChild ?? new List<TBACnetMetadata>())
       {
         if (child != null)
         {
@@ -966,7 +966,7 @@ namespace TMetadata
       get 
       {
         List<IMetadata> olist = new List<IMetadata>();
-        foreach (TBACnetMetadata child in this.ChildList)
+        foreach (TBACnetMetadata child in this.ChildList ?? new List<TBACnetMetadata>())
         {
           olist.Add(child as IMetadata);
         }
@@ -977,7 +977,7 @@ namespace TMetadata
 
     public override int PropertyCount
     {
-      get { return ChildCount; }
+      get { return m_listChild == null ? 0 : ChildCount; }
     }
 
     public override Object Evaluate(Attrib attribute, Hashtable parms)
