@@ -201,10 +201,8 @@ namespace TMetadata
 			TDataTypeCollectionSchema schema = this;
 			if (!Name.Equals(newName))
 			{
-				// ProtocolDataType is passed into the elementType parameter, so the copy's
-				// ElementDataType becomes the old protocol type and its ProtocolDataType resets to
-				// -1.
-				schema = new TDataTypeCollectionSchema(Schema, newName, ArraySize, ProtocolDataType);
+				// ElementDataType and ProtocolDataType are both carried over to the copy.
+				schema = new TDataTypeCollectionSchema(Schema, newName, ArraySize, ElementDataType, ProtocolDataType);
 			}
 			return schema;
 		}
