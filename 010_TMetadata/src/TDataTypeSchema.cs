@@ -38,7 +38,7 @@ namespace TMetadata
 		}
 		/// <summary>
 		/// Copying from a collection is refused so array wrappers never nest inside a plain schema;
-		/// only the data type or the element list is taken, and an enum type is dropped.
+		/// only the data type or the element list is taken, together with any enum type.
 		/// </summary>
 		public TDataTypeSchema(IDataTypeSchema ele, string name)
 		{
@@ -46,7 +46,8 @@ namespace TMetadata
 				throw new System.ArgumentNullException("ele");
 			if ((ele as TDataTypeCollectionSchema) != null)
 				throw new System.ArgumentException(string.Format("Can't initialize with collection: {0}", name));
-			// A zero element count means a simple value, so only its data type is carried over.
+			// A zero element count means a simple value, so its data type is carried over.
+			m_systemEnum = ele.EnumType;
 			if (ele.ElementCount == 0)
 				m_dataType = ele.DataType;
 			else
@@ -88,7 +89,7 @@ namespace TMetadata
 		public virtual IDataTypeSchema CopySchema(string newName)
 		{
 			TDataTypeSchema schema = this;
-			if (!Name.Equals(newName))
+			if (!IsNameEqual(newName))
 			{
 				schema = new TDataTypeSchema(this, newName);
 			}
@@ -175,7 +176,7 @@ namespace TMetadata
 						if (dtd.GetElements() != null)
 							return IsComplexStructEqual(dtd);
 						else
-							return dtd.GetType() == this.GetType();		// should have the same element type here!
+							return dtd.GetType() == this.GetType() && dtd.ElementDataType == ElementDataType;		// should have the same element type here!
 					}
 				}
 				else if (dtd.IsVariableLenArray)
@@ -185,7 +186,7 @@ namespace TMetadata
 						if (dtd.GetElements() != null)
 							return IsComplexStructEqual(dtd);
 						else
-							return dtd.GetType() == this.GetType();		// should have the same element type here!
+							return dtd.GetType() == this.GetType() && dtd.ElementDataType == ElementDataType;		// should have the same element type here!
 					}
 				}
 				else if (dtd.IsSystemEnum)
