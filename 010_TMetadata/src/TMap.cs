@@ -72,7 +72,7 @@ namespace TMetadata
                     if (n != -1)
                     {
                         // Parse for the unit type
-                        nUnitType = (TPanelType)Convert.ToInt32(tokens[tokens.Count - 4].Substring(n + 7, tokens[tokens.Count - 4].Length - 7));
+                        nUnitType = (TPanelType)Convert.ToInt32(tokens[tokens.Count - 4].Substring(n + 7, tokens[tokens.Count - 4].Length - n - 7));
                     }
                     // Attempt to lazily/graciously handle the old-style BAS_UC400/BAS_UC800 file type prefixes
                     else if (sTmp.Contains("UC400"))
@@ -150,6 +150,30 @@ namespace TMetadata
                 if ((nStat = InitV1(m_map.DisplayRules.DiagnosticPresentRule)) != TOPBase.TStatus.NONE)
                 {
                     TMetadataManager.Trace(new TMetadataTrace(TMetadataTrace.TraceTypes.Error, "TMap.InitFile()", "Init failure: " + m_CacheKey.Key + "CurrentlyRule"));
+                    return nStat;
+                }
+            }
+            if (m_map.DisplayRules.DiagnosticResetRule != null)
+            {
+                if ((nStat = InitV1(m_map.DisplayRules.DiagnosticResetRule)) != TOPBase.TStatus.NONE)
+                {
+                    TMetadataManager.Trace(new TMetadataTrace(TMetadataTrace.TraceTypes.Error, "TMap.InitFile()", "Init failure: " + m_CacheKey.Key + "DiagnosticResetRule"));
+                    return nStat;
+                }
+            }
+            if (m_map.DisplayRules.NextEventRule != null)
+            {
+                if ((nStat = InitV1(m_map.DisplayRules.NextEventRule)) != TOPBase.TStatus.NONE)
+                {
+                    TMetadataManager.Trace(new TMetadataTrace(TMetadataTrace.TraceTypes.Error, "TMap.InitFile()", "Init failure: " + m_CacheKey.Key + "NextEventRule"));
+                    return nStat;
+                }
+            }
+            if (m_map.DisplayRules.MemberOfRule != null)
+            {
+                if ((nStat = InitV1(m_map.DisplayRules.MemberOfRule)) != TOPBase.TStatus.NONE)
+                {
+                    TMetadataManager.Trace(new TMetadataTrace(TMetadataTrace.TraceTypes.Error, "TMap.InitFile()", "Init failure: " + m_CacheKey.Key + "MemberOfRule"));
                     return nStat;
                 }
             }
@@ -474,7 +498,7 @@ namespace TMetadata
 
         private TOPBase.TRule Get(String sType, String sName)
         {
-            return (TMap.m_rr.Get(m_CacheKey.Key + sType, sName));
+            return (TMap.m_rr.Get(m_CacheKey.Key, sName));
         }
         public ObjectDefinitionDisplayRules DisplayRules
         {
