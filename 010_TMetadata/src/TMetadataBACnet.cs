@@ -72,10 +72,12 @@ namespace TMetadata
           m_self.Vendor = vendor;
 
           status = m_self.Init();
-
-          m_self = null;
         }
         catch { }
+        finally
+        {
+          m_self = null;
+        }
       }
 
       TMetadataManager.Trace
@@ -277,7 +279,8 @@ namespace TMetadata
         FileInfo fi = new FileInfo(s);
 
         // The namespace is the file's folder path relative to the metadata root, e.g. root "C:\M"
-        // and file "C:\M\BACnet\5\P\AI\x.xml" give "BACnet\5\P\AI".
+        // and file "C:\M\BACnet\5\P\AI\x.xml" give "BACnet\5\P\AI\", ending in the separator that
+        // comes before the object version.
         int length = s.LastIndexOf(Path.DirectorySeparatorChar) - TMetadataData.Path.Length;
         if (length >= 0)
         {
@@ -304,8 +307,8 @@ namespace TMetadata
         StreamReader sr = new StreamReader(fi.FullName);
         ObjectDefinition od = (ObjectDefinition)xs.Deserialize(sr);
 
-        // Separators are normalised and the object version appended, e.g. "BACnet/5/P/AI" plus
-        // version "2" gives "BACnet/5/P/AI2/".
+        // Separators are normalised and the object version appended, e.g. "BACnet/5/P/AI/" plus
+        // version "2" gives "BACnet/5/P/AI/2/".
         ns = ns.Replace('\\', '/');
         ns += od.ObjectVersion;
         ns += "/";
