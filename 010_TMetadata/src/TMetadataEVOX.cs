@@ -605,10 +605,9 @@ namespace TMetadata
         {
             // If there were no parent meta, then there shouldn't be any overrides either.
             // BUT in case of a contract, everything is marked as parent-meta = null; Hence 
-            // an exception related to parent meta is likely; checking for Name property to be
-            // null has been observed to be working solidly and for a case where there is no
-            // overrideOf , but an 'is'
-            if (a_parentMeta == null && ((IPropertyAttributes)a_meta).Name == null)
+            // an exception related to parent meta is likely; so nothing is looked up without
+            // a parent meta, whether or not the Name property is set.
+            if (a_parentMeta == null)
             {
                 return;
             }
