@@ -205,7 +205,7 @@ namespace TMetadata
                     {
                         // Ordinal, case-sensitive name comparison.
                         if (String.CompareOrdinal(vp.Name, sProduct) == 0)
-                            return true;
+                            return vp.Active;
                     }
                 }
             }
