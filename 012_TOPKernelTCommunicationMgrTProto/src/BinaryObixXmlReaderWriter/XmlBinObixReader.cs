@@ -551,13 +551,13 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.BinaryObixXmlReaderWriter
                     return 0;
                 }
 
-                int depth = nodes.Count;
+                int depth = nodes.Count > 0 ? nodes.Count - 1 : 0;
 
                 Node lastNode = Peek();
 
                 if (lastNode != null && lastNode.currentAttribute != -1)
                 {
-                    depth = depth + lastNode.currentAttribute;
+                    depth = depth + 1;
                 }
 
                 return depth;
@@ -662,7 +662,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.BinaryObixXmlReaderWriter
                 return string.Empty;
             }
 
-            return node.attributes[name].ToString();
+            return node.attributes[name] == null ? null : node.attributes[name].ToString();
         }
 
         public override string GetAttribute(string name, string namespaceURI)
