@@ -254,7 +254,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TEncoderDecoder
                     // With no-echo, the URI becomes for example "/lobby/a/?noecho=1"; the trailing
                     // slash is removed before the query is added. The noecho URI is also what gets
                     // stored as the batch URI.
-                    if(EncDecBatchType.Write==_BatchType && NoEcho)
+                    if((EncDecBatchType.Write==_BatchType || EncDecBatchType.Composite==_BatchType) && NoEcho)
                         strServerUri=GetNoEchoUri(strServerUri);
                     a_XmlWriter.WriteStartElement("uri");
                     a_XmlWriter.WriteAttributeString("val", strServerUri);
@@ -340,7 +340,10 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TEncoderDecoder
                     {
 
                         TSmartValue oInSV = a_InputSmartData.GetSmartValue(strConstSV);
+                        int nListCount = m_BatchUriOrderdList.Count;
                         status = EncodeInvokeRequest(a_XmlWriter, a_LobbyServerRoot, strConstSV, oInSV);
+                        if (m_BatchUriOrderdList.Count > nListCount)
+                            m_BatchUriOrderdList[nListCount].m_smartValue = a_OutputSmartData.GetSmartValue(strConstSV);
                         if (!status.Equals(TOPBase.TStatus.eOK))
                             break; // breaks out of foreach(..)...
                     }
@@ -382,8 +385,8 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TEncoderDecoder
                 //Create complete server uri
                 String strServerUri = GetServerRelativeUri(a_LobbyServerRoot, a_relativeUri);
                 // Checks for the Write batch type rather than an invoke-specific one, so invoke
-                // entries only get no-echo when the type is Write.
-                if (EncDecBatchType.Write == _BatchType && NoEcho)
+                // entries only get no-echo when the type is Write or Composite.
+                if ((EncDecBatchType.Write == _BatchType || EncDecBatchType.Composite == _BatchType) && NoEcho)
                     strServerUri = GetNoEchoUri(strServerUri);
                 a_XmlWriter.WriteStartElement("uri");
                 a_XmlWriter.WriteAttributeString("val", strServerUri);
@@ -427,10 +430,8 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TEncoderDecoder
         }
 
         /// <summary>
-        /// Each command's URI is resolved here and then passed to the per-kind encoder, which
-        /// resolves it again. Because it already starts with a slash and ends with one, it is used
-        /// as-is. A noecho URI no longer ends with a slash, so it gets a slash appended, for
-        /// example "/a/?noecho=1/".
+        /// Each command's key is passed to the per-kind encoder, which resolves it and, for write
+        /// and invoke entries with no-echo, adds the noecho query, for example "/a?noecho=1".
         /// </summary>
         public TOPBase.TStatus EncodeCompositeBatchRequest(XmlWriter a_XmlWriter, string a_LobbyServerRoot, IList<CompositeCommandParam> a_CommandParams)
         {
@@ -462,22 +463,19 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TEncoderDecoder
                     // Encode the request for each smart value in the array.
                     foreach (CompositeCommandParam cmdPara in a_CommandParams)
                     {
-                        String strServerUri = GetServerRelativeUri(a_LobbyServerRoot, cmdPara.RelativeURI);
-                        if (EncDecBatchType.Composite == _BatchType && NoEcho)
-                            strServerUri = GetNoEchoUri(strServerUri);
                         TSmartValue oSV = cmdPara.InputSV;
                         // A command type other than READ, WRITE or INVOKE writes nothing and
                         // leaves the status unchanged.
                         switch (cmdPara.CommandType)
                         {
                             case CommandType.READ:
-                                status = EncodeReadRequest(a_XmlWriter, a_LobbyServerRoot, strServerUri, oSV);
+                                status = EncodeReadRequest(a_XmlWriter, a_LobbyServerRoot, cmdPara.RelativeURI, oSV);
                                 break;
                             case CommandType.WRITE:
-                                status = EncodeWriteRequest(a_XmlWriter, a_LobbyServerRoot, strServerUri, oSV);
+                                status = EncodeWriteRequest(a_XmlWriter, a_LobbyServerRoot, cmdPara.RelativeURI, oSV);
                                 break;
                             case CommandType.INVOKE:
-                                status = EncodeInvokeRequest(a_XmlWriter, a_LobbyServerRoot, strServerUri, oSV);
+                                status = EncodeInvokeRequest(a_XmlWriter, a_LobbyServerRoot, cmdPara.RelativeURI, oSV);
                                 break;
                         }
                         if (!status.Equals(TOPBase.TStatus.eOK))
