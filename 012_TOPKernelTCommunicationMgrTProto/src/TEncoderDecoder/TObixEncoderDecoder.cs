@@ -255,11 +255,15 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TEncoderDecoder
                             //made one.
                             ll_status = ll_encoderDecoder.Decode(a_XmlReader, false, ref ll_SmartValue);
                         }
+                        else
+                        {
+                            SkipToEndOfElement(a_XmlReader);
+                        }
                     }
                     else
                     {
-                        //still move the cursor to the next element.
-                        a_XmlReader.ReadOuterXml();
+                        //still move the cursor past this element.
+                        SkipToEndOfElement(a_XmlReader);
                     }
                 }
             }
@@ -468,6 +472,23 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.TEncoderDecoder
                 ls_ElementName = TObix.s_ObixNameSpacePrefix + TObix.s_Colon + a_ElementName;
             }
             return TSmartValueFactory.CreateSmartValue(ls_ElementName);
+        }
+
+        /// <summary>
+        /// Leaves the reader on the last node of the current element: its end tag, or the start
+        /// tag itself when the element is empty.
+        /// </summary>
+        private static void SkipToEndOfElement(XmlReader a_XmlReader)
+        {
+            if (a_XmlReader.IsEmptyElement)
+            {
+                return;
+            }
+            Int32 li_depth = a_XmlReader.Depth;
+            while (a_XmlReader.Read() &&
+                !(a_XmlReader.NodeType == XmlNodeType.EndElement && a_XmlReader.Depth == li_depth))
+            {
+            }
         }
 
         /// <summary>
