@@ -173,22 +173,25 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
         }
 
         /// <summary>
-        /// The event is raised with no null check, so a NullReferenceException follows when no
-        /// handler is attached; the same holds for the two methods below.
+        /// The event is raised only when a handler is attached; the same holds for the two
+        /// methods below.
         /// </summary>
         public void DeviceStateChangeEvent(DeviceStateChangeEventArgs e)
         {
-            OnDeviceStateChange(this, e);
+            EventHandler<DeviceStateChangeEventArgs> handler = OnDeviceStateChange;
+            if (handler != null) handler(this, e);
         }
 
         public void LinkStateChangeEvent(LinkStateChangeEventArgs e)
         {
-            OnLinkStateChange(this, e);
+            EventHandler<LinkStateChangeEventArgs> handler = OnLinkStateChange;
+            if (handler != null) handler(this, e);
         }
 
         public void ProtocolNotificationEvent(ProtocolEventArgs e)
         {
-            OnProtocolEvent(this, e);
+            EventHandler<ProtocolEventArgs> handler = OnProtocolEvent;
+            if (handler != null) handler(this, e);
         }
 
         public void ProtocolEvent(ProtocolEventArgs e)
