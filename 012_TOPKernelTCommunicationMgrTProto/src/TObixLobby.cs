@@ -155,7 +155,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
             get
             {
                 string str = "fileService";
-                if (this.FileServicesHref != null && !this.FileServicesHref.Contains(str))
+                if (this.GetHref(str) == null && this.FileServicesHref != null)
                 {
                     str = "fileTransfer";
                 }
@@ -373,8 +373,9 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
 			{
 				'/'
 			});
+            int schemeEnd = this.m_strLobbyServerRoot.IndexOf("://", System.StringComparison.Ordinal);
             int index = this.m_strLobbyServerRoot.LastIndexOf("/", System.StringComparison.Ordinal);
-            if (index > 0)
+            if (index > 0 && (schemeEnd < 0 || index > schemeEnd + 2))
             {
                 this.m_strServerAbsolute = this.m_strLobbyServerRoot.Substring(0, index);
                 this.m_strLobbyServerRoot = this.m_strLobbyServerRoot.Substring(index + 1);
@@ -392,7 +393,8 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
             if (string.IsNullOrEmpty(a_strUri) == false)
             {
                 result = a_strUri.Trim();
-                if (result.StartsWith("http://", StringComparison.OrdinalIgnoreCase) == false)
+                if (result.StartsWith("http://", StringComparison.OrdinalIgnoreCase) == false
+                    && result.StartsWith("https://", StringComparison.OrdinalIgnoreCase) == false)
                 {
                     result = URI.Add("http://", result);
                 }
