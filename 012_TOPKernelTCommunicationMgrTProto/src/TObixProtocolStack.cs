@@ -256,10 +256,9 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
 
             TObixLobby lobby = FindLobbyForUri(a_Uri);
             // With no lobby the binary encoding is requested anyway. The encoding is finally
-            // decided by the response content type, not by this header. request is dereferenced
-            // here before its null check below, so a null request from the factory throws instead
-            // of giving ConnectionError.
-            if (lobby == null || lobby.IsBinary == true)
+            // decided by the response content type, not by this header. A null request from the
+            // factory skips this and gives ConnectionError below.
+            if (request != null && (lobby == null || lobby.IsBinary == true))
             {
                 request.Accept = "application/x-evox-binary";
             }
@@ -268,6 +267,12 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
             {
                 try
                 {
+                    if (lobby != null && lobby.HasCredentials == true)
+                    {
+                        request.Credentials = new NetworkCredential(lobby.UserId, lobby.Password);
+                        request.PreAuthenticate = true;
+                    }
+
                     // Good is set before the call so that the status still holds a value if
                     // decoding is skipped. Any WebException overwrites it.
                     retStatus = TStatus.Good;
@@ -654,7 +659,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
                                         ref ms_BatchHeaderParser, isBinary);
 
                             // Draining happens only after a good decode. Decode exceptions are
-                            // logged, but the status from before the exception remains.
+                            // logged and turn the status into Error.
                             if (status.Equals(TStatus.Good))
                             {
                                 // read the rest of bytes 
@@ -680,6 +685,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX
                         catch (Exception e)
                         {
                             TLogManager.UniqueInstance.WriteToSystemLog(e);
+                            status = TStatus.Error;
                         }
                         finally
                         {
