@@ -91,6 +91,11 @@ namespace SkinControls
             }
             set
             {
+                if (this._DeviceTreeNode != null && this._DeviceTreeNode != value)
+                {
+                    ((UserControl)this._DeviceTreeNode).Resize -= new EventHandler(DeviceTreeNode_Resize);
+                    this.pnlTree.Controls.Remove((UserControl)this._DeviceTreeNode);
+                }
                 this._DeviceTreeNode = value;
                 // Every assignment rebuilds through buildTree, including assigning the same node
                 // again; a null value adds nothing.
@@ -190,9 +195,10 @@ namespace SkinControls
         /// <param name="e"></param>
         private void deviceTreeHeaderRow1_SortModeChanged(object sender, DeviceTreeSortChangedEventArgs e)
         {
-            // This assumes a tree has been set; the header row that raises this event is shown by
-            // filterDeviceTree whether or not a tree is present.
-            this.DeviceTreeNode.sortDeviceTree(e.SortMode);
+            // Nothing is sorted when no tree has been set; the header row that raises this event is
+            // shown by filterDeviceTree whether or not a tree is present.
+            if (this.DeviceTreeNode != null)
+                this.DeviceTreeNode.sortDeviceTree(e.SortMode);
         }
 
         private void DeviceTree_Load(object sender, EventArgs e)
