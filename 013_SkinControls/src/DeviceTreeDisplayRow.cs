@@ -827,11 +827,10 @@ namespace SkinControls
                 // The popup starts at the right edge of the text label, 8 pixels above it, in the
                 // label's parent coordinates. Adding each ancestor's Location up to the form turns
                 // that into form coordinates. A label at (41, 8) that is 100 wide gives (141, 0)
-                // before the offsets. The loop relies on FindForm having returned an ancestor of
-                // the label.
+                // before the offsets. The loop stops at the form or when no parent is left.
                 Point popUpLocation = new Point(displayRowtext.Location.X + displayRowtext.Width, displayRowtext.Location.Y - 8);
                 Control parentControl = displayRowtext.Parent;
-                while (parentControl != thisForm)
+                while (parentControl != null && parentControl != thisForm)
                 {
                     popUpLocation.Offset(parentControl.Location);
                     parentControl = parentControl.Parent;
