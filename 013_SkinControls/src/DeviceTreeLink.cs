@@ -383,9 +383,9 @@ namespace SkinControls
 
             foreach (IDeviceTreeNode node in nodeChildren)
             {
-                // The list entry is matched by NodeName, not by reference. With duplicate names,
-                // the first child with that name is dropped from the list.
-                if (node.NodeName == a_Device.NodeName)
+                // The list entry is matched by reference, so siblings sharing the same name stay
+                // in the list.
+                if (node == a_Device)
                 {
                     deviceToRemove = node;
                     break;
