@@ -34,7 +34,7 @@ namespace SkinControls
 
             // Runs after InitializeComponent, because the buttons must already be in Controls.
             addClickEvents();
-            // Reading each Handle creates the button's window. List order fixes the indices:
+            // Each button is stored by reference. List order fixes the indices:
             // imgBtn1 is 0 through imgBtn4 is 3.
             initializeIndex();
         }
@@ -98,10 +98,10 @@ namespace SkinControls
         /// </summary>
         private void initializeIndex()
         {
-            _ctrlPointers.Add(imgBtn1.Handle);
-            _ctrlPointers.Add(imgBtn2.Handle);
-            _ctrlPointers.Add(imgBtn3.Handle);
-            _ctrlPointers.Add(imgBtn4.Handle);
+            _ctrlPointers.Add(imgBtn1);
+            _ctrlPointers.Add(imgBtn2);
+            _ctrlPointers.Add(imgBtn3);
+            _ctrlPointers.Add(imgBtn4);
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace SkinControls
                 ((CustomImageButton)sender).IsSelected = true;
                 // This setter calls SelectButton, which calls this method again for the same
                 // button. The nested call assigns an equal index, so the recursion stops there.
-                SelectedIndex = _ctrlPointers.IndexOf(((CustomImageButton)sender).Handle);
+                SelectedIndex = _ctrlPointers.IndexOf(sender);
             }
             // Every other tab is cleared, so only one stays selected.
             foreach (Control c in this.Controls)
@@ -140,9 +140,9 @@ namespace SkinControls
             {
                 foreach (Control c in this.Controls)
                 {
-                    // Buttons are matched by window handle, the same identity stored in
+                    // Buttons are matched by reference, the same identity stored in
                     // initializeIndex.
-                    if (c.Handle == (IntPtr)_ctrlPointers[_selectedIndex])
+                    if (c == (Control)_ctrlPointers[_selectedIndex])
                     {
                         RightButtonBarButton_Click(c, EventArgs.Empty);
                     }
