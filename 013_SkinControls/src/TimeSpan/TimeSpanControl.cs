@@ -177,7 +177,10 @@ namespace SkinControls.TimeSpan
 				// reads when setValue pads the fields.
 				mFormat = value;
 				resetUI(mFormat);
+				bool lbWasStarted = bStarted;
+				bStarted = true;
 				setValue();
+				bStarted = lbWasStarted;
 			}
 		}
 
