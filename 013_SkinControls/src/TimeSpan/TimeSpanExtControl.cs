@@ -832,7 +832,7 @@ namespace SkinControls.TimeSpan
                     break;
                 case TimeSpanFormat.MINS_SECS_MILLISECS:
                     retVal = getPaddedString(txtMins, tsValue.Minutes.ToString()) + ":" + getPaddedString(txtSecs, tsValue.Seconds.ToString()) + "."
-                                + getPaddedString(txtMilliSecs, tsValue.Milliseconds.ToString());
+                                + getPaddedString(txtMilliSecs, (tsValue.Milliseconds / 100).ToString());
                     break;
                 case TimeSpanFormat.DAYS_HRS_MINS:
                     retVal = getPaddedString(txtDays, ((int)tsValue.TotalDays).ToString()) + ":" + getPaddedString(txtHrs, tsValue.Hours.ToString()) + ":"
@@ -844,7 +844,7 @@ namespace SkinControls.TimeSpan
                     break;
                 case TimeSpanFormat.HRS_MINS_SECS_MILLISECS:
                     retVal = getPaddedString(txtHrs, ((int)tsValue.TotalHours).ToString()) + ":" + getPaddedString(txtMins, tsValue.Minutes.ToString()) + ":"
-                                + getPaddedString(txtSecs, tsValue.Seconds.ToString()) + "." + getPaddedString(txtMilliSecs, tsValue.Milliseconds.ToString());
+                                + getPaddedString(txtSecs, tsValue.Seconds.ToString()) + "." + getPaddedString(txtMilliSecs, (tsValue.Milliseconds / 100).ToString());
                     break;
                 case TimeSpanFormat.DAYS_HRS_MINS_SECS:
                 case TimeSpanFormat.NONE:
