@@ -96,7 +96,7 @@ namespace SkinControls.User_Controls
 
         public bool ReadOnlyTextBox
         {
-            get { return txtConnectedCtrl_Name.Enabled; }
+            get { return !txtConnectedCtrl_Name.Enabled; }
             set
             {
                 if(value)
