@@ -209,7 +209,7 @@ namespace FenraNor
             Rectangle src = new Rectangle(12, 45, 717, 152);
             // Create a rectangle defining the area within which
             // the background should be stretched.
-            Rectangle dst = Bounds;
+            Rectangle dst = ClientRectangle;
             // Shrinks by 1 px on each side, e.g. 200x100 becomes 198x98.
             dst.Inflate(-1, -1);
             // Scale the "fourth" segment of the image to completely fill the 
