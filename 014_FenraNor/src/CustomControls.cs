@@ -108,10 +108,10 @@ namespace FenraNor
                     _Scale9Rectangle.Y,
                     this.BackgroundImage.Width - _Scale9Rectangle.X - _Scale9Rectangle.Width,
                     this.BackgroundImage.Height - _Scale9Rectangle.Y - _Scale9Rectangle.Height);
-                // Passes the image's stretchable centre rectangle and this control's Bounds.
-                // Bounds is in parent coordinates, so a panel that is not at the parent's origin
-                // gets a target area offset by its own Location.
-                Utils.drawScale9Image(e.Graphics, this.BackgroundImage, centerRectangle, this.Bounds);
+                // Passes the image's stretchable centre rectangle and this control's ClientRectangle.
+                // ClientRectangle is in this panel's own coordinates, so the target area starts at
+                // the panel's origin wherever the panel is placed.
+                Utils.drawScale9Image(e.Graphics, this.BackgroundImage, centerRectangle, this.ClientRectangle);
             }
 
         }
