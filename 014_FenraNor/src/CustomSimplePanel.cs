@@ -48,7 +48,7 @@ namespace FenraNor
             Rectangle src = new Rectangle(12, 45, 717, 152);
             // Create a rectangle defining the area within which
             // the background should be stretched.
-            Rectangle dst = Bounds;
+            Rectangle dst = ClientRectangle;
             dst.Inflate(-1, -1);
             // Scale the "fourth" segment of the image to completely fill the 
             // Panel.
