@@ -87,10 +87,10 @@ namespace FenraNor
             if (_ThumbImage != null)
             {
                 System.Drawing.Graphics gp = e.Graphics;
-                // The thumb is centred on the splitter's height, with this.Top added to that
-                // offset; for Height 100, Top 10 and a 20 pixel image, it is drawn at y = 10 + 50
-                // - 10 = 50.
-                System.Drawing.Point loc = new Point(0, this.Top + (this.Height / 2 - _ThumbImage.Height / 2));
+                // The thumb is centred on the splitter's height in client coordinates; for
+                // Height 100 and a 20 pixel image, it is drawn at y = 50
+                // - 10 = 40.
+                System.Drawing.Point loc = new Point(0, this.Height / 2 - _ThumbImage.Height / 2);
                 gp.DrawImage(_ThumbImage, loc);
             }
         }
