@@ -540,7 +540,7 @@ namespace Plugin_New_Plugin
             {
                 m_Plugin.HasChanges = m_Host.ActiveDevice.hasChanges = false;
 
-                saveButton.Visible = m_Host.ModeChoice == m_Host.ModeLive;
+                cancelButton.Visible = m_Host.ModeChoice == m_Host.ModeLive;
 
                 this.Cursor = Cursors.WaitCursor;
                 initResources();
@@ -742,7 +742,7 @@ namespace Plugin_New_Plugin
         {
             try
             {
-                // Suppresses checkbox handlers while fields are filled. The flag is not cleared if
+                // Suppresses checkbox handlers while fields are filled. The flag is cleared even if
                 // an exception is thrown.
                 controlLoadInProgress = true;
 
@@ -775,6 +775,10 @@ namespace Plugin_New_Plugin
             catch (Exception e)
             {
                 m_Plugin.InvokeMain(InvokeType.Write, e.Message);
+            }
+            finally
+            {
+                controlLoadInProgress = false;
             }
         }
 
