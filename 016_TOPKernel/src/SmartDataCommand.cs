@@ -100,9 +100,12 @@ namespace TOPKernel
                 {
                     // The table is cleared before encoding so the PDUs of the previous item are
                     // never sent again.
-                    RequestsTable.Clear();
-                    EncodeRequest();
-                    ResultFlag = GetNextPDU();
+                    do
+                    {
+                        RequestsTable.Clear();
+                        EncodeRequest();
+                        ResultFlag = GetNextPDU();
+                    } while (ResultFlag == false && NextSmartData != null);
                 }
                 else
                 {
