@@ -255,9 +255,13 @@ namespace TOPKernel.TCommunicationMgr
         {
             m_modemList.Clear();
 
-            // Assumes the SERIALCOMM key exists. If OpenSubKey returns null, the loop below
-            // throws.
+            // When the SERIALCOMM key is absent there are no serial ports, so the list stays
+            // empty.
             RegistryKey key = Registry.LocalMachine.OpenSubKey("HARDWARE\\DEVICEMAP\\SERIALCOMM");
+            if (key == null)
+            {
+                return;
+            }
 
             foreach (string valueName in key.GetValueNames())
             {
