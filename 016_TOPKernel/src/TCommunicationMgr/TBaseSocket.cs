@@ -223,14 +223,20 @@ namespace TOPKernel.TCommunicationMgr
         /// <returns>Status 0 if the socket was closed, otherwise status -1</returns>
         public TStatus CloseSocket()
         {
-            // Starts at -1 and becomes 0 only if shutdown and close both succeed. Any exception,
+            // Starts at -1 and becomes 0 only if close succeeds. Any other exception,
             // including a null socket, is logged and returns -1.
             TStatus retValue = unchecked((TStatus)(-1));
 			try
 			{
-				// Shutdown throws if the socket is not connected. The exception is caught, so
-				// Close and clearing the field are then skipped.
-				m_socket.Shutdown( SocketShutdown.Both );
+				// Shutdown throws if the socket is not connected. That exception is ignored, so
+				// Close and clearing the field still run.
+				try
+				{
+					m_socket.Shutdown( SocketShutdown.Both );
+				}
+				catch( SocketException )
+				{
+				}
 				m_socket.Close();
 				m_socket = null;
 				retValue = (TStatus)0;
