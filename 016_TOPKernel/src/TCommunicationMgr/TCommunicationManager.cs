@@ -294,9 +294,17 @@ namespace TOPKernel.TCommunicationMgr
         {
             try
             {
-                while ( m_eventQueue.Count > 0 )
+                while ( true )
                 {
-                    OPEventArgs eventArgs = m_eventQueue.Dequeue();
+                    OPEventArgs eventArgs;
+                    lock ( m_eventQueue )
+                    {
+                        if ( m_eventQueue.Count == 0 )
+                        {
+                            break;
+                        }
+                        eventArgs = m_eventQueue.Dequeue();
+                    }
                     if ( eventArgs != null )
                     {
                         eventArgs.Dispatch();
@@ -318,7 +326,10 @@ namespace TOPKernel.TCommunicationMgr
         {
             if ( e != null )
             {
-                m_eventQueue.Enqueue(e);
+                lock ( m_eventQueue )
+                {
+                    m_eventQueue.Enqueue(e);
+                }
                 m_queueEvent.Set();
             }
         }
@@ -712,14 +723,22 @@ namespace TOPKernel.TCommunicationMgr
         }
 
         /// <summary>
-        /// Uses the first address that DNS returns for the local host name. It throws when the list
-        /// is empty.
+        /// Uses the first IPv4 address that DNS returns for the local host name, or the first
+        /// address when none is IPv4. It throws when the list is empty.
         /// </summary>
         static IPAddress LocalIpAddress
         {
             get
             {
-                return Dns.GetHostEntry(Dns.GetHostName()).AddressList[0];
+                IPAddress[] addresses = Dns.GetHostEntry(Dns.GetHostName()).AddressList;
+                foreach (IPAddress address in addresses)
+                {
+                    if (address.AddressFamily == AddressFamily.InterNetwork)
+                    {
+                        return address;
+                    }
+                }
+                return addresses[0];
             }
         }
 
@@ -760,8 +779,8 @@ namespace TOPKernel.TCommunicationMgr
         private Dictionary<TProtocolType, TProtocolController> m_pProtocolControllerTable = null;
 
         /// <summary>
-        /// The event queue is a plain Queue. Enqueue and Dequeue happen on different threads with
-        /// no lock in the code shown here.
+        /// The event queue is a plain Queue. Enqueue and Dequeue happen on different threads and
+        /// are guarded by a lock on the queue itself.
         /// </summary>
         private Queue<OPEventArgs> m_eventQueue = new Queue<OPEventArgs>();
         private AutoResetEvent m_queueEvent = new AutoResetEvent(false);
