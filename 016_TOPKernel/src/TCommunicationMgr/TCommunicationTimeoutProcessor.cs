@@ -144,6 +144,10 @@ namespace TOPKernel.TCommunicationMgr
                         {
                             // ignore range exceptions since intertask may remove items
                         }
+                        catch (Exception ex)
+                        {
+                            TLogManager.UniqueInstance.WriteToSystemLog(ex);
+                        }
                     }
                 }
                 catch ( Exception e )
