@@ -56,7 +56,9 @@ namespace TOPKernel.TCommunicationMgr.TProtocols
       // configParams, so the base class opens this port.
       configParams.SetParameter("PortName", m_portName);
 
-      if ( TOPBase.TStatus.STATUS_SUCCESS == base.Initialize( configParams ) )
+      TOPBase.TStatus status = base.Initialize( configParams );
+
+      if ( TOPBase.TStatus.STATUS_SUCCESS == status )
       {
         m_phoneNumber = "";
         Object param = configParams.GetParameter("PhoneNumber");
@@ -75,8 +77,8 @@ namespace TOPKernel.TCommunicationMgr.TProtocols
         Port.ErrorReceived += new SerialErrorReceivedEventHandler(Port_ErrorReceived);
       }
 
-      // Success is returned even when base initialization fails; Port may then be null.
-      return TOPBase.TStatus.STATUS_SUCCESS;
+      // The base initialization status is returned; Port may be null when it failed.
+      return status;
     }
 
     private void Port_ErrorReceived(object sender, SerialErrorReceivedEventArgs e)
