@@ -239,12 +239,14 @@ namespace TOPKernel.TCommunicationMgr.TProtocols
 
       try
       {
-        // Folds all 8 bytes, including unused tail bytes, while Equals compares only Length bytes;
-        // stale tail bytes can give equal addresses different hashes.
-        Byte b1 = (byte)(m_pAddress[0] ^ m_pAddress[4]);
-        Byte b2 = (byte)(m_pAddress[1] ^ m_pAddress[5]);
-        Byte b3 = (byte)(m_pAddress[2] ^ m_pAddress[6]);
-        Byte b4 = (byte)(m_pAddress[3] ^ m_pAddress[7]);
+        // Folds only the first Length bytes, matching what Equals compares.
+        byte[] folded = new byte[MAX_IP_ADDR_LENGTH];
+        for ( int i = 0; i < m_iAddressLength; i++ )
+          folded[i % MAX_IP_ADDR_LENGTH] ^= m_pAddress[i];
+        Byte b1 = folded[0];
+        Byte b2 = folded[1];
+        Byte b3 = folded[2];
+        Byte b4 = folded[3];
 
         hashcode = (Int32)TDataManipulator.MakeLong(b1, b2, b3, b4);
       }
