@@ -19,12 +19,12 @@ namespace TOPKernel.TCommunicationMgr.TProtocols
 
 		private void Lock()
 		{
-			System.Threading.Monitor.Enter(this);
+			System.Threading.Monitor.Enter(m_pServiceHandlerTable);
 		}
 
 		private void Unlock()
 		{
-			System.Threading.Monitor.Exit(this);
+			System.Threading.Monitor.Exit(m_pServiceHandlerTable);
 		}
 
 		public static void ProcessAlarm(IList<Object> pObjects)
@@ -65,8 +65,8 @@ namespace TOPKernel.TCommunicationMgr.TProtocols
 		public TStatus RegisterProcessor(UInt32 uiServiceType, ProcessReceivedDataFunction pProcessingFunction)
 		{
 			TStatus tStatus = TStatus.FAIL;
-			// Monitor on this instance guards a static table, so two instances registering at once
-			// do not exclude each other.
+			// Monitor on the static table itself, so two instances registering at once exclude
+			// each other.
 			Lock();
 			try
 			{
@@ -124,9 +124,14 @@ namespace TOPKernel.TCommunicationMgr.TProtocols
 			try
 			{
 				IList<ProcessReceivedDataFunction> pFunctionList;
-				// This read takes no lock, while registration locks only the instance, so
-				// concurrent register or unregister calls can change the list mid-dispatch.
-				if (m_pServiceHandlerTable.TryGetValue(uiServiceType, out pFunctionList))
+				// The lookup and a copy of the list are taken under the table lock, so
+				// concurrent register or unregister calls do not change the list mid-dispatch.
+				lock (m_pServiceHandlerTable)
+				{
+					if (m_pServiceHandlerTable.TryGetValue(uiServiceType, out pFunctionList))
+						pFunctionList = new List<ProcessReceivedDataFunction>(pFunctionList);
+				}
+				if (pFunctionList != null)
 				{
 					IEnumerator<ProcessReceivedDataFunction> iEnumerator = pFunctionList.GetEnumerator();
 					while (iEnumerator.MoveNext())
