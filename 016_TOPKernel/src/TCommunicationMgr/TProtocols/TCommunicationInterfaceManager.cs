@@ -78,8 +78,10 @@ namespace TOPKernel.TCommunicationMgr.TProtocols
                             // Needs a public parameterless constructor on the registered type; the
                             // new instance is initialized before its manager is set.
                             pInterface = interfaceFactoryType.InvokeMember(null, BindingFlags.CreateInstance, null, null, null) as TCommunicationInterface;
-                            pInterface.Initialize(configParams);
-                            pInterface.Manager = Manager;
+                            if (pInterface.Initialize(configParams) == TStatus.OK)
+                                pInterface.Manager = Manager;
+                            else
+                                pInterface = null;
                         }
                     }
                 }
