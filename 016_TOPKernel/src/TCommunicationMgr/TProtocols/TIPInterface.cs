@@ -149,7 +149,8 @@ namespace TOPKernel.TCommunicationMgr.TProtocols
     				{
                         if (address != null)
                         {
-                            m_pAddressToProtocolMap.Remove(address.IPAddress);
+                            lock (m_pAddressToProtocolMap)
+                                m_pAddressToProtocolMap.Remove(address.IPAddress);
                         }
                         else
                         {
@@ -170,6 +171,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols
                             }
                             catch(System.Exception) { }
                             
+                            lock (m_pAddressToProtocolMap)
                             for (int i = 0; i < addrs.Count; ++i)
                                 m_pAddressToProtocolMap.Remove(addrs[i]);
                         }
@@ -257,6 +259,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols
 
                     // Exact source match wins; otherwise the wildcard entry catches every other
                     // sender.
+                    lock (m_pAddressToProtocolMap)
                     if (!m_pAddressToProtocolMap.TryGetValue(sourceEP.Address, out receiver))
                     {
                         m_pAddressToProtocolMap.TryGetValue(IPAddress.Any, out receiver);
