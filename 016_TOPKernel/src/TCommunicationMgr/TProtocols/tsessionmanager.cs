@@ -151,8 +151,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols
         {
             if (tsm != null)
             {
-                // Client sessions are removed by their one-byte SessionId rather than
-                // SessionIdKey, so removal only works when the two values are equal.
+                // Client and server sessions are both removed by their SessionIdKey.
                 if (tsm.ServerSession == true)
                 {
                     RemoveServerSession(tsm);
@@ -166,7 +165,10 @@ namespace TOPKernel.TCommunicationMgr.TProtocols
                         Console.WriteLine("----> Data arrival has not been signaled <-----------------");
                     }
 
-                    RemoveClientSession(tsm.SessionId);
+                    lock (m_pClientSessionList)
+                    {
+                        m_pClientSessionList.Remove(tsm.SessionIdKey);
+                    }
                 }
             }
         }
