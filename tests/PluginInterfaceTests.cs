@@ -221,6 +221,7 @@ namespace TTU.Tests
             Melremex.TTU.Data.IDevice device = m_Fixture.Connect(m_Fixture.Uc600);
             PluginHead.HostConfig.SetDevice(device);
             string status = null, found = null;
+            bool startAgain = false;
             int step = 0;
             try
             {
@@ -243,6 +244,7 @@ namespace TTU.Tests
                         timer.Stop();
                         status = Child(form, "lblStatusText").Text;
                         found = Child(form, "lblDeviceFound").Text;
+                        startAgain = Child(form, "btnStart").Enabled;
                         ((Button)Child(form, "btnClose")).PerformClick();
                     }
                 });
@@ -250,6 +252,8 @@ namespace TTU.Tests
                 Assert.Equal(DialogResult.Cancel, result);
                 Assert.Equal("Discovery Completed", status);
                 Assert.Equal("1", found);
+                // A finished discovery can be started again.
+                Assert.True(startAgain);
                 Assert.Equal(27, device.Discovery.DiscoveredDevices.Single().RotarySetting);
             }
             finally

@@ -173,7 +173,7 @@ namespace Melremex.TracerTU.Dialogs
 
             // Cancellation is recognised either from the worker's Cancelled flag or from a Result
             // of "Cancelled".
-            if (e.Cancelled || (string)e.Result == "Cancelled")
+            if (e.Cancelled || e.Error != null || (string)e.Result == "Cancelled")
             {
                 lblStatusText.Text = "Discovery Cancelled";
                 pbDiscovery.Value = 0;
@@ -190,7 +190,7 @@ namespace Melremex.TracerTU.Dialogs
             lblOverallStatus.Visible = false;
             labelCancellingDiscovery.Visible = false;
             btnStart.Text = "Start Discovery";
-            btnStart.Enabled = false;
+            btnStart.Enabled = true;
             // Reset so the next click starts a new discovery.
             discoveryStarted = false;
             // Also lets Alt+F4 through again, since DeviceDiscovery_KeyDown checks this flag.
