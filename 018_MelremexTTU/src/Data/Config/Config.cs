@@ -199,8 +199,8 @@ namespace Melremex.TTU.Data.Config
       /// <returns>true if succeeds, otherwise returns false</returns>
       internal bool ResetDb()
       {
-         // A null parent counts as success, but the next line still dereferences it.
-         bool success = (m_ParentDevice == null) || (m_AppConfiguration.ResetDb().Equals(TStatus.OK));
+         // A device without AppConfiguration (COM connection) counts as success.
+         bool success = (m_AppConfiguration == null) || (m_AppConfiguration.ResetDb().Equals(TStatus.OK));
 
          if (success)
          {
@@ -219,6 +219,10 @@ namespace Melremex.TTU.Data.Config
       {
          try
          {
+            if (m_BacnetGlobal == null)
+            {
+               return false;
+            }
             ((BacnetGlobalConfig)BacnetGlobal).DeviceID = a_DeviceId;
          }
          catch
@@ -232,6 +236,10 @@ namespace Melremex.TTU.Data.Config
       {
          try
          {
+            if (m_BacnetMstp == null)
+            {
+               return false;
+            }
             ((BacnetMstpConfig)BacnetMstp).BaudRate = a_BaudRate;
          }
          catch
