@@ -639,6 +639,8 @@ namespace Melremex.TTU.Data.Config
 			}
 			catch (Exception)
 			{
+				if (m_TTUXmlDoc != null && m_TTUXmlDoc.DocumentElement == null)
+				{ m_TTUXmlDoc = null; }
 			}
 		}
 
@@ -725,9 +727,8 @@ namespace Melremex.TTU.Data.Config
 				// created first.
 				m_TTUXmlDoc.WriteTo(xw);
 				xw.Flush();
-				// The transfer status is ignored; only an exception makes this return false.
-				SetSettings(stream);
-				result = true;
+				// Only an OK transfer status makes this return true.
+				result = SetSettings(stream).Equals(TStatus.OK);
 			}
 			catch (Exception)
 			{
