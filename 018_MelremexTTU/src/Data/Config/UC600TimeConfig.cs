@@ -319,6 +319,7 @@ namespace Melremex.TTU.Data.Config
         private TimeZoneInfo MakeTimeZone()
         {
             TimeZoneInfo windowsTimeZone = null;
+            TimeZoneInfo baseWindowsTimeZone = null;
             
             try
             {
@@ -331,7 +332,7 @@ namespace Melremex.TTU.Data.Config
                 else
                 {
                     // Get our windows time zone to get the base UTC offsetv(plus or minut any DST... since we'll create are own rule)
-                    TimeZoneInfo baseWindowsTimeZone = TimeZoneInfo.FindSystemTimeZoneById(windowstimeZone);
+                    baseWindowsTimeZone = TimeZoneInfo.FindSystemTimeZoneById(windowstimeZone);
 
                     // if there is not DST start & end present the do not add a rule
                     if (    !string.IsNullOrEmpty (m_dayLightStart.ByDay) && !string.IsNullOrEmpty(m_dayLightStart.ByMonth) 
@@ -352,7 +353,7 @@ namespace Melremex.TTU.Data.Config
                         
                         // Day Light Spaving
                         // Day light Start
-                        string justWeekDay = @"(^\d+)(\D+)$";
+                        string justWeekDay = @"(^-?\d+)(\D+)$";
 
                         int startMonth = 0;
                         
@@ -370,6 +371,8 @@ namespace Melremex.TTU.Data.Config
                         // A week of 0 or a month of 0 is outside the range CreateFloatingDateRule
                         // accepts, so that call throws and the catch gives the default zone.
                         int.TryParse(matchDayLightStart.Groups[1].Value, out startWeek); ;
+                        // Week -1 means the last week of the month, which floating rules number as 5.
+                        if (startWeek == -1) startWeek = 5;
                         startWeekDayStr = matchDayLightStart.Groups[2].Value;
                         startWeekDay = FindDayOfWeek(startWeekDayStr);
 
@@ -386,6 +389,7 @@ namespace Melremex.TTU.Data.Config
                         DayOfWeek endWeekDay = DayOfWeek.Sunday;
                         Match matchDayLightEnd = Regex.Match(m_dayLightEnd.ByDay, justWeekDay);
                         int.TryParse(matchDayLightEnd.Groups[1].Value, out endWeek); ;
+                        if (endWeek == -1) endWeek = 5;
                         endWeekDayStr = matchDayLightEnd.Groups[2].Value;
                         endWeekDay = FindDayOfWeek(endWeekDayStr);
 
@@ -420,7 +424,9 @@ namespace Melremex.TTU.Data.Config
             }
             catch
             {
-                windowsTimeZone = CreateDefaultTimeZone();
+                windowsTimeZone = baseWindowsTimeZone != null
+                    ? TimeZoneInfo.CreateCustomTimeZone(c_timeZoneId, baseWindowsTimeZone.BaseUtcOffset, c_timeZoneDisplayName, c_timeZoneDisplayNameStd)
+                    : CreateDefaultTimeZone();
             }
 
             return windowsTimeZone;
