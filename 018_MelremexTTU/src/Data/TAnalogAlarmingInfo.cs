@@ -89,9 +89,9 @@ namespace Melremex.TTU.Data
                 // value is kept unchanged.
                 if ( ((int)eDim) > 0)
                 {
-                    // Dimensionality 1 is mapped to OffsetTemperature so the deadband's offset is
+                    // Dimensionalities 1 and 2 are mapped to OffsetTemperature so the deadband's offset is
                     // not added, which would happen with an absolute temperature conversion.
-                    eDim = ((int)eDim == 1) ? Dimensionality.OffsetTemperature : eDim;
+                    eDim = ((int)eDim == 1 || (int)eDim == 2) ? Dimensionality.OffsetTemperature : eDim;
                     m_deadband = Convert.ToSingle(H.TUnitsHelper.GetValueForDisplay( eDim, deadbandDbl), System.Globalization.CultureInfo.InvariantCulture);
 
                 }
