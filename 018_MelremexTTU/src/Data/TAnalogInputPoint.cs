@@ -206,6 +206,10 @@ namespace Melremex.TTU.Data
 
                 }
             }
+            else if (a_pointSV.Contains("multiplier"))
+            {
+                this.Multiplier = (double)a_pointSV.ConstituantSmartValues["multiplier"].GetValue();
+            }
 
             if (this.HwPoint != null)
             {
@@ -259,7 +263,7 @@ namespace Melremex.TTU.Data
                 //so that both related point and hardware point are saved.
                 //With this, if output is Universal_Input, the correct unit and referenceUri are mentioned in configDocument file.
 
-                if (!this.HwPoint.Modified)
+                if (this.HwPoint != null && !this.HwPoint.Modified)
                 {
                     if (IsReferenceConfigurable(this.PointBaseLight.ReferenceUri))
                     {
@@ -555,7 +559,7 @@ namespace Melremex.TTU.Data
             if (!string.IsNullOrEmpty(this.AssociatedMultiStatePointUri))
             {
                 pointBase = this.ParentDeviceImpl.PointsImpl.GetPointImpl(this.AssociatedMultiStatePointUri);
-                isAvailable = pointBase.DoesNameAlreadyExist(pointBase.PointStatusInfo.Name);
+                isAvailable = pointBase != null && pointBase.DoesNameAlreadyExist(pointBase.PointStatusInfo.Name);
                 }
             else
             {
