@@ -201,7 +201,9 @@ namespace Melremex.TTU.Data
 
                 if (status == TStatus.STATUS_OK)//if point save success,then Set hardware Modified=true
                 {
-                    this.GetHwPoint().Modified = true;     
+                    IHardwarePointBase hwPoint = this.GetHwPoint();
+                    if (hwPoint != null)
+                        hwPoint.Modified = true;     
                 }
                 return status;
             }
@@ -312,7 +314,8 @@ namespace Melremex.TTU.Data
 
                     validate(new ValidationEventArgs());
                     base.Validate();
-                    hwPoint.Validate();
+                    if (hwPoint != null)
+                        hwPoint.Validate();
                 }
 
                 // The status is INVALID when either this point or its hardware point has broken
@@ -324,6 +327,10 @@ namespace Melremex.TTU.Data
                         validationStatus = TStatus.INVALID;
                         HwPointBrokenRuleList = hwPoint.BrokenRuleList;
                     }
+                }
+                else if ((hwPoint == null) && (BrokenRuleList != null) && (BrokenRuleList.Count > 0))
+                {
+                    validationStatus = TStatus.INVALID;
                 }
                 return validationStatus;
             }
