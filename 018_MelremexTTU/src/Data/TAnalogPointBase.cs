@@ -194,13 +194,13 @@ namespace Melremex.TTU.Data
 
             if (a_pointSV.Contains("minimumValue"))
             {
-                Double minValue = TUnitsHelper.GetValueForDevice(PointStatusInfo.Dimensionality, this.MinValue);
+                Double minValue = TUnitsHelper.GetValueForDevice(PointStatusInfo.Dimensionality, m_minValue);
                 a_pointSV.ConstituantSmartValues["minimumValue"].SetValue(minValue);
             }
 
             if (a_pointSV.Contains("maximumValue"))
             {
-                Double maxValue = TUnitsHelper.GetValueForDevice(PointStatusInfo.Dimensionality, this.MaxValue);
+                Double maxValue = TUnitsHelper.GetValueForDevice(PointStatusInfo.Dimensionality, m_maxValue);
                 a_pointSV.ConstituantSmartValues["maximumValue"].SetValue(maxValue);
             }
 
@@ -246,8 +246,8 @@ namespace Melremex.TTU.Data
 			// Throws InvalidCastException if the target is not an analog point; alarm data is
 			// copied before the base copy.
 			IAnalogPointBase analogPoint = (IAnalogPointBase)point;
-			analogPoint.MaxValue = this.MaxValue;
-			analogPoint.MinValue = this.MinValue;
+			analogPoint.MaxValue = this.m_maxValue;
+			analogPoint.MinValue = this.m_minValue;
 			analogPoint.PointStatusInfo.Dimensionality = this.PointStatusInfo.Dimensionality;
 
 			AnalogAlarmingInfo.Copy(point);
@@ -278,7 +278,7 @@ namespace Melremex.TTU.Data
 
         bool IsMinLessThanMax(ValidationEventArgs e)
         {
-            if (MinValue > MaxValue)
+            if (m_minValue > m_maxValue)
             {
                 e.ErrorDescription = "Minimum Value should not be greater than the Maximum Value";
                 if (BrokenRuleList.ContainsKey(this))
