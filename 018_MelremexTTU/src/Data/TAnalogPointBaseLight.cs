@@ -34,7 +34,7 @@ namespace Melremex.TTU.Data
 
         public override string Value
         {
-            get { return ActualValue.ToString(); }
+            get { return m_value.HasValue ? ActualValue.ToString() : string.Empty; }
         }
         
         public override TPointMajorType MajorType
@@ -46,7 +46,11 @@ namespace Melremex.TTU.Data
         {
             get
             {
-                // The cast throws when the value is null, that is, after a NaN or failed read.
+                // A null value, that is, after a NaN or failed read, is returned as NaN.
+                if (!m_value.HasValue)
+                {
+                    return double.NaN;
+                }
                 return Helper.TUnitsHelper.GetValueForDisplay(this.Dimensionality, (double)m_value);
             }
             internal set
