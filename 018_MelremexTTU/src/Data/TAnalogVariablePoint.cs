@@ -106,6 +106,10 @@ namespace Melremex.TTU.Data
                 Double defaultValue = (double)a_pointSV.ConstituantSmartValues["relinquishDefault"].GetValue();
                 RelinquishDefault = Convert.ToSingle(TUnitsHelper.GetValueForDisplay(PointStatusInfo.Dimensionality, defaultValue), CultureInfo.InvariantCulture);
             }
+            if (a_pointSV.Contains("heartbeatInterval"))
+            {
+                this.HeartBeatInterval = (TimeSpan)a_pointSV.ConstituantSmartValues["heartbeatInterval"].GetValue();
+            }
         }
 
         protected override TStatus SetConfigDataToSmartValue(ref TObjectMgr.TSmartValue a_pointSV)
