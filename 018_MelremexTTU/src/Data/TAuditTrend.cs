@@ -36,10 +36,10 @@ namespace Melremex.TTU.Data
 		public TAuditTrend(double currentVal, string displayVal)
 		{
 			this.m_MinValue = m_MaxValue = this.CurrentValue = currentVal;
-			// The unit is whatever remains after removing the value's default ToString text and
-			// every dot, e.g. "21.5 °C" with 21.5 becomes " °C".
+			// The unit is whatever remains after removing the value's default ToString text, every
+			// dot and any leading digits, e.g. "21.5 °C" with 21.5 becomes " °C".
 			this.strunit = displayVal.Replace(currentVal.ToString(), String.Empty);
-			this.strunit = this.strunit.Replace(".", "");
+			this.strunit = this.strunit.Replace(".", "").TrimStart("0123456789".ToCharArray());
 		}
 
 		/// <summary>
@@ -112,7 +112,7 @@ namespace Melremex.TTU.Data
 		{
 			this.CurrentValue = currentVal;
 			this.strunit = displayVal.Replace(currentVal.ToString(), String.Empty);
-			this.strunit = this.strunit.Replace(".", "");
+			this.strunit = this.strunit.Replace(".", "").TrimStart("0123456789".ToCharArray());
 		}
 		#endregion AU Properties
 
