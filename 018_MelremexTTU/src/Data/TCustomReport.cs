@@ -166,7 +166,10 @@ namespace Melremex.TTU.Data
                     m_appReport.CustomReportData.SetSmartValue(ReportUri, reportData);
                 }
             }
-            catch { }
+            catch
+            {
+                throw;
+            }
 
             return TStatus.OK;
         }
