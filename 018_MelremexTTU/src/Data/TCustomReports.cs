@@ -356,16 +356,19 @@ namespace Melremex.TTU.Data
                 if (customreport.IsModified)
                 {
                     customreport.SaveCustomReportData();
-                    // status holds only the result of the last write, so a failure on an earlier
-                    // report can be hidden by a later success.
-                    status = AppCustomReport.WriteCustomReportsToDevice(customreport.ReportUri);
-                    if (status == TStatus.OK)
+                    // status keeps a failure from any earlier write; a later success does not hide it.
+                    TStatus writeStatus = AppCustomReport.WriteCustomReportsToDevice(customreport.ReportUri);
+                    if (writeStatus == TStatus.OK)
                     {
                         customreport.IsModified = false;
                     }
+                    else
+                    {
+                        status = writeStatus;
+                    }
                 }
             }
-            // The counter is updated only when the last write succeeded; its result does not
+            // The counter is updated only when all writes succeeded; its result does not
             // affect the status that is returned.
             if (status == TStatus.OK)
             {
