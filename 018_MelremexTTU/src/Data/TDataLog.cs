@@ -1180,14 +1180,13 @@ namespace Melremex.TTU.Data
         {
             get
             {
-                // Once the recurrence has set the flag, the start-date test below still overrides
-                // it. The result is true only when StartDate is set, whatever earlier setters
-                // stored.
+                // The result is true when the recurrence is advanced or StartDate is set, whatever
+                // earlier setters stored.
                 if (ScheduledRecurrence.IsAdvanced)
                 {
                     m_isAdvanced = true;
                 }
-                if (m_startDate != null)
+                else if (m_startDate != null)
                 {
                     m_isAdvanced = true;
                 }
