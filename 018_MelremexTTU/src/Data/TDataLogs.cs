@@ -369,8 +369,8 @@ namespace Melremex.TTU.Data
         }
 
         /// <summary>
-        /// Deletes first, then writes new and changed logs, then updates the user trend list only
-        /// if the final status is OK.
+        /// Deletes first, then writes new and changed logs, then updates the user trend list for
+        /// the steps that succeeded.
         /// </summary>
         private TStatus SaveToDevice()
         {
@@ -385,9 +385,13 @@ namespace Melremex.TTU.Data
                     log.Delete();
                     if ( log.IsNew == false )
                     {
-                        // Only logs that already exist on the device are deleted there, but
-                        // rstatus keeps only the last delete result.
-                        rstatus = AppDL.DeleteDatalog( log.LogURI );
+                        // Only logs that already exist on the device are deleted there; rstatus
+                        // keeps the first failed delete result.
+                        TStatus dstatus = AppDL.DeleteDatalog( log.LogURI );
+                        if ( rstatus == TStatus.OK )
+                        {
+                            rstatus = dstatus;
+                        }
                         deletedTrendIndex.Add( log.LogIndex );
                     }
                 }
@@ -403,21 +407,25 @@ namespace Melremex.TTU.Data
                     indexList.Add( log.LogIndex );
                 }
             }
-            // The write status overwrites any delete status, so a failed delete followed by a
-            // successful write reports OK.
+            // The write status is kept apart from the delete status and combined at the end.
+            TStatus wstatus = TStatus.OK;
             if ( list.Count > 0 )
             {
-                rstatus = AppDL.WriteLogs( indexList );
+                wstatus = AppDL.WriteLogs( indexList );
             }
 
             foreach ( IDataLog log in list )
             {
+                if ( wstatus != TStatus.OK )
+                {
+                    break;
+                }
                 if ( log.IsNew )
                 {
                     newTrendIndex.Add( log.LogIndex );
                 }
 
-                // Flags are cleared even when the write failed, so failed changes are not retried
+                // Flags are cleared only after a successful write, so failed changes are retried
                 // on the next save.
                 log.IsModified = false;
                 log.IsCopied = false;
@@ -430,13 +438,17 @@ namespace Melremex.TTU.Data
                 {
                     m_device.TTUConfiguration.UpdateUserCreatedTrends( deletedTrendIndex, UserAction.Delete );
                 }
-                if ( newTrendIndex.Count > 0 )
-                {
-                    m_device.TTUConfiguration.UpdateUserCreatedTrends( newTrendIndex, UserAction.Add );
-                }
                 // The pending deletions are kept after a failure so that the next save retries
                 // them.
                 m_deletedDatalogs.Clear();
+            }
+            if ( ( wstatus == TStatus.OK ) && ( newTrendIndex.Count > 0 ) )
+            {
+                m_device.TTUConfiguration.UpdateUserCreatedTrends( newTrendIndex, UserAction.Add );
+            }
+            if ( rstatus == TStatus.OK )
+            {
+                rstatus = wstatus;
             }
             return rstatus;
         }
