@@ -134,10 +134,8 @@ namespace Melremex.TTU.Data
             {
                 string actualHardwareURI;
 
-                // The test is made on ActualHwPointUri, but the prefix is added to ReferenceUri.
-                // An empty ActualHwPointUri, the value set by Initialize, therefore gets "/evox"
-                // prepended.
-                if (this.ActualHwPointUri.Contains("/evox") == false)
+                // The "/evox" prefix is added to ReferenceUri only when it does not already carry it.
+                if (this.ReferenceUri.Contains("/evox") == false)
                     actualHardwareURI = "/evox" + this.ReferenceUri;
                 else
                     actualHardwareURI = this.ReferenceUri;
