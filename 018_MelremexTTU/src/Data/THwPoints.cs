@@ -225,9 +225,8 @@ namespace Melremex.TTU.Data
             HwPointList.Clear();
             m_device.AppConfig.HWPointData.ClearContents();
 
-            // Iterates the raw table rather than MaxHwPointCount, so only entries already present
-            // are created.
-            foreach (var device in m_HwPointInfo)
+            // Iterates MaxHwPointCount, so the table is filled on demand for every connection.
+            foreach (var device in MaxHwPointCount)
             {
                 CreateHwPointFromContract(device.Key, device.Value);
             }
@@ -250,20 +249,16 @@ namespace Melremex.TTU.Data
         /// </summary>
         private void UpdateZoneSensorSmartValues()
         {
-            // Sensor values are created only when the first read returns 0 and the combined check
-            // below fails, for example when the sensor details are null. When details exist for a
-            // sensor type other than "NoSensor" or "Undefined", nothing is created either.
+            // Sensor values are created when the read returns 0, unless the details report a
+            // sensor type of "NoSensor" or "Undefined".
             if (m_device.WCIInfo.ReadWirelessSensorInformation() == 0)
             {
-                if((m_device.ConnectionInfo.ConnectionType != ConnectionType.FILE) && (m_device.WCIInfo.ReadWirelessSensorInformation() == 0) && (m_device.WCIInfo.WirelessSensorDetails != null))
+                if (m_device.WCIInfo.WirelessSensorDetails != null)
                 {
                     if (m_device.WCIInfo.WirelessSensorDetails.SensorType.Equals("NoSensor") || m_device.WCIInfo.WirelessSensorDetails.SensorType.Equals("Undefined"))
                         return;                    
                 }
-                else
-                {
-                    CreateWirelessSensorSmartValues();
-                }
+                CreateWirelessSensorSmartValues();
              }
         }
 
@@ -783,7 +778,9 @@ namespace Melremex.TTU.Data
             {
                 var fileName = m_device.ConnectionInfo.FileName;
                 status = m_device.AppConfig.SaveHwPtsToConfigFile(fileName, m_device);
-                status = m_device.AppConfig.SaveIMCDeviceDetailsToConfigFile(fileName, m_device);
+                var imcStatus = m_device.AppConfig.SaveIMCDeviceDetailsToConfigFile(fileName, m_device);
+                if (status == TStatus.NOERROR)
+                    status = imcStatus;
             }
 
             #endregion //end of handling UC400 devices
@@ -906,7 +903,9 @@ namespace Melremex.TTU.Data
             {
                 var fileName = m_device.ConnectionInfo.FileName;
                 status = m_device.AppConfig.SaveHwPtsToConfigFile(fileName, m_device);
-                status = m_device.AppConfig.SaveIMCDeviceDetailsToConfigFile(fileName, m_device);
+                var imcStatus = m_device.AppConfig.SaveIMCDeviceDetailsToConfigFile(fileName, m_device);
+                if (status == TStatus.NOERROR)
+                    status = imcStatus;
             }
 
             #endregion
