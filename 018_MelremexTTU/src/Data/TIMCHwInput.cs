@@ -53,7 +53,7 @@ namespace Melremex.TTU.Data
                     // After splitting, segment index 4 of the reference must be the channel
                     // number. int.Parse throws if the reference has fewer segments or a
                     // non-numeric segment there.
-                    int pointNumber = int.Parse(a_referenceUri.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries)[4]);
+                    int pointNumber = int.Parse((a_referenceUri.Contains("/evox/") ? a_referenceUri : "/evox" + a_referenceUri).Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries)[4]);
                     foreach (string key in ioDescCompositSmartValue.ConstituantSmartValues.Keys)
                     {
                         TObjectModel.TObjectMgr.TSmartValue ioDescSV = ioDescCompositSmartValue.ConstituantSmartValues[key];
@@ -159,7 +159,7 @@ namespace Melremex.TTU.Data
                 {
                     // The channel number comes from the same path segment that the constructor
                     // reads.
-                    int pointNumber = int.Parse(ReferenceUri.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries)[4]);
+                    int pointNumber = int.Parse((ReferenceUri.Contains("/evox/") ? ReferenceUri : "/evox" + ReferenceUri).Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries)[4]);
                     foreach (string key in ioDescCompositSmartValue.ConstituantSmartValues.Keys)
                     {
                         TObjectModel.TObjectMgr.TSmartValue ioDescSV = ioDescCompositSmartValue.ConstituantSmartValues[key];
