@@ -119,9 +119,9 @@ namespace Melremex.TTU.Data
                 }
                 var l_pointIndex = int.Parse(a_referenceUri.Split(new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries)[4]); ;
                 // The filter layout is the same as for inputs: 255 means none, and an empty entry
-                // 49 throws for listed points.
+                // 49 leaves the filter unset.
                 int l_hexFilterValue = 255; // default
-                switch (l_pointIndex)
+                switch (string.IsNullOrEmpty(l_configData) ? 0 : l_pointIndex)
                 {
                     case 11:
                         l_hexFilterValue = int.Parse(l_configData.Substring(0, 2), NumberStyles.HexNumber);
@@ -300,7 +300,7 @@ namespace Melremex.TTU.Data
                 }
                 if (SecondaryControl)
                 {
-                    if (l_IOSmartValue.Contains("secondaryPts"))
+                    if (l_IOSmartValue.Contains("secondaryPts") && SecLinearPointsImpl != null)
                     {
                         // If SecondaryControl was set on a point that loaded no secondary points,
                         // SecLinearPointsImpl can be null here.
@@ -354,8 +354,8 @@ namespace Melremex.TTU.Data
         }
 
         /// <summary>
-        /// Updates the existing scaling objects in place. LinearPointsImpl must already exist if
-        /// the entry has linearPts.
+        /// Updates the existing scaling objects in place, creating the secondary points if missing.
+        /// LinearPointsImpl must already exist if the entry has linearPts.
         /// </summary>
         public override void Refresh(TSmartValue a_hwPointSV)
         {
@@ -390,7 +390,14 @@ namespace Melremex.TTU.Data
                             // secondary
                             if (SecondaryControl)
                             {
-                                SecLinearPointsImpl.UpdateSecondaryPoints(l_ioDesc.GetSmartValue("secondaryPts"));
+                                if (SecLinearPointsImpl == null)
+                                {
+                                    SecLinearPointsImpl = new TSecondaryPoints(this, l_ioDesc.GetSmartValue("secondaryPts"));
+                                }
+                                else
+                                {
+                                    SecLinearPointsImpl.UpdateSecondaryPoints(l_ioDesc.GetSmartValue("secondaryPts"));
+                                }
                             }
                             break;
                         }
