@@ -145,10 +145,9 @@ namespace Melremex.TTU.Data
                 if(int.TryParse(a_hwPointSV.ConstituantSmartValues["incTriac"].GetValue().ToString(), out iTemp) == true)
                     m_incrementingTriac = iTemp;
 
-                // This key uses ReferenceUri as is, while the setters use
-                // GetActualRefUri(ReferenceUri); the two keys match only when both give the same
-                // string.
-                String strRefUri = ReferenceUri+ "incTriac" + "/";
+                // This key uses GetActualRefUri(ReferenceUri), the same as the setters use, so
+                // the setters replace this entry.
+                String strRefUri = TPointUtilities.GetActualRefUri(ReferenceUri) + "incTriac" + "/";
                 String strIncTriacUri = "/hardware/bo/" + m_incrementingTriac + "/";
                 HardwarePoints.UsedHwPtList[strRefUri] = strIncTriacUri;
             }
@@ -158,7 +157,7 @@ namespace Melremex.TTU.Data
                 if(int.TryParse(a_hwPointSV.ConstituantSmartValues["decTriac"].GetValue().ToString(), out iTemp) == true)
                     m_decrementingTriac = iTemp;
 
-                String strRefUri = ReferenceUri+ "decTriac" + "/";
+                String strRefUri = TPointUtilities.GetActualRefUri(ReferenceUri) + "decTriac" + "/";
                 String strDecTriacUri = "/hardware/bo/" + m_decrementingTriac + "/";
                 HardwarePoints.UsedHwPtList[strRefUri] = strDecTriacUri;
             }
