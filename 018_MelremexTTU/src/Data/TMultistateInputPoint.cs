@@ -224,11 +224,10 @@ namespace Melremex.TTU.Data
             IMultistateInputPoint temp = point as IMultistateInputPoint;
             if (temp != null)
             {
-                // The collections are shared by reference with the copy, because the setters keep
-                // the given instance when it is non-empty.
-                temp.AlarmValues = AlarmValues;
+                // The copy gets its own collections, so later edits do not affect this point.
+                temp.AlarmValues = new List<int>(AlarmValues);
                 temp.DeadBand = DeadBand;
-                temp.FaultValues = FaultValues;
+                temp.FaultValues = new List<int>(FaultValues);
             }
             // The base copy runs after the fields specific to this point have been set on the new
             // point.
@@ -367,8 +366,8 @@ namespace Melremex.TTU.Data
                         {
                             double cVal1;
                             double cVal2;
-                            Double.TryParse(lSortedStates[i].ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out cVal1);
-                            Double.TryParse(lSortedStates[i + 1].ToString(), NumberStyles.Any, CultureInfo.InvariantCulture, out cVal2);
+                            cVal1 = (double)lSortedStates[i];
+                            cVal2 = (double)lSortedStates[i + 1];
                             double compareResult = Math.Abs(cVal1 - cVal2);
                             // A gap equal to the deadband is allowed; only a strictly smaller gap
                             // fails.
@@ -404,6 +403,8 @@ namespace Melremex.TTU.Data
                     // With zero or one state the loop body never runs.
                     if (i >= StateValue.Count)
                         break;
+                    if (StateValue[i + 1] == string.Empty)
+                        continue;
 
                     double cVal1;
                     Double.TryParse(StateValue[i], NumberStyles.Any, CultureInfo.InvariantCulture, out cVal1);
@@ -433,8 +434,7 @@ namespace Melremex.TTU.Data
                 {
                     if (i >= StateValue.Count)
                         break;
-                    // A pair whose second state is empty is skipped; this applies only to the
-                    // order pass, not to the direction pass.
+                    // A pair whose second state is empty is skipped, as in the direction pass.
                     if (StateValue[i + 1] == string.Empty)
                         continue;
                     double cVal1;
