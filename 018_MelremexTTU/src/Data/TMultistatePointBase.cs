@@ -34,8 +34,8 @@ namespace Melremex.TTU.Data
             validate += AreStateNamesValid;
             validate += AreStateNamesLengthValid;
 
-            // State text is not read here, only the value table. PointStatusInfo.StateText keeps
-            // whatever the light object already holds.
+            // State text and the value table are both read from the stored smart value.
+            SetStateText(a_pointSV);
             SetStateValue(a_pointSV);
 
             if (a_pointSV.Contains("numberOfStates"))
