@@ -161,12 +161,13 @@ namespace Melremex.TTU.Data
         public override IPointBase Copy(IPointBase point)
         {
             // The incoming point is ignored and a new multistate value point is created on the
-            // parent device, which is then returned. AlarmValues are not copied.
+            // parent device, which is then returned.
             point = ParentDevice.CreatePoint(TPointType.MULTISTATE_VALUE);
             var msvPoint = point as IMultistateVariablePoint;
             if (msvPoint != null)
             {
-                msvPoint.FaultValues = this.FaultValues;
+                msvPoint.FaultValues = new List<int>(this.FaultValues);
+                msvPoint.AlarmValues = new List<int>(this.AlarmValues);
                 msvPoint.HeartBeatInterval = this.HeartBeatInterval;
                 msvPoint.RelinquishDefault = this.RelinquishDefault;
             }
