@@ -405,11 +405,11 @@ namespace Melremex.TTU.Data
 		public TStatus ClearDeviceDb()
 		{
 			TStatus ret = TStatus.OK;
-			// The reset and refresh run under a lock on the device. This uses m_Config directly,
-			// so Config must already have been created.
+			// The reset and refresh run under a lock on the device. The config is created first
+			// if it does not exist yet.
 			lock (this)
 			{
-                if (this.m_Config.ResetDb() == true)
+                if (((TConfig)this.Config).ResetDb() == true)
                 {
                     ret = TStatus.OK;
 
@@ -537,7 +537,7 @@ namespace Melremex.TTU.Data
 
             TSmartValue sv = ReadSingleURI("/evox" + a_equipUri);
 
-            if (sv.Contains("uiType"))
+            if (sv != null && sv.Contains("uiType"))
                 temp = Convert.ToInt32(sv.ConstituantSmartValues["uiType"].GetValue());
 
             return temp;
@@ -687,7 +687,7 @@ namespace Melremex.TTU.Data
             if(true == l_Result)
             {
                 m_PointsConfigurationFile.PointConfigFileName = l_filename;
-                m_PointsConfigurationFile.Dimensions = m_Config.Dimensions;
+                m_PointsConfigurationFile.Dimensions = ((TConfig)Config).Dimensions;
                 l_Result = (this.SavePointsToFile(null, null) == TStatus.OK);
             }
 
@@ -1025,7 +1025,7 @@ namespace Melremex.TTU.Data
 
                 // Offline, a successful write makes the in-memory points match the file, so their
                 // new and modified flags are cleared.
-                if (ConnectionInfo.ConnectionType == ConnectionType.FILE)
+                if (ConnectionInfo.ConnectionType == ConnectionType.FILE && l_Result == TStatus.OK)
                 {
                     foreach (TPointBase l_point in PointsImpl.PointList)
                     {
@@ -1989,11 +1989,12 @@ namespace Melremex.TTU.Data
         public ProgramUpdateStatus GetProgramUpdate(string programName)
         {
             ProgramUpdateStatus retVal = ProgramUpdateStatus.UpToDate;
-            // Only the last program in the state list decides the result, because each pass
-            // overwrites retVal. An empty list returns UpToDate.
+            // Only the program with the given name decides the result. An empty list, or no
+            // matching program, returns UpToDate.
             foreach (ITGPProgramState programState in TTUConfiguration.TGP2ProgramsState)
             {
                 ProgramOrigination programOrigination = this.GetProgramOrigination(programState.ProgramName);
+                if (programState.ProgramName.Equals(programName))
                 {
                     if (programState.ProgramState.Value.ToString() == "Saved")
                     {
