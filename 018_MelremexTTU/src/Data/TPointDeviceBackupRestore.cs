@@ -258,10 +258,18 @@ namespace Melremex.TTU.Data
                     ProgressPercentage = 5;
                     a_worker.ReportProgress(ProgressPercentage, "Getting the device status");
 
-                    // Waits with no limit for status code 3. GetStatus returns -1 on a read error,
-                    // so an unreachable device keeps this loop running forever.
+                    // Waits for status code 3, polling as Restore does, and gives up with BAD
+                    // after about 60 seconds. GetStatus returns -1 on a read error.
+                    int deviceStatus = -1;
                     while (GetStatus(STATUSCODE_URI) != 3)
-                        Thread.Sleep(TimeSpan.FromSeconds(1));
+                    {
+                        Thread.Sleep(TimeSpan.FromSeconds(10));
+                        if ((++deviceStatus) >= 5)
+                        {
+                            status = TStatus.BAD;
+                            return status;
+                        }
+                    }
 
                     ProgressPercentage = 10;
                     a_worker.ReportProgress(ProgressPercentage, "Getting the backup file names");
@@ -274,9 +282,14 @@ namespace Melremex.TTU.Data
                     AppFileTransfer appFileTransfer = new AppFileTransfer();
                     appFileTransfer.ServerAddress = ParentDevice.ConnectionInfo.Address;
 
-                    // With an empty file list this integer division throws DivideByZeroException;
-                    // the catch only logs it, and the finally still ends the session. With more
+                    // An empty file list fails the backup before this division. With more
                     // than 90 files each step is 0, so progress stays at 10 until the end.
+                    if (filesNamesArray.Count == 0)
+                    {
+                        status = TStatus.BAD;
+                        return status;
+                    }
+
                     int eachPercentage = 90 / filesNamesArray.Count;
 
                     foreach (string fileName in filesNamesArray)
@@ -339,14 +352,17 @@ namespace Melremex.TTU.Data
             catch (Exception ex)
             {
                 log.writeLog(string.Format("TUC400BackupRestore.Backup - {0}", ex.Message), LogType.FILE);
+                status = TStatus.BAD;
             }
             finally
             {
-                // The status from the finally block replaces any earlier BAD from a file name
-                // check or a failed transfer, so the caller sees only whether the end operation
-                // succeeded. Exceptions caught above are likewise reported only through this
-                // status.
-                status = EndBackupRestoreOperation();
+                // The end-operation status is kept only when no earlier step has failed, so an
+                // earlier BAD, including one set for an exception caught above, is not replaced.
+                TStatus endStatus = EndBackupRestoreOperation();
+                if (status == TStatus.OK)
+                {
+                    status = endStatus;
+                }
                 if (status == TStatus.OK)
                 {
                     a_worker.ReportProgress(ProgressPercentage, "Backup completed");
@@ -376,8 +392,16 @@ namespace Melremex.TTU.Data
                 {
                     ProgressPercentage = 5;
 
+                    int deviceStatus = -1;
                     while (GetStatus(STATUSCODE_URI) != 3)
-                        Thread.Sleep(TimeSpan.FromSeconds(1));
+                    {
+                        Thread.Sleep(TimeSpan.FromSeconds(10));
+                        if ((++deviceStatus) >= 5)
+                        {
+                            status = TStatus.BAD;
+                            return status;
+                        }
+                    }
 
                     ProgressPercentage = 10;
 
@@ -388,6 +412,12 @@ namespace Melremex.TTU.Data
 
                     AppFileTransfer appFileTransfer = new AppFileTransfer();
                     appFileTransfer.ServerAddress = ParentDevice.ConnectionInfo.Address;
+
+                    if (filesNamesArray.Count == 0)
+                    {
+                        status = TStatus.BAD;
+                        return status;
+                    }
 
                     int eachPercentage = 90 / filesNamesArray.Count;
 
@@ -438,10 +468,15 @@ namespace Melremex.TTU.Data
             catch (Exception ex)
             {
                 log.writeLog(string.Format("TUC400BackupRestore.Backup - {0}", ex.Message), LogType.FILE);
+                status = TStatus.BAD;
             }
             finally
             {
-                status = EndBackupRestoreOperation();
+                TStatus endStatus = EndBackupRestoreOperation();
+                if (status == TStatus.OK)
+                {
+                    status = endStatus;
+                }
             }
 
             return status;
@@ -640,6 +675,7 @@ namespace Melremex.TTU.Data
             catch (Exception ex)
             {
                 log.writeLog(string.Format("WCI.RestoreFirmware - {0}", ex.Message), LogType.FILE);
+                status = TStatus.BAD;
             }
 
             return status;
