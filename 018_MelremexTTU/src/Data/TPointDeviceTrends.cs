@@ -163,7 +163,10 @@ namespace Melremex.TTU.Data
                                 {
                                     string keyEquipmentPoint = TSV_EquipmentKey.ConstituantSmartValues["key"].GetValue().ToString();
 
-                                    pointDisplayName = ((TSCDevice)this.ParentDevice).EquipmentPtsDisplayNames[keyEquipmentPoint];
+                                    if (((TSCDevice)this.ParentDevice).EquipmentPtsDisplayNames.ContainsKey(keyEquipmentPoint))
+                                    {
+                                        pointDisplayName = ((TSCDevice)this.ParentDevice).EquipmentPtsDisplayNames[keyEquipmentPoint];
+                                    }
                                 }
                             }
                         }
@@ -326,16 +329,19 @@ namespace Melremex.TTU.Data
             
             System.DateTime lastTimestampValue = new DateTime();
             string timestamp;
+            object timestampRaw;
             object value;
 
             foreach (TSmartValue data in dataSmartValue.ConstituantSmartValues.Values)
             {
                 timestamp = string.Empty;
+                timestampRaw = null;
                 value = null;
 
                 if (data.Contains("timestamp"))
                 {
-                    timestamp = data.ConstituantSmartValues["timestamp"].GetValue().ToString(); 
+                    timestampRaw = data.ConstituantSmartValues["timestamp"].GetValue();
+                    timestamp = timestampRaw.ToString(); 
                 }
                 
                 if (data.Contains("value"))
@@ -355,16 +361,16 @@ namespace Melremex.TTU.Data
                 // Read the last datalog entry if valid.
                 if (!string.IsNullOrEmpty(timestamp))
                 {
-                    // Parses the timestamp string with the current culture. If no record has a
-                    // timestamp, this stays at DateTime.MinValue and the query is repeated from
-                    // the start.
-                    lastTimestampValue = System.DateTime.Parse(timestamp);
+                    // Uses the DateTime value directly, or parses the timestamp string with the
+                    // current culture. If no record has a timestamp, this stays at
+                    // DateTime.MinValue and no further page is queried.
+                    lastTimestampValue = timestampRaw is DateTime ? (DateTime)timestampRaw : System.DateTime.Parse(timestamp);
                 }
                 
             }//end foreach
 
             // Continue from just after the last entry read until the datalog ends
-            if (lastTimestampValue < a_DataLogEndTime)
+            if (lastTimestampValue != DateTime.MinValue && lastTimestampValue < a_DataLogEndTime)
             {
                 // The 1 ms offset keeps the last record out of the next page. If no page moves the
                 // timestamp forward, the recursion does not end.
