@@ -308,8 +308,8 @@ namespace Melremex.TTU.Data
                     return l_returnpoint.PointUri == a_uri;
                 });
 
-                // The cached point is taken out of the list before the reload, so if no data comes
-                // back it is returned but no longer kept in the list.
+                // The cached point is taken out of the list before the reload, and is put back if
+                // no new point comes from the reload.
                 m_pointList.Remove(l_point);
 
                 // The refresh flag is passed on so that the value can be read again from the
@@ -327,7 +327,7 @@ namespace Melremex.TTU.Data
                         ParentdeviceImpl.CreatePointLight(l_pointSmartValue);
                     }
 
-                    l_point = ParentdeviceImpl.CreatePoint(l_pointSmartValue);
+                    l_point = ParentdeviceImpl.CreatePoint(l_pointSmartValue) ?? l_point;
 
                     // Contains compares references, so a point object that CreatePoint has just
                     // built is added even if another entry with the same URI exists.
@@ -337,6 +337,10 @@ namespace Melremex.TTU.Data
                     }
 
                     return l_point;
+                }
+                if (l_point != null)
+                {
+                    m_pointList.Add(l_point);
                 }
                 return l_point;
             }
@@ -959,10 +963,10 @@ namespace Melremex.TTU.Data
             DeletePointFromDevice();
 
             // Save Datalog to device
-            l_retVal = m_ParentDevice.Datalogs.SaveDatalogs(false);
+            TStatus l_datalogRetVal = m_ParentDevice.Datalogs.SaveDatalogs(false);
 
-            // The status of SaveDatalogs is overwritten by this line, so a failed datalog save
-            // does not change the result on its own.
+            // The status of SaveDatalogs is kept apart, so a failed datalog save is still
+            // reported in the result.
             l_retVal = ((TDataLogs)m_ParentDevice.Datalogs).DeleteRelatedDataLogsFromDevice(l_deletedPointList);
             // End of Save dataLog to device
 
@@ -1046,11 +1050,10 @@ namespace Melremex.TTU.Data
             }
             else
             {
-                // With nothing updated, success is returned even if the datalog calls above
-                // failed.
-                return TStatus.E_Success;
+                // With nothing updated, the status of the datalog save is returned.
+                return l_datalogRetVal;
             }
-            return l_retVal;
+            return l_datalogRetVal;
         }
 
 		/// <summary>
