@@ -236,12 +236,12 @@ namespace Melremex.TTU.Data
             TSmartData lHwPtSmartData = m_AppPointConfig.HWPointData;
             // Once a stage fails, later lists are not converted, but the multipliers below are
             // still converted.
-            lResult = lResult && lHwPtSmartData != null && lHwPtSmartData.ConstituantSmartValueKeys.Count > 0 ? (a_ConvertType.Equals(ConvertType.AbsoluteToDevice) ? m_UnitConverter.ConvertToDestination(ref lHwPtSmartData) : m_UnitConverter.ConvertToSource(ref lHwPtSmartData)) : true;
+            lResult = lResult && (lHwPtSmartData != null && lHwPtSmartData.ConstituantSmartValueKeys.Count > 0 ? (a_ConvertType.Equals(ConvertType.AbsoluteToDevice) ? m_UnitConverter.ConvertToDestination(ref lHwPtSmartData) : m_UnitConverter.ConvertToSource(ref lHwPtSmartData)) : true);
             TTUFrameworkUtility.SetProgress(a_BgWorker, lResult ? 75 : -1);
 
             TSmartData lOffBoxDeviceSmartData = m_AppPointConfig.IMCDeviceConfig.IMCConfigDeviceList;
-            lResult = lResult && lOffBoxDeviceSmartData != null && lOffBoxDeviceSmartData.ConstituantSmartValueKeys.Count > 0 ? (a_ConvertType.Equals(ConvertType.AbsoluteToDevice) ? m_UnitConverter.ConvertToDestination(ref lOffBoxDeviceSmartData):
-                                                                                m_UnitConverter.ConvertToSource(ref lOffBoxDeviceSmartData)) : true;
+            lResult = lResult && (lOffBoxDeviceSmartData != null && lOffBoxDeviceSmartData.ConstituantSmartValueKeys.Count > 0 ? (a_ConvertType.Equals(ConvertType.AbsoluteToDevice) ? m_UnitConverter.ConvertToDestination(ref lOffBoxDeviceSmartData):
+                                                                                m_UnitConverter.ConvertToSource(ref lOffBoxDeviceSmartData)) : true);
 
             // Multipliers are converted in a separate pass because they depend on the type of the
             // referenced hardware or IMC point.
@@ -258,6 +258,10 @@ namespace Melremex.TTU.Data
         /// </summary>
         private void ConvertMultiplier(ref TSmartData a_SwPtSmartData, ref TSmartData a_HwSmartData, ref TSmartData a_IMCSmartData, ConvertType a_ConvertType)
         {
+            if (null == a_SwPtSmartData)
+            {
+                return;
+            }
             foreach (TObjectMgr.TSmartValue smartValue_i in a_SwPtSmartData)
             {
                 Dimensionality DimType = Dimensionality.NODIMENSION;
