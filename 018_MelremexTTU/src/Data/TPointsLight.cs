@@ -602,7 +602,9 @@ namespace Melremex.TTU.Data
             TStatus retVal = TStatus.OK;
             // A type already marked as loaded is skipped, so loading twice needs
             // ClearSoftwarePointLightData to reset the flags.
-            if (!LoadStatus[l_type])
+            bool l_loaded;
+            LoadStatus.TryGetValue(l_type, out l_loaded);
+            if (!l_loaded)
             {
 				if (ParentDevice.ConnectionInfo.ConnectionType == ConnectionType.File)
 				{
