@@ -233,7 +233,7 @@ namespace Melremex.TTU.Data
                         String referenceUri = basicPoint.ReferenceUri;
                         // Only references whose URI contains "bacnet" are handled; all other
                         // points are skipped.
-                        if (referenceUri != null && referenceUri.Contains(BACNET))
+                        if (referenceUri != null && referenceUri.Contains(BACNET) && referencePoint != null)
                         {
                             string deviceId = referencePoint.DeviceId;
 
@@ -244,6 +244,7 @@ namespace Melremex.TTU.Data
                             if (IsDeviceNameInCache(deviceId))
                             {
                                 referencePoint.DeviceName = GetDeviceName(deviceId);
+                                referencePoint.ValidDevice = true;
                                 String pointName = GetPointName(deviceId, fullNameURI);
                                 if (pointName != null)
                                 {
@@ -403,6 +404,7 @@ namespace Melremex.TTU.Data
 
         public void ReadOffBoxReferenceInformation(List<IPointBaseLight> referencePointList, TPointDevice device)
         {
+            lock (GetUniqueInstance())
             try
             {
                 //Get points to read from the device
@@ -464,8 +466,11 @@ namespace Melremex.TTU.Data
         /// </summary>
         public void ClearTempUriCache()
         {
-            m_referencePointUris.Clear();
-            m_referencePointUris = null;
+            lock (this)
+            {
+                m_referencePointUris.Clear();
+                m_referencePointUris = null;
+            }
         }
     }
 }
