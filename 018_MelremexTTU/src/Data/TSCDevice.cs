@@ -84,12 +84,12 @@ namespace Melremex.TTU.Data
 		}
 
 		/// <summary>
-		/// Once wciCommStatus has been set to true it is never reset, so after one WCI answers,
-		/// this returns true for every later number, even one that fails or while WCI support is
-		/// off.
+		/// Returns true only when WCI support is on and the given WCI number answers its
+		/// shortAddress read.
 		/// </summary>
 		public bool IsWCICommUp(string a_scWCINumber)
 		{
+            this.wciCommStatus = false;
             if (HasWCISupport == true)
             {
                 TSmartValue value = App.TControllerInfo.ReadController(this.ConnectionInfo.Address, wciUri + a_scWCINumber + "/shortAddress");
@@ -290,8 +290,8 @@ namespace Melremex.TTU.Data
 			string fileExtention = Path.GetExtension(fileNameWithExtension);
 			#region SC File routing
 		          
-			// The comparison is case-sensitive, so ".BIN" or ".ZIP" falls through to "updates".
-			switch (fileExtention)
+			// The comparison ignores case, so ".BIN" or ".ZIP" is routed like ".bin" or ".zip".
+			switch (fileExtention.ToLower())
 			{
 				case ".bin":
 					return("app");
