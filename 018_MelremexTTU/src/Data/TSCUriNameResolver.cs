@@ -153,7 +153,7 @@ namespace Melremex.TTU.Data
                         }
                     }
                 }
-                else if (doesEquipmentReqCheck(nameResolver.OwnerUri) && !string.IsNullOrEmpty(nameResolver.PropertyName))
+                else if (nameResolver.OwnerUri != null && doesEquipmentReqCheck(nameResolver.OwnerUri) && !string.IsNullOrEmpty(nameResolver.PropertyName))
                 {
                     if (m_device.EquipmentPtsDisplayNames.ContainsKey(nameResolver.PropertyName))
                     {
@@ -216,8 +216,8 @@ namespace Melremex.TTU.Data
     }
 
     /// <summary>
-    /// Fields missing from the server reply stay null. FullName and FullNameKeybased call Trim on
-    /// OwnerName, so a reply without "ownerName" makes them throw.
+    /// Fields missing from the server reply stay null. FullName and FullNameKeybased treat a
+    /// missing owner or object name as empty.
     /// </summary>
     internal class TNameForUri : INameForUri
     {
@@ -328,11 +328,11 @@ namespace Melremex.TTU.Data
                 StringBuilder nameStrBldr = new StringBuilder("");
                 // The owner name is left out for facility-owned objects, so their name starts at
                 // the object name.
-                if (OwnerUri != "/facility" && OwnerName.Trim() != string.Empty)
+                if (OwnerUri != "/facility" && (OwnerName ?? string.Empty).Trim() != string.Empty)
                 {
                     nameStrBldr.Append(OwnerName);
                 }
-                if (ObjectName.Trim() != string.Empty)
+                if ((ObjectName ?? string.Empty).Trim() != string.Empty)
                 {
                     nameStrBldr.Append("." + ObjectName);
                 }
@@ -362,7 +362,7 @@ namespace Melremex.TTU.Data
             get
             {
                 StringBuilder nameStrBldr = new StringBuilder("");
-                if (OwnerUri != "/facility" && OwnerName.Trim() != string.Empty)
+                if (OwnerUri != "/facility" && (OwnerName ?? string.Empty).Trim() != string.Empty)
                 {
                     nameStrBldr.Append(OwnerName);
                 }
