@@ -281,9 +281,9 @@ namespace Melremex.TTU.Data
                 m_triggerPoint = (string)(l_svTriggeredLog.ConstituantSmartValues["triggerPoint"].GetValue());
 
                 //Optional Properties
-                m_realTriggerValue = (double)( l_svTriggeredLog.ConstituantSmartValues["realTriggerValue"].GetValue());
-                m_intTriggerValue = (int)(l_svTriggeredLog.ConstituantSmartValues["intTriggerValue"].GetValue());
-                m_boolTriggerValue = (bool)(l_svTriggeredLog.ConstituantSmartValues["boolTriggerValue"].GetValue());
+                m_realTriggerValue = (double?)( l_svTriggeredLog.ConstituantSmartValues["realTriggerValue"].GetValue());
+                m_intTriggerValue = (int?)(l_svTriggeredLog.ConstituantSmartValues["intTriggerValue"].GetValue());
+                m_boolTriggerValue = (bool?)(l_svTriggeredLog.ConstituantSmartValues["boolTriggerValue"].GetValue());
 
                 // The condition is stored by name, so Enum.Parse needs the exact
                 // TriggerLogCondition member name.
