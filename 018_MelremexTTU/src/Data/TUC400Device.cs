@@ -1353,10 +1353,11 @@ namespace Melremex.TTU.Data
                 // The device minor version is read only when the version has at least two
                 // dot-separated parts. Otherwise it stays 0. Parse failures leave 0 without
                 // raising an error.
-                if (connectedUCVersion != null && connectedUCVersion.Length > 1)
+                if (connectedUCVersion != null && connectedUCVersion.Length > 0)
                 {
                     int.TryParse(connectedUCVersion[0], out deviceMajor);
-                    int.TryParse(connectedUCVersion[1], out deviceMinor);
+                    if (connectedUCVersion.Length > 1)
+                        int.TryParse(connectedUCVersion[1], out deviceMinor);
                 }
 
                 int.TryParse(((About.ApplicationSoftware.BuildNumber.Value).ToString()), out deviceBuild);
