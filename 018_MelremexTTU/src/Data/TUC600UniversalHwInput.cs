@@ -50,6 +50,12 @@ namespace Melremex.TTU.Data
         const double Thermistor10k_typeIII_nlcC = 0.0;
         const double Thermistor10k_typeIII_nlcD = 1.57542004E-07;
 
+        // The following nlc values can be used to identify the 10K sensor
+        const double Thermistor10k_nlcA = 0.0011269884950241;
+        const double Thermistor10k_nlcB = 0.000234448400868308;
+        const double Thermistor10k_nlcC = 0.0;
+        const double Thermistor10k_nlcD = 8.66209290506116E-08;
+
         // The following nlc values can be used to identify the RTD 375 1K sensor
         const double RTD375_1k_nlcA = -252.58974;
         const double RTD375_1k_nlcB = 0.243785873;
@@ -194,7 +200,7 @@ namespace Melremex.TTU.Data
 
         private int GetUIDisplayThermistorType(double a_A, double a_B, double a_C, double a_D)
         {
-            // 255 is returned when none of the four thermistor curves matches within 1%, and the
+            // 255 is returned when none of the five thermistor curves matches within 1%, and the
             // constructor then casts it straight to TUC600TUniversalHwType.
             int connectedThermistorType = 255; // fail safe default 0xFF
 
@@ -213,6 +219,10 @@ namespace Melremex.TTU.Data
             else if (IsCloseEnoughMatch(a_A, Thermistor10k_typeIII_nlcA, a_B, Thermistor10k_typeIII_nlcB, a_C, Thermistor10k_typeIII_nlcC, a_D, Thermistor10k_typeIII_nlcD) == true)
             {
                 connectedThermistorType = Convert.ToInt32(TUC600TUniversalHwType.Thermistor10kTypeIII);
+            }
+            else if (IsCloseEnoughMatch(a_A, Thermistor10k_nlcA, a_B, Thermistor10k_nlcB, a_C, Thermistor10k_nlcC, a_D, Thermistor10k_nlcD) == true)
+            {
+                connectedThermistorType = Convert.ToInt32(TUC600TUniversalHwType.Thermistor10k);
             }
 
             return connectedThermistorType;
@@ -265,7 +275,7 @@ namespace Melremex.TTU.Data
                 return false;
 
             // Every thermistor target has C = 0, so the tolerance here is 0 and only an exact 0.0
-            // passes. Any nonzero C rejects all four thermistor curves.
+            // passes. Any nonzero C rejects all thermistor curves.
             delta = Math.Abs(coefC - targetCoefC);
             percentageOfTarget = 0.01 * Math.Abs(targetCoefC); // 1% of target
             if (delta > percentageOfTarget)
@@ -328,7 +338,8 @@ namespace Melremex.TTU.Data
                    ConnectedSensorType == TUC600TUniversalHwType.Universal4_20 ||
                     ConnectedSensorType == TUC600TUniversalHwType.Current0_20mA ||
                     ConnectedSensorType == TUC600TUniversalHwType.Pressure4_20mA ||
-                    ConnectedSensorType == TUC600TUniversalHwType.Pressure0_10V)
+                    ConnectedSensorType == TUC600TUniversalHwType.Pressure0_10V ||
+                    ConnectedSensorType == TUC600TUniversalHwType.Pressure0_5V)
                 {
                     LinearPointsImpl.SetHwConfigDataToSmartValue(
                         a_hwPointSV.ConstituantSmartValues["linearPts"]);
@@ -343,8 +354,8 @@ namespace Melremex.TTU.Data
             if (a_hwPointSV.Contains("nlc"))
             {
                 TSmartValue nlcSv = a_hwPointSV.ConstituantSmartValues["nlc"];
-                // Thermistor10k is written here but is not among the curves recognised on load, so
-                // a reload will not map it back to Thermistor10k.
+                // Thermistor10k is written here and is among the curves recognised on load, so
+                // a reload maps it back to Thermistor10k.
                 if (ConnectedSensorType == TUC600TUniversalHwType.Thermistor10k)
                 {
                     SetHwNLCoefficients(nlcSv, Convert.ToDouble("8.66209290506116E-08", CultureInfo.InvariantCulture),
