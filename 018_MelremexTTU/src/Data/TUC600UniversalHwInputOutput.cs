@@ -190,6 +190,10 @@ namespace Melremex.TTU.Data
                 if (m_SecondaryControl && a_hwPointSV.Contains("secondaryPts"))
                 {
                     TSmartValue secPointSV = a_hwPointSV.GetSmartValue("secondaryPts");
+                    if (m_SecLinearPoints == null)
+                    {
+                        m_SecLinearPoints = new TSecondaryPoints(this);
+                    }
                     m_SecLinearPoints.UpdateSecondaryPoints(secPointSV);
                 }
             }
