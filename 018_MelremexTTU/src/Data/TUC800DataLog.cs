@@ -209,8 +209,8 @@ namespace Melremex.TTU.Data
 
 			if (a_loadLogItems)
 			{
-				// Absolute XPath from the document root, not relative to this element.
-				XmlNodeList logItems = a_dataLogElement.SelectNodes("/logItems");
+				// Relative XPath, evaluated against this element.
+				XmlNodeList logItems = a_dataLogElement.SelectNodes("logItems");
 				foreach (XmlElement logItem in logItems)
 				{
 					TUC800LogItemUri newLogItemUri = new TUC800LogItemUri(retDataLog, logItem.GetAttribute("displayName"), logItem.GetAttribute("href"));
@@ -363,12 +363,13 @@ namespace Melremex.TTU.Data
 					this.Href = create.OutputValue.InstanceMetadata.Href;
 					return statOut;
 				}
+				statOut = TStatus.eERR;
 			}
 			catch (Exception e)
 			{
-				// Exceptions are only written to the console and the last status is returned,
-				// which may be eOK.
+				// Exceptions are written to the console and an error status is returned.
 				Console.WriteLine("TUC800DataLog - createNewLog : " + e.Message);
+				statOut = TStatus.eERR;
 			}
 			return statOut;
 		}
