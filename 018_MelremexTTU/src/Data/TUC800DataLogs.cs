@@ -89,6 +89,7 @@ namespace Melremex.TTU.Data
         private readonly ResourceManager m_stringRes;
         private readonly CultureInfo thisCulture = new CultureInfo("en");
         private readonly Dictionary<string, TUC800DataLogUri> m_DataLogList = new Dictionary<string, TUC800DataLogUri>();
+        private TStatus m_readStatus = TStatus.OK;
         #endregion private fields
 
         #region constructors
@@ -126,10 +127,11 @@ namespace Melremex.TTU.Data
 
             // read the object from the device
             TStatus ret = webAPIModel.Read(null, null);
-            // Only logged. Processing goes on, and a failed read leaves the list empty.
+            // Logged and kept so Backup and Restore can report it. A failed read leaves the list empty.
             if(ret != TStatus.OK) {
                 // if a read error occurred, display msg
                 Console.WriteLine(@"Error reading DataLog information");
+                dataLogs.m_readStatus = ret;
             }
 
             // get the list of the datalogs from the webapi model collection
@@ -169,6 +171,7 @@ namespace Melremex.TTU.Data
             TStatus retVal = TStatus.OK;
             try
             {
+                if (m_readStatus != TStatus.OK) return TStatus.FAIL;
                 BGWorkerEventArgs e = new BGWorkerEventArgs();
                 XmlDocument doc = new XmlDocument();
 
@@ -282,6 +285,7 @@ namespace Melremex.TTU.Data
             {
                 //Delete all existing dataLogs
                 TUC800DataLogs currentDataLogs = TUC800DataLogs.GetDataLogsListFromDevice(a_device);
+                if (currentDataLogs.m_readStatus != TStatus.OK) return TStatus.FAIL;
                 foreach (KeyValuePair<string, TUC800DataLogUri> dataLog in currentDataLogs.DataLogList)
                 {
                     if (dataLog.Value.DisplayName != DEFAULT_DATALOG && dataLog.Value.DisplayName != DATA_RECORDER_DATALOG)
