@@ -371,15 +371,20 @@ namespace Melremex.TTU.Data
             string appFirmwarePartNumber = EvoxLobbyAbout.SoftwareItems["applicationFirmware"].PartNumber.Value.ToString().Replace("-", "");
             string buildInformationVersion = EvoxLobbyAbout.BuildInformation.Version.Value.ToString();
 
-            // Major and build are joined as a decimal, so major 3 and build 12 give 3.12, parsed
-            // with the invariant culture so the dot is read as a separator everywhere.
-            double cFirmwareVersion = Convert.ToDouble(string.Format("{0}.{1}", configFirmwareMajorVersion, configFirmwareBuildVersion), CultureInfo.InvariantCulture);
-            double aFirmwareVersion = Convert.ToDouble(buildInformationVersion, CultureInfo.InvariantCulture);
+            // Major and build are compared as separate whole numbers, so build 12 is newer than
+            // build 5, parsed with the invariant culture.
+            string[] aFirmwareParts = buildInformationVersion.Split('.');
+            int cFirmwareMajor = Convert.ToInt32(configFirmwareMajorVersion, CultureInfo.InvariantCulture);
+            int cFirmwareBuild = Convert.ToInt32(configFirmwareBuildVersion, CultureInfo.InvariantCulture);
+            int aFirmwareMajor = Convert.ToInt32(aFirmwareParts[0], CultureInfo.InvariantCulture);
+            int aFirmwareBuild = aFirmwareParts.Length > 1 ? Convert.ToInt32(aFirmwareParts[1], CultureInfo.InvariantCulture) : 0;
+            bool isConfigFirmwareNewer = (cFirmwareMajor > aFirmwareMajor) ||
+                (cFirmwareMajor == aFirmwareMajor && cFirmwareBuild > aFirmwareBuild);
 
             // A backup is rejected on any part number mismatch or when it comes from newer
             // firmware than the unit runs; older firmware is accepted.
             if ((!configAssemblyPartNumber.Equals(buildInformationPartNumber)) ||
-                (!configSoftwarePartNumber.Equals(appFirmwarePartNumber)) || (cFirmwareVersion > aFirmwareVersion))
+                (!configSoftwarePartNumber.Equals(appFirmwarePartNumber)) || isConfigFirmwareNewer)
             {
                 string fileInvalid = ResourceStrings.GetString("s100579", thisCulture);
                 string errHeader = ResourceStrings.GetString("s100020", thisCulture);
@@ -452,7 +457,7 @@ namespace Melremex.TTU.Data
            }
 
             // Connection status checks are paused for the whole restore because the controller is
-            // stopped and reset; every early return after this point leaves them paused.
+            // stopped and reset; every early return after this point resumes them.
             ConnectCheckStatus.UniqueInstance.Pause();
 
             // Restoring needs the chiller stopped; declining the prompt aborts with a
@@ -470,6 +475,7 @@ namespace Melremex.TTU.Data
                 }
                 else
                 {
+                    ConnectCheckStatus.UniqueInstance.Resume();
                     return TStatus.DIB_SIMPLE_CONNECT_FAILED;
                 }
             }
@@ -481,6 +487,7 @@ namespace Melremex.TTU.Data
 
             if (result == TStatus.DIB_FAIL)
             {
+                ConnectCheckStatus.UniqueInstance.Resume();
                 return result;
             }
 
@@ -500,7 +507,7 @@ namespace Melremex.TTU.Data
                            this.ConnectionInfo.Address, a_workerThread, evargs);
             }
             // The service lock is held only around setpoint and data log restore; a setpoint
-            // failure returns with the lock still set.
+            // failure releases it before returning.
             TControllerInfo.SetSoftwareServiceLock((OPSupport.IDevice)this, true);
 
 
@@ -509,6 +516,8 @@ namespace Melremex.TTU.Data
 
             if (result == TStatus.DIB_FAIL)
             {
+                TControllerInfo.SetSoftwareServiceLock((OPSupport.IDevice)this, false);
+                ConnectCheckStatus.UniqueInstance.Resume();
                 return result;
             }
 
@@ -563,6 +572,7 @@ namespace Melremex.TTU.Data
                 }
                 else
                 {
+                    ConnectCheckStatus.UniqueInstance.Resume();
                     return TStatus.DIB_SIMPLE_CONNECT_FAILED;
                 }
 
@@ -577,6 +587,7 @@ namespace Melremex.TTU.Data
 
             if (result == TStatus.DIB_FAIL)
             {
+                ConnectCheckStatus.UniqueInstance.Resume();
                 return result;
             }
 
@@ -603,6 +614,8 @@ namespace Melremex.TTU.Data
 
             if (result == TStatus.DIB_FAIL)
             {
+                TControllerInfo.SetSoftwareServiceLock((OPSupport.IDevice)this, false);
+                ConnectCheckStatus.UniqueInstance.Resume();
                 return result;
             }
 
