@@ -85,7 +85,7 @@ namespace Melremex.TTU.Data
         private TSmartValue CreateLogItemAsSmartValue()
         {
             // Creates an empty value of the device's log-item input type; if it comes back null,
-            // the fields are left unset and null is returned as the operation input.
+            // the fields are left unset, null is returned and no add operation is sent.
             TSmartValue retVal = TConnectionManager.UniqueInstance.CreateSmartValue("melremex:LargeUC/dataLogItemIn_v1/");
             try {
                 if (retVal != null)
@@ -125,6 +125,7 @@ namespace Melremex.TTU.Data
             } catch (Exception ex)
             {
              Console.WriteLine(ex.Message);
+             retVal = null;
             }
             return retVal;
         }
@@ -263,7 +264,12 @@ namespace Melremex.TTU.Data
             // not by writing the entry directly.
             addLogOperation.RelativeLocation = this.ParentDataLog.Href + "addItems";
             TSmartValue dataLog = TConnectionManager.UniqueInstance.CreateSmartValue("melremex:LargeUC/dataLog_v1/");
-            addLogOperation.InputValue = this.CreateLogItemAsSmartValue();
+            TSmartValue logItemIn = this.CreateLogItemAsSmartValue();
+            if (logItemIn == null)
+            {
+                return;
+            }
+            addLogOperation.InputValue = logItemIn;
             addLogOperation.OutputValue = dataLog;
             TStatus status = addLogOperation.PerformOperation(null, null);
             if (status == TStatus.enGood && !addLogOperation.HasOutputError())
