@@ -217,7 +217,8 @@ namespace Melremex.TTU.Data
                                 childOtherNode.Attributes["Href"].Value.ToLower().Contains(BAUD_RATE))
                             {
                                 TSmartValue smValue = TUC800SetPoint.GetSetPointValue(childOtherNode.Attributes["Href"].Value, serverAddress);
-                                AddPoints(smValue, childOtherNode.Attributes["Value"].Value);
+                                if (null != smValue)
+                                    AddPoints(smValue, childOtherNode.Attributes["Value"].Value);
                             }
                             else
                             {
