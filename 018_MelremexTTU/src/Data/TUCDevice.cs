@@ -858,9 +858,8 @@ namespace Melremex.TTU.Data
                     l_IsSuccess = l_loadStatus.Equals(TStatus.OK);
                     if (!l_IsSuccess)
                     {
-                        // A failed load stops the loop, but the steps below still run. The load
-                        // result only decides the outcome when an exception is thrown.
-                        break;
+                        // A failed load stops here, and the steps below do not run.
+                        return false;
                     }
                 }
 
