@@ -179,7 +179,7 @@ namespace Melremex.TTU.Data
                 strToFind = "ZBFLASH_";
                 // File name "ZBFLASH_1.2.34.BIN" becomes ["1","2","34"], compared against the "WTU
                 // ZigBee app" version and build from About.
-                arrRetV = a_wtuVersionDetails.Replace(strToFind, string.Empty).Replace(".BIN", string.Empty).Split(new char[] { '.' });
+                arrRetV = a_wtuVersionDetails.ToUpper().Replace(strToFind, string.Empty).Replace(".BIN", string.Empty).Split(new char[] { '.' });
                 arrRet = About.SoftwareItems["WTU ZigBee app"].Version.Value.ToString().Split(new char[] { '.' });
                 if (arrRet != null && arrRet.Length > 1)
                 {
