@@ -120,10 +120,10 @@ namespace Melremex.TTU.Data
 
                 if (Utilities.Utilities_Files.GetVersion(a_odVersionDetails, out file_swMajorVersion, out file_swMinorVersion, out file_swBuildNumber))
                 {
-                    // Each part is compared on its own rather than as one ordered version, so all
-                    // three file parts must be at or below the device's parts.
-                    if (file_swMajorVersion <= this.m_swMajorVersion && file_swMinorVersion <= this.m_swMinorVersion &&
-                        file_swBuildNumber <= this.m_swBuildNumber)
+                    // The parts are compared in order as one version, so the device is latest when
+                    // its version is at or above the file's version.
+                    if (Utilities.Utilities_Files.CompareDeviceFileVersion(this.m_swMajorVersion, this.m_swMinorVersion, this.m_swBuildNumber,
+                                                                           file_swMajorVersion, file_swMinorVersion, file_swBuildNumber))
                         returnValue = true;
                 }
             }
