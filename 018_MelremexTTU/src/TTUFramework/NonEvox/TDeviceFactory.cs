@@ -24,8 +24,8 @@ namespace Melremex.TTU.TTUFramework.NonEvox
             {
                 l_UCDevice = new Device();
 
-				// The device information passed here is always null, whatever the caller supplies.
-				l_UCDevice.Initialize(a_connectionInfo, null, a_Lobby);
+				// The device information passed here is the one the caller supplies.
+				l_UCDevice.Initialize(a_connectionInfo, a_about, a_Lobby);
 
             }
 
