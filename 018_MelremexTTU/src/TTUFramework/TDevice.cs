@@ -350,9 +350,12 @@ namespace Melremex.TTU.TTUFramework
                     String l_hostName = this.ConnectionInfo.Address;
                     DeviceManagerUtilty.TryGetLobbyAndAbout(l_hostName, out l_Lobby, out l_about);
                 
-                    base.Lobby = l_Lobby;
-                    base.About = l_about;
-                    base.BacnetName = TControllerInfo.GetBacnetName(l_hostName, l_Lobby, l_about);
+                    if (l_about != null)
+                    {
+                        base.Lobby = l_Lobby;
+                        base.About = l_about;
+                        base.BacnetName = TControllerInfo.GetBacnetName(l_hostName, l_Lobby, l_about);
+                    }
                 }
                 
             }
