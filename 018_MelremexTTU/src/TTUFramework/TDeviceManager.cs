@@ -46,6 +46,7 @@ namespace Melremex.TTU.TTUFramework
 			private set
 			{
 				m_ConnectedDevice = value;
+				DiscoveryMode = DiscoveryMode.None;
 
 				if (m_ConnectedDevice == null)
 				{
@@ -53,7 +54,7 @@ namespace Melremex.TTU.TTUFramework
 				}
 
 				// The discovery mode follows the connected device's type; a type matching neither
-				// branch keeps the previous mode.
+				// branch leaves the mode at None.
 				if (m_ConnectedDevice.DeviceType.Equals(DeviceType.UC400))
 				{
 					DiscoveryMode = DiscoveryMode.SCPassthrough;
@@ -176,7 +177,10 @@ namespace Melremex.TTU.TTUFramework
 					}
 				}
 
-				m_DeviceList.Add(key, a_Device);
+				lock (m_DeviceList)
+				{
+					m_DeviceList.Add(key, a_Device);
+				}
 			}
 		}
 
@@ -345,7 +349,11 @@ namespace Melremex.TTU.TTUFramework
 			{
 				// Iterates a copy so devices saved by discovery meanwhile do not break the
 				// enumeration.
-				Dictionary<string, IDevice> cloneList = new Dictionary<string, IDevice>(m_DeviceList);
+				Dictionary<string, IDevice> cloneList;
+				lock (m_DeviceList)
+				{
+					cloneList = new Dictionary<string, IDevice>(m_DeviceList);
+				}
 				foreach (KeyValuePair<string, IDevice> item in cloneList)
 				{
 					TDevice device = (TDevice)item.Value;
