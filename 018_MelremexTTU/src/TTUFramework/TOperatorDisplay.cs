@@ -468,13 +468,12 @@ namespace Melremex.TTU.TTUFramework
         /// Unpacks the latest firmware bundle and checks the version in its manifest file.
         /// </summary>
         /// <returns>
-        /// Nullable False when the check has run or no firmware bundle is set,
+        /// Nullable True or False from the version check, False when no firmware bundle is set,
         /// Nullable Empty if the bundle or its manifest could not be read.
         /// </returns>
         public override Nullable<bool> HasLatestFirmware()
         {
-            // Starts as false and stays false after a completed check; the version comparison
-            // result is not stored.
+            // Starts as false and holds the version comparison result after a completed check.
             Nullable<bool> resultNullable = false;
             const string tempFolder = "TU_Transfer_Files\\";
             string pathOutputFolder = null;
@@ -514,7 +513,7 @@ namespace Melremex.TTU.TTUFramework
                         {
                             case "Version":
                                 //Check the version against the device.
-                                CheckVersionMatch(node.InnerXml);
+                                resultNullable = CheckVersionMatch(node.InnerXml);
                                 break;
                         }
                     }
