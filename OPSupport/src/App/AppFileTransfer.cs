@@ -80,7 +80,7 @@ namespace OPSupport.App
         /// </summary>
         public TStatus SendFileToDevice(string a_FileUri, string a_location, Stream a_FileStream, BackgroundWorker a_bgWorker, DoWorkEventArgs a_DoArgs)
         {
-            TStatus status = (TStatus) (-1);
+            TStatus status = TStatus.Error;
 
             int milliSecondDelay = 0;
             if (_DeviceType == DeviceType.UC400 || _DeviceType == DeviceType.Undefined)
@@ -118,7 +118,7 @@ namespace OPSupport.App
         /// </summary>
         public TStatus SendFileToDevice(string a_FileUri, string a_location, Stream a_FileStream, BackgroundWorker a_bgWorker, DoWorkEventArgs a_DoArgs, int a_MillisecondDelay)
         {
-            TStatus status = (TStatus)(-1);
+            TStatus status = TStatus.Error;
             if (a_FileStream is MemoryStream)
             {
                 status = this.SendFileToDevice(a_FileUri, a_location, a_FileStream as MemoryStream, a_bgWorker, a_DoArgs, a_MillisecondDelay);
@@ -145,7 +145,7 @@ namespace OPSupport.App
             // If removal fails or times out, nothing is sent.
             if (a_location.Equals("tgp") && !DeleteTGP2Program(a_FileUri))
             {
-                return (TStatus)(-1);
+                return TStatus.Error;
             }
             // Must be set before the command runs, because the progress handler divides by this
             // value.
@@ -318,7 +318,7 @@ namespace OPSupport.App
         /// </summary>
         public TStatus GetFileFromDevice(string a_FileUri,string filetype, MemoryStream a_FileContent)
         {
-            TStatus tStatus = (TStatus)(-1);
+            TStatus tStatus = TStatus.Error;
              try
             {
                 TReadFileCommand command = (TReadFileCommand)this.CommunicationLink.CreateCommand(TCommand.CommandType.ReadFile);
@@ -343,7 +343,7 @@ namespace OPSupport.App
         /// </summary>
         public TStatus SendFileToDevice(string a_FileUri, string a_location, Stream a_FileStream)
         {
-            TStatus tStatus = (TStatus)(-1);
+            TStatus tStatus = TStatus.Error;
             try
             {
                 if (a_FileStream.CanRead)
@@ -387,7 +387,7 @@ namespace OPSupport.App
         /// </summary>
         public TStatus GetFileFromDevice(string a_FileUri, Stream a_FileStream)
         {
-            TStatus tStatus = (TStatus)(-1);
+            TStatus tStatus = TStatus.Error;
             if (a_FileStream.CanWrite)
             {
                 if (a_FileStream is MemoryStream)
@@ -451,7 +451,7 @@ namespace OPSupport.App
         {
             if(tgpFilesUri == null)
             {
-                return (TStatus)(-1);
+                return TStatus.Error;
             }
 
             try

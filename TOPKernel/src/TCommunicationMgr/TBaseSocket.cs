@@ -225,7 +225,7 @@ namespace TOPKernel.TCommunicationMgr
         {
             // Starts at -1 and becomes 0 only if close succeeds. Any other exception,
             // including a null socket, is logged and returns -1.
-            TStatus retValue = unchecked((TStatus)(-1));
+            TStatus retValue = TStatus.Error;
 			try
 			{
 				// Shutdown throws if the socket is not connected. That exception is ignored, so

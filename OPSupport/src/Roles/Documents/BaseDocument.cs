@@ -528,7 +528,7 @@ namespace OPSupport.Roles.Documents
                 // -1 is the generic failure status used throughout this class. The caller reads
                 // the conflicting keywords from the list it passed in, which this method appends
                 // to but never clears.
-                lStatus = unchecked((TStatus)(-1));
+                lStatus = TStatus.Error;
                 return lStatus;
             }
 
@@ -1649,7 +1649,7 @@ namespace OPSupport.Roles.Documents
             // The value type must match the key's stored override type exactly, for example
             // "obix:int". A key with the wrong type, or with no type, returns NOT_SUPPORTED before
             // anything is sent.
-            TStatus lStatus = unchecked((TStatus)(-1));
+            TStatus lStatus = TStatus.Error;
 
             //if the key is not overridable or the override type is not a valid int then return an
             //invalid operation status
@@ -1686,7 +1686,7 @@ namespace OPSupport.Roles.Documents
         /// <returns></returns>
         public virtual TStatus OverrideForKey(string a_Key, bool a_val, int a_Priority, TimeSpan a_OverrideDuration, string a_OwnerName)
         {
-            TStatus lStatus = unchecked((TStatus)(-1));
+            TStatus lStatus = TStatus.Error;
 
             //if the key is not overridable or the override type is not a valid bool then return an
             //invalid operation status
@@ -1721,7 +1721,7 @@ namespace OPSupport.Roles.Documents
         /// <returns></returns>
         public virtual TStatus OverrideForKey(string a_Key, double a_val, int a_Priority, TimeSpan a_OverrideDuration, string a_OwnerName)
         {
-            TStatus lStatus = unchecked((TStatus)(-1));
+            TStatus lStatus = TStatus.Error;
 
             //if the key is not overridable or the override type is not a valid real then return an
             //invalid operation status
@@ -1861,7 +1861,7 @@ namespace OPSupport.Roles.Documents
             // status is returned without sending anything.
             if (strFragment == null)
             {
-                return unchecked((TStatus)(-1));
+                return TStatus.Error;
             }
             if(strFragment.EndsWith("/",StringComparison.Ordinal))
             {
@@ -1873,7 +1873,7 @@ namespace OPSupport.Roles.Documents
 
             strFragment = strFragment + OVERRIDE_COMMAND_URI_FRAGMENT;
 
-            TStatus lStatus = unchecked((TStatus)(-1));
+            TStatus lStatus = TStatus.Error;
 
             lOperation.RelativeLocation = strFragment;
             lOperation.InputValue = a_svIn;
@@ -1889,7 +1889,7 @@ namespace OPSupport.Roles.Documents
                 a_svOut = lOperation.OutputValue;
                 if (HasError(a_svOut))
                 {
-                    lStatus = unchecked((TStatus)(-1));                    
+                    lStatus = TStatus.Error;                    
                 }
             }
             return lStatus;
