@@ -123,8 +123,9 @@ namespace TTU
 		public void UpdateButtons(ArrayList a_Enums)
 		{
             this.flpTopButtons.Visible = false;
-            // Buttons stay hidden after this, since only the panel is shown again; selection is
-            // cleared so a later SelectedIndex or SelectButton call raises events.
+            // All buttons are hidden here, and setting ButtonEnum below shows each one given a
+            // category; selection is cleared so a later SelectedIndex or SelectButton call raises
+            // events.
             SetVisisbleToButtons(false);
             #region initialize buttons
 

@@ -45,8 +45,8 @@ namespace Melremex.TTU.Data
       foreach (string key in svMembers.ConstituantSmartValues.Keys)
       {
         TSmartValue svMember = svMembers.ConstituantSmartValues[key];
-        // Every member gets the same URI, the members list URI itself without "/evox"; unlike
-        // areas, no index is appended.
+        // Each member is given the members list URI without "/evox", and TCPCMember appends the
+        // member's own memberIndex to it.
         string memberUri = string.Format("{0}/", svMembers.RelativeURI.Replace("/evox", string.Empty));
         AddMember(new TCPCMember(memberUri, Name, m_scDevice, svMember));
       }
