@@ -340,11 +340,11 @@ namespace OPSupport.App
                                     // "property" value. A log with no point is skipped, and a
                                     // second log for a point already seen is also skipped, so the
                                     // first one read is kept.
-                                    string petPortUri = sv.ConstituantSmartValues["property"].GetValue().ToString();
-                                    if(!string.IsNullOrEmpty(petPortUri) && !m_LogsList.Contains(petPortUri))
+                                    string trendedPointUri = sv.ConstituantSmartValues["property"].GetValue().ToString();
+                                    if(!string.IsNullOrEmpty(trendedPointUri) && !m_LogsList.Contains(trendedPointUri))
                                     { 
-                                        m_LogsmartData.AddSmartValue(petPortUri, sv); 
-                                        m_LogsList.Add(petPortUri); 
+                                        m_LogsmartData.AddSmartValue(trendedPointUri, sv); 
+                                        m_LogsList.Add(trendedPointUri); 
                                     }
                                 }
                             }
@@ -409,14 +409,14 @@ namespace OPSupport.App
             {
                 TSmartValue smValue = appObjectRead.GetObjectSmartValue(a_logUri);
                 // The stored key is the log index as text, not the point URI.
-                int petPortUri = Convert.ToInt32(a_logUri.Substring("evox/trend/log/".Length));
-                if (m_LogsmartData.ConstituantSmartValueKeys.Contains(petPortUri.ToString()))
+                int logIndex = Convert.ToInt32(a_logUri.Substring("evox/trend/log/".Length));
+                if (m_LogsmartData.ConstituantSmartValueKeys.Contains(logIndex.ToString()))
                 {
-                    m_LogsmartData.SetSmartValue(petPortUri.ToString(), smValue);
+                    m_LogsmartData.SetSmartValue(logIndex.ToString(), smValue);
                 }
                 else
                 {
-                    m_LogsmartData.AddSmartValue(petPortUri.ToString(), smValue);
+                    m_LogsmartData.AddSmartValue(logIndex.ToString(), smValue);
                 }
             }
             return currentStatus;
@@ -449,10 +449,10 @@ namespace OPSupport.App
                     m_LogsmartData.AddSmartValue(point_uri, smValue);
                 }
                 // This expects a "property" member. Reading it does not check that it exists.
-                string petPortUri = smValue.ConstituantSmartValues["property"].GetValue().ToString();
-                if (!string.IsNullOrEmpty(petPortUri) && !m_LogsList.Contains(petPortUri))
+                string trendedPointUri = smValue.ConstituantSmartValues["property"].GetValue().ToString();
+                if (!string.IsNullOrEmpty(trendedPointUri) && !m_LogsList.Contains(trendedPointUri))
                 {
-                    m_LogsList.Add(petPortUri);
+                    m_LogsList.Add(trendedPointUri);
                 }
             }
             return currentStatus;
