@@ -378,8 +378,7 @@ namespace Melremex.TTU.Data
             int cFirmwareBuild = Convert.ToInt32(configFirmwareBuildVersion, CultureInfo.InvariantCulture);
             int aFirmwareMajor = Convert.ToInt32(aFirmwareParts[0], CultureInfo.InvariantCulture);
             int aFirmwareBuild = aFirmwareParts.Length > 1 ? Convert.ToInt32(aFirmwareParts[1], CultureInfo.InvariantCulture) : 0;
-            bool isConfigFirmwareNewer = (cFirmwareMajor > aFirmwareMajor) ||
-                (cFirmwareMajor == aFirmwareMajor && cFirmwareBuild > aFirmwareBuild);
+            bool isConfigFirmwareNewer = !CompareDeviceFileVersion(aFirmwareMajor, aFirmwareBuild, 0, cFirmwareMajor, cFirmwareBuild, 0);
 
             // A backup is rejected on any part number mismatch or when it comes from newer
             // firmware than the unit runs; older firmware is accepted.
