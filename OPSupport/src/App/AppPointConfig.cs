@@ -468,7 +468,6 @@ namespace OPSupport.App
                 TStatus lStatus = PopulateSmartDataFromFile(a_ptConfigFilePath, ref swptData, ref hwptData, ref dataLog, readDimensionList);
                 if (lStatus == TStatus.OK)
                 {
-                    bool isMerge = true;
                     // Deep copies are taken before any comparison because CompareSmartData adds
                     // keys found only in the file straight into the live m_swPtData, m_hwPtData
                     // and m_dataLogData. An earlier section can therefore already hold new keys
@@ -487,40 +486,26 @@ namespace OPSupport.App
                     // must not pass null.
                     if (!CompareSmartData(m_swPtData, swptData, ref a_conflictingPtList))
                     {
-                        isMerge = false;
                         RestoreMergeSnapshot(localm_swPtData, localm_hwPtData, localm_dataLogData, localm_MergedDimension);
                         throw new TMergePointConfigExceptions(string.Format("AppPointConfig.MergePtConfigFromFile() --> Software Point mismatch while merging points from {0} ", a_ptConfigFilePath), a_conflictingPtList);
                     }
 
                     if (!CompareSmartData(m_hwPtData, hwptData, ref a_conflictingPtList))
                     {
-                        isMerge = false;
                         RestoreMergeSnapshot(localm_swPtData, localm_hwPtData, localm_dataLogData, localm_MergedDimension);
                         throw new TMergePointConfigExceptions(string.Format("AppPointConfig.MergePtConfigFromFile() --> Hardware Point mismatch while merging points from {0} ", a_ptConfigFilePath), a_conflictingPtList);
                     }
 
                     if (!CompareSmartData(m_dataLogData, dataLog, ref a_conflictingPtList))
                     {
-                        isMerge = false;
                         RestoreMergeSnapshot(localm_swPtData, localm_hwPtData, localm_dataLogData, localm_MergedDimension);
                         throw new TMergePointConfigExceptions(string.Format("AppPointConfig.MergePtConfigFromFile() --> Data Log mismatch while merging points from {0} ", a_ptConfigFilePath), a_conflictingPtList);
                     }
 
                     if (!MergeDimension(readDimensionList, m_MergedDimension))
                     {
-                        isMerge = false;
                         RestoreMergeSnapshot(localm_swPtData, localm_hwPtData, localm_dataLogData, localm_MergedDimension);
                         throw new TMergePointConfigExceptions(string.Format("AppPointConfig.MergeDimension() --> Merge Dimension Exception while merging dimensions from {0} ", a_ptConfigFilePath), a_conflictingPtList);
-                    }
-
-                    if (!isMerge)
-                    {
-                        m_swPtData = localm_swPtData;
-                        m_hwPtData = localm_hwPtData;
-                        m_dataLogData = localm_dataLogData;
-                        m_MergedDimension.Clear();
-                        m_MergedDimension.AddRange(localm_MergedDimension);
-                        lStatus = TStatus.BAD_STATUS;
                     }
                 }
                 return lStatus;
