@@ -1048,11 +1048,8 @@ namespace Melremex.TTU.Data
                     return l_retVal;
                 }
             }
-            else
-            {
-                // With nothing updated, the status of the datalog save is returned.
-                return l_datalogRetVal;
-            }
+            // Once the points are sent, or with nothing updated, the status of the datalog save
+            // is returned.
             return l_datalogRetVal;
         }
 
