@@ -1114,7 +1114,7 @@ namespace OPSupport.App
             {
                 return null;
             }
-            if (status == TStatus.C_COM_SUCCESS && result != null)
+            if (result != null)
             {
                 // An error result from the controller returns null.
                 if (result is TSmartError || result.Error != null)
