@@ -51,6 +51,9 @@ namespace TTU.Tests
 
                 Assert.Throws<ArgumentException>(() => real.SetValue(new object()));
                 Assert.Equal(12.5, real.GetValue());
+
+                Assert.False(((TSmartDouble)TSmartValueFactory.CreateSmartValuePrimitive(TDataType.Double)).IsFloat);
+                Assert.True(((TSmartDouble)TSmartValueFactory.CreateSmartValuePrimitive(TDataType.Float)).IsFloat);
             }
             finally
             {
@@ -78,8 +81,23 @@ namespace TTU.Tests
             Assert.Equal(3.0, copy.GetSmartValue("out/value").GetValue());
             Assert.NotSame(value, copy.GetSmartValue("out/value"));
 
+            data.Error = new TSmartError();
+            data.Error.SetError(2, 31, TSmartError.ErrorType.Error);
+            Assert.Equal(31, data.DeepCopy().Error.ErrorCode);
+
             Assert.True(data.RemoveSmartValue("out/value"));
             Assert.False(data.RemoveSmartValue("out/value"));
+        }
+
+        [Fact]
+        public void IntegerSubtractTakesTheArgumentFromTheValue()
+        {
+            TSmartValue unsigned = new TSmartUnsignedInteger();
+            unsigned.SetValue(10u);
+            Assert.Equal(7u, unsigned.Subtract(3));
+            TSmartValue signed = new TSmartInteger();
+            signed.SetValue(10);
+            Assert.Equal(7, signed.Subtract(3));
         }
     }
 }

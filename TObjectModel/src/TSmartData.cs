@@ -411,13 +411,21 @@ namespace TObjectModel
             {
                 dataCopy.InstanceURI = InstanceURI.DeepCopy();
             }
-            // Child smart data are not copied; only this object's own values are.
             foreach (KeyValuePair<string, TSmartValue> pair in ConstituantSmartValues)
             {
                 // The copy is handed the destination dictionary while that dictionary is still
                 // being filled.
                 TSmartValue copy = pair.Value.DeepCopy(dataCopy.ConstituantSmartValues);
                 dataCopy.ConstituantSmartValues.Add(pair.Key, copy);
+            }
+            foreach (TSmartData child in ConstituantSmartData)
+            {
+                TSmartData childCopy = child.DeepCopy();
+                dataCopy.ConstituantSmartData.Add(childCopy.InstanceURI.ToString(), childCopy);
+            }
+            if (Error != null)
+            {
+                dataCopy.Error = Error.DeepCopy() as TSmartError;
             }
             return (dataCopy);
         }

@@ -335,8 +335,7 @@ namespace TObjectModel
                 case TBACnetDataType.Real:
                     {
                         // Real maps to TSmartDouble(true) and Double maps to the parameterless
-                        // form; CreateSmartValuePrimitive pairs them the other way round, giving
-                        // TDataType.Double the true flag.
+                        // form, as in CreateSmartValuePrimitive.
                         value = new TSmartDouble(true);
                         break;
                     }
@@ -967,12 +966,12 @@ namespace TObjectModel
                     }
                 case TDataType.Double:
                     {
-                        value = new TSmartDouble(true);
+                        value = new TSmartDouble();
                         break;
                     }
                 case TDataType.Float:
                     {
-                        value = new TSmartDouble();
+                        value = new TSmartDouble(true);
                         break;
                     }
                 case TDataType.Integer:

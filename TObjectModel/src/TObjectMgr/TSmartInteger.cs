@@ -88,14 +88,14 @@ namespace TObjectModel.TObjectMgr
 		}
 
 		/// <summary>
-		/// Returns the argument minus this value, not the reverse. Example: with m_value 3,
-		/// Subtract(10) returns 7.
+		/// Returns this value minus the argument. Example: with m_value 10,
+		/// Subtract(3) returns 7.
 		/// </summary>
 		public override object Subtract(object value)
 		{
 			try
 			{
-				return Convert.ToInt32(value) - m_value;
+				return m_value - Convert.ToInt32(value);
 			}
 			catch (InvalidCastException e)
 			{

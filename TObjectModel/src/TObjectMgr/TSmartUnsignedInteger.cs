@@ -137,9 +137,9 @@ namespace TObjectModel.TObjectMgr
 		{
 			try
 			{
-				// The argument minus this value, not the reverse, in unchecked UInt32 arithmetic,
+				// This value minus the argument, in unchecked UInt32 arithmetic,
 				// e.g. 3 - 5 wraps to 4294967294.
-				return (Convert.ToUInt32(value) - this.m_value);
+				return (this.m_value - Convert.ToUInt32(value));
 			}
 			catch (InvalidCastException e)
 			{
