@@ -15,10 +15,11 @@ namespace TTU.Tests
             {
                 Add("Address", new ParameterBlock("Address", IPAddress.Loopback, typeof(IPAddress)));
                 Add("Port", new ParameterBlock("Port", 80, typeof(int)));
+                Add("Name", new ParameterBlock("Name", "link", typeof(string)));
             }
             public override ReadOnlyCollection<string> ParameterNames
             {
-                get { return new ReadOnlyCollection<string>(new[] { "Address", "Port" }); }
+                get { return new ReadOnlyCollection<string>(new[] { "Address", "Port", "Name" }); }
             }
         }
 
@@ -28,6 +29,7 @@ namespace TTU.Tests
             var saved = new LinkParameters();
             Assert.True(saved.SetParameter("Address", "127.0.0.2"));
             Assert.True(saved.SetParameter("Port", "8080"));
+            Assert.True(saved.SetParameter("Name", null));
             var sw = new StringWriter();
             using (var w = XmlWriter.Create(sw, new XmlWriterSettings { OmitXmlDeclaration = true }))
                 Assert.True(saved.Save(w));
@@ -36,6 +38,7 @@ namespace TTU.Tests
             Assert.True(loaded.Load(XmlReader.Create(new StringReader(sw.ToString()))));
             Assert.Equal(IPAddress.Parse("127.0.0.2"), loaded.GetParameter("Address"));
             Assert.Equal(8080, loaded.GetAsInt("Port"));
+            Assert.Equal("link", loaded.GetParameter("Name"));
         }
 
         [Fact]

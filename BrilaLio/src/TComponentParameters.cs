@@ -250,10 +250,14 @@ namespace BrilaLio
       }
       /// <summary>
       /// Writes one element such as &lt;param name="Port" value="502" /&gt;, using ToString of the
-      /// stored value.
+      /// stored value. A null value has no text form, so its element is left out.
       /// </summary>
       protected virtual void WriteParamElement( XmlWriter outputStream, Dictionary<string, ParameterBlock>.Enumerator paramIter )
       {
+         if (paramIter.Current.Value.Value == null)
+         {
+            return;
+         }
          outputStream.WriteStartElement(ParameterElementName);
          outputStream.WriteAttributeString(NameAttributeName, paramIter.Current.Key);
          outputStream.WriteAttributeString(ValueAttributeName, paramIter.Current.Value.Value.ToString());
