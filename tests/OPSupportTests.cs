@@ -164,6 +164,13 @@ namespace TTU.Tests
                 Assert.Equal(9, TUserPreferences.TUHeartBeatInterval);
                 Assert.Equal(TUnitSystem.IP, TUserPreferences.UnitSystem);
                 Assert.False(TUserPreferences.ShowStartDialog);
+
+                // A dimension with no unit stops the save, and the file saved before stays whole.
+                TUserPreferences.UserDimensions.Add(new OPSupport.TDimension(Dimensionality.None));
+                TUserPreferences.TUHeartBeatInterval = 5;
+                TUserPreferences.Save();
+                TUserPreferences.Load();
+                Assert.Equal(9, TUserPreferences.TUHeartBeatInterval);
             }
             finally
             {
@@ -177,6 +184,8 @@ namespace TTU.Tests
             Assert.Equal(100.0, AppUnitConversion.ConvertUnit("melremex:Unit/degF_v1/", "melremex:Unit/degC_v1/", 212.0, 3));
             Assert.Equal(212.0, TUnitConverter.Convert("melremex:Unit/degC_v1/", "melremex:Unit/degF_v1/", 100.0), 6);
             Assert.Throws<ArgumentException>(() => AppUnitConversion.ConvertUnit("melremex:Unit/degC_v1/", "melremex:Unit/pa_v1/", 1.0, 3));
+            Assert.Equal(21.537, AppUnitConversion.ConvertUnit("melremex:Unit/degC_v1/", "melremex:Unit/degC_v1/", 21.537, -1));
+            Assert.Throws<TNotFoundException>(() => TUnitConverter.Convert("melremex:Unit/degC_v1/", "melremex:Unit/nothing_v1/", 1.0));
         }
 
         [Fact]

@@ -55,9 +55,8 @@ namespace OPSupport
         #region Private Methods
 
         /// <summary>
-        /// Any failure while building or reading the definition is caught and written to the
-        /// console. The unit then keeps defaults: null Symbol and UnitContract, and 0 for Scale and
-        /// Offset.
+        /// Any failure while building or reading the definition is written to the console and
+        /// thrown on, so no unit is built without its contract.
         /// </summary>
         private void UpdateUnitInfo(string a_UnitContract)
         {
@@ -74,22 +73,20 @@ namespace OPSupport
 
                 if (l_UnitInfoSV.Contains("scale"))
                 {
-                    // The cast needs a boxed double. Any other type throws, which lands in the
-                    // catch with later fields left unset.
-                    Scale = (double)(l_UnitInfoSV.ConstituantSmartValues["scale"].GetValue());
+                    Scale = Convert.ToDouble(l_UnitInfoSV.ConstituantSmartValues["scale"].GetValue());
                 }
 
                 if (l_UnitInfoSV.Contains("offset"))
                 {
-                    Offset = (double)(l_UnitInfoSV.ConstituantSmartValues["offset"].GetValue());
+                    Offset = Convert.ToDouble(l_UnitInfoSV.ConstituantSmartValues["offset"].GetValue());
                 }
 
-                // This is set last, so it stays null whenever any earlier step threw.
                 UnitContract = a_UnitContract;
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
+                throw;
             }
         }
 

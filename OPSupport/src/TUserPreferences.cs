@@ -102,16 +102,13 @@ namespace OPSupport
         {
             try
             {
-                // The old file is removed before the writer opens the path, so a failure after
-                // this point can leave no file at all.
-                if (File.Exists(UserPreferencesFilePath))
-                {
-                    File.Delete(UserPreferencesFilePath);
-                }
+                // The new file is written beside the old one, which it replaces only once complete,
+                // so a failure leaves the old file as it was.
+                string l_newFilePath = UserPreferencesFilePath + ".new";
 
                 Directory.CreateDirectory(Path.GetDirectoryName(UserPreferencesFilePath));
                 // A null encoding makes XmlTextWriter write UTF-8.
-                XmlWriter writer = new XmlTextWriter(UserPreferencesFilePath, null);
+                XmlWriter writer = new XmlTextWriter(l_newFilePath, null);
                 writer.WriteStartDocument();
                 writer.WriteStartElement(USER_PREFERENCES);
                 // WriteStartAttribute with no WriteEndAttribute works because the next
@@ -127,8 +124,7 @@ namespace OPSupport
                 writer.WriteStartAttribute(ALLOW_SPECIFIC_INDEX);
                 writer.WriteString(AllowSpecificInstance.ToString());
                 // The loop casts each item to TDimension, so any other IDimension in the list
-                // throws an InvalidCastException. The catch below then swallows it and leaves the
-                // file unfinished.
+                // throws an InvalidCastException, which the catch below writes to the console.
                 foreach (TDimension item in UserDimensions)
                 {
                     Dimensionality dim = item.Dimensionality;
@@ -156,6 +152,11 @@ namespace OPSupport
                 writer.WriteEndDocument();
                 writer.Flush();
                 writer.Close();
+                if (File.Exists(UserPreferencesFilePath))
+                {
+                    File.Delete(UserPreferencesFilePath);
+                }
+                File.Move(l_newFilePath, UserPreferencesFilePath);
 
                 // Listeners are told only after a successful write, never after an exception.
                 if (UserDimensionsChanged != null)

@@ -54,10 +54,11 @@ namespace OPSupport.App
 			}
 
 			// Same contract: there is no conversion, and with a negative precision the result is
-			// 0, not the input.
+			// the input unchanged.
 			if (String.CompareOrdinal(a_strInContract, a_strOutContract) == 0)
 			{
 				// same contracts
+				convVal = a_inputValue;
 				if (a_iPrecision >= 0)
 				{
 					// The decimal cast throws OverflowException for values beyond the decimal
