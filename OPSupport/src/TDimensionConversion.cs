@@ -4,8 +4,9 @@ using TObjectModel.TObjectMgr;
 namespace OPSupport
 {
     /// <summary>
-    /// Converts the limit and range fields of a point's value between temperature units and between
-    /// pressure units. Each pressure conversion goes through pascals.
+    /// Converts the limit and range fields of a point's value between temperature units, between
+    /// pressure units and between flow units. Each pressure conversion goes through pascals, and
+    /// each flow conversion through cubic metres per second.
     /// </summary>
     internal class TDimensionConversion
     {
@@ -20,6 +21,15 @@ namespace OPSupport
         private const double m_ftH2O = 2989.06692;
         private const double m_psi = 6894.757292;
         private const double m_kgfperCm2 = 98066.5;
+        /// <summary>
+        /// Each flow constant is the number of cubic metres per second in one of its unit.
+        /// </summary>
+        private const double m_ft3PerMin = 0.028316846592 / 60;
+        private const double m_literPerSec = 0.001;
+        private const double m_literPerMin = 0.001 / 60;
+        private const double m_meter3PerSec = 1;
+        private const double m_meter3PerMin = 1.0 / 60;
+        private const double m_meter3PerHr = 1.0 / 3600;
 
         /// <summary>
         /// These are the only constituent tags that ConvertValues rewrites. Any other constituent
@@ -242,133 +252,133 @@ namespace OPSupport
                 case "melremex:Unit/ft3PerMin_v1":
                     if(destDimension.Equals("melremex:Unit/literPerSec_v1"))
                     {
-                    conversionFunction=Convert_kPaToinH2O;
+                    conversionFunction = v => PerformConversion(v, m_ft3PerMin, m_literPerSec);
                     }
                     else if (destDimension.Equals("melremex:Unit/literPerMin_v1"))
                     {
-                        conversionFunction = Convert_kPaTommH2O;
+                        conversionFunction = v => PerformConversion(v, m_ft3PerMin, m_literPerMin);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerSec_v1"))
                     {
-                        conversionFunction = Convert_kPaTommHg;
+                        conversionFunction = v => PerformConversion(v, m_ft3PerMin, m_meter3PerSec);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerMin_v1"))
                     {
-                        conversionFunction = Convert_kPaTopa;
+                        conversionFunction = v => PerformConversion(v, m_ft3PerMin, m_meter3PerMin);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerHr_v1"))
                     {
-                        conversionFunction = Convert_kPaToinHg;
+                        conversionFunction = v => PerformConversion(v, m_ft3PerMin, m_meter3PerHr);
                     }
                     break;
                 case "melremex:Unit/literPerSec_v1":
                     if(destDimension.Equals("melremex:Unit/ft3PerMin_v1"))
                     {
-                    conversionFunction=Convert_kPaToinH2O;
+                    conversionFunction = v => PerformConversion(v, m_literPerSec, m_ft3PerMin);
                     }
                     else if (destDimension.Equals("melremex:Unit/literPerMin_v1"))
                     {
-                        conversionFunction = Convert_kPaTommH2O;
+                        conversionFunction = v => PerformConversion(v, m_literPerSec, m_literPerMin);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerSec_v1"))
                     {
-                        conversionFunction = Convert_kPaTommHg;
+                        conversionFunction = v => PerformConversion(v, m_literPerSec, m_meter3PerSec);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerMin_v1"))
                     {
-                        conversionFunction = Convert_kPaTopa;
+                        conversionFunction = v => PerformConversion(v, m_literPerSec, m_meter3PerMin);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerHr_v1"))
                     {
-                        conversionFunction = Convert_kPaToinHg;
+                        conversionFunction = v => PerformConversion(v, m_literPerSec, m_meter3PerHr);
                     }
                     break;
                 case "melremex:Unit/literPerMin_v1":
                     if(destDimension.Equals("melremex:Unit/literPerSec_v1"))
                     {
-                    conversionFunction=Convert_kPaToinH2O;
+                    conversionFunction = v => PerformConversion(v, m_literPerMin, m_literPerSec);
                     }
                     else if (destDimension.Equals("melremex:Unit/ft3PerMin_v1"))
                     {
-                        conversionFunction = Convert_kPaTommH2O;
+                        conversionFunction = v => PerformConversion(v, m_literPerMin, m_ft3PerMin);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerSec_v1"))
                     {
-                        conversionFunction = Convert_kPaTommHg;
+                        conversionFunction = v => PerformConversion(v, m_literPerMin, m_meter3PerSec);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerMin_v1"))
                     {
-                        conversionFunction = Convert_kPaTopa;
+                        conversionFunction = v => PerformConversion(v, m_literPerMin, m_meter3PerMin);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerHr_v1"))
                     {
-                        conversionFunction = Convert_kPaToinHg;
+                        conversionFunction = v => PerformConversion(v, m_literPerMin, m_meter3PerHr);
                     }
                     break;
                 case "melremex:Unit/meter3PerSec_v1":
                     if(destDimension.Equals("melremex:Unit/literPerSec_v1"))
                     {
-                    conversionFunction=Convert_kPaToinH2O;
+                    conversionFunction = v => PerformConversion(v, m_meter3PerSec, m_literPerSec);
                     }
                     else if (destDimension.Equals("melremex:Unit/literPerMin_v1"))
                     {
-                        conversionFunction = Convert_kPaTommH2O;
+                        conversionFunction = v => PerformConversion(v, m_meter3PerSec, m_literPerMin);
                     }
                     else if (destDimension.Equals("melremex:Unit/ft3PerMin_v1"))
                     {
-                        conversionFunction = Convert_kPaTommHg;
+                        conversionFunction = v => PerformConversion(v, m_meter3PerSec, m_ft3PerMin);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerMin_v1"))
                     {
-                        conversionFunction = Convert_kPaTopa;
+                        conversionFunction = v => PerformConversion(v, m_meter3PerSec, m_meter3PerMin);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerHr_v1"))
                     {
-                        conversionFunction = Convert_kPaToinHg;
+                        conversionFunction = v => PerformConversion(v, m_meter3PerSec, m_meter3PerHr);
                     }
                     break;
                 case "melremex:Unit/meter3PerMin_v1":
                     if(destDimension.Equals("melremex:Unit/literPerSec_v1"))
                     {
-                    conversionFunction=Convert_kPaToinH2O;
+                    conversionFunction = v => PerformConversion(v, m_meter3PerMin, m_literPerSec);
                     }
                     else if (destDimension.Equals("melremex:Unit/literPerMin_v1"))
                     {
-                        conversionFunction = Convert_kPaTommH2O;
+                        conversionFunction = v => PerformConversion(v, m_meter3PerMin, m_literPerMin);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerSec_v1"))
                     {
-                        conversionFunction = Convert_kPaTommHg;
+                        conversionFunction = v => PerformConversion(v, m_meter3PerMin, m_meter3PerSec);
                     }
                     else if (destDimension.Equals("melremex:Unit/ft3PerMin_v1"))
                     {
-                        conversionFunction = Convert_kPaTopa;
+                        conversionFunction = v => PerformConversion(v, m_meter3PerMin, m_ft3PerMin);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerHr_v1"))
                     {
-                        conversionFunction = Convert_kPaToinHg;
+                        conversionFunction = v => PerformConversion(v, m_meter3PerMin, m_meter3PerHr);
                     }
                     break;
                 case "melremex:Unit/meter3PerHr_v1":
                     if(destDimension.Equals("melremex:Unit/literPerSec_v1"))
                     {
-                    conversionFunction=Convert_kPaToinH2O;
+                    conversionFunction = v => PerformConversion(v, m_meter3PerHr, m_literPerSec);
                     }
                     else if (destDimension.Equals("melremex:Unit/literPerMin_v1"))
                     {
-                        conversionFunction = Convert_kPaTommH2O;
+                        conversionFunction = v => PerformConversion(v, m_meter3PerHr, m_literPerMin);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerSec_v1"))
                     {
-                        conversionFunction = Convert_kPaTommHg;
+                        conversionFunction = v => PerformConversion(v, m_meter3PerHr, m_meter3PerSec);
                     }
                     else if (destDimension.Equals("melremex:Unit/meter3PerMin_v1"))
                     {
-                        conversionFunction = Convert_kPaTopa;
+                        conversionFunction = v => PerformConversion(v, m_meter3PerHr, m_meter3PerMin);
                     }
                     else if (destDimension.Equals("melremex:Unit/ft3PerMin_v1"))
                     {
-                        conversionFunction = Convert_kPaToinHg;
+                        conversionFunction = v => PerformConversion(v, m_meter3PerHr, m_ft3PerMin);
                     }
                     break;
             }
