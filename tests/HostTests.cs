@@ -232,6 +232,20 @@ namespace TTU.Tests
             Assert.Equal(1, built);
         }
 
+        /// <summary>A handler that refuses the first right button leaves none selected.</summary>
+        [Fact]
+        public void RefusingTheFirstRightButtonLeavesNoneSelected()
+        {
+            UiThread.Run(() =>
+            {
+                var bar = new RightButtonBar();
+                bar.SetResources();
+                bar.SelectedIndexChanging += (s, e) => e.Cancel = true;
+                bar.SelectButtonByCategory(Category.Settings);
+                Assert.Equal(-1, bar.SelectedIndex);
+            }, TimeSpan.FromSeconds(30), "the right button bar");
+        }
+
         /// <summary>
         /// Offline, Utilities > Controller > Settings opens on the offline device the host makes:
         /// its units panel lists the device's dimensions, and Save writes them to the device's

@@ -34,8 +34,8 @@ namespace TTU
         /// <summary>
         /// Raised after m_selectedIndex already holds the new value. If a handler sets Cancel, the
         /// index and category go back to the old values without passing through the setter, so no
-        /// further events fire. Cancelling needs OldSelectedIndex to be a valid position and the
-        /// old button to carry its Category tag; -1 makes the lookup throw.
+        /// further events fire. The category goes back only when the old index names a button
+        /// that carries its Category tag.
         /// </summary>
         public virtual void OnSelectedIndexChanging(object sender, RightButtonBarIndexChangingEventArgs e)
         {
@@ -49,7 +49,11 @@ namespace TTU
             }
             if (e.Cancel)
             {
-                m_selectedCategory = (Category) GetControlByIndex(e.OldSelectedIndex).Tag;
+                Control oldCtrl = e.OldSelectedIndex >= 0 ? GetControlByIndex(e.OldSelectedIndex) : null;
+                if (oldCtrl != null && oldCtrl.Tag is Category)
+                {
+                    m_selectedCategory = (Category) oldCtrl.Tag;
+                }
                 m_selectedIndex = e.OldSelectedIndex;
             }
         }
@@ -212,9 +216,7 @@ namespace TTU
         /// </summary>
         public void SetResources()
         {
-            // Must run before any selection, because the cancel path in OnSelectedIndexChanging
-            // unboxes Tag without a null check. Replaces the designer tooltips with TEnumInfo
-            // text.
+            // Replaces the designer tooltips with TEnumInfo text.
             imgBtnStatus.Tag = Category.Status;
             toolTip.SetToolTip(this.imgBtnStatus, TEnumInfo.GetTooltipText(Category.Status));
 
