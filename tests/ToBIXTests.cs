@@ -147,6 +147,15 @@ namespace TTU.Tests
 
             var reader = new XmlBinObixReader(new MemoryStream(stream.ToArray()));
             Assert.Equal(Walk(XmlReader.Create(new StringReader(xml))), Walk(reader));
+
+            // Written over a longer file, the file holds the new document alone.
+            string file = Path.GetTempFileName();
+            File.WriteAllBytes(file, new byte[4096]);
+            var fileWriter = new XmlBinObixWriter(file);
+            doc.DocumentElement.WriteTo(fileWriter);
+            fileWriter.Close();
+            Assert.Equal(stream.ToArray(), File.ReadAllBytes(file));
+            File.Delete(file);
         }
     }
 }

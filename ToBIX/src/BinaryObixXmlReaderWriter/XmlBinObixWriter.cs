@@ -42,9 +42,8 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.BinaryObixXmlReaderWriter
 
         public XmlBinObixWriter(string fileName)
         {
-            // FileMode.Open requires the file to exist already, and writing starts at offset zero,
-            // overwriting existing bytes in place rather than truncating.
-            FileStream fs = File.Open(fileName, FileMode.Open);
+            // FileMode.Create makes the file, or truncates an existing one.
+            FileStream fs = File.Open(fileName, FileMode.Create);
             this.writer = new BinaryWriter(fs);
         }
 
