@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -148,6 +149,12 @@ namespace TTU.Tests
             // The batch read caches each point under the href it is looked up by.
             Assert.Contains("/evox/point/ao/1/", device.AppConfig.SWPointData.ConstituantSmartValueKeys.Cast<string>());
             Assert.Equal(TStatus.OK, device.Points.GetPoint("/evox/point/av/2/").Validate());
+            // States closer than the deadband fail the check and stay as the user set them.
+            var fan = (IMultistateInputPoint)device.Points.GetPoint("/evox/point/mi/1/");
+            fan.StateValue = new Dictionary<int, string> { { 1, "1" }, { 2, "1.5" } };
+            fan.DeadBand = 2;
+            Assert.Equal(TStatus.E_INVALID_DATA, fan.Validate());
+            Assert.Equal("1.5", fan.StateValue[2]);
             IPointBase valve = device.Points.GetPoint("/evox/point/ao/1/");
             Assert.Equal(3.5, ((IAnalogHwPointBase)device.GetHwPoint(valve)).AnalogValue);
             Assert.Equal(TStatus.OK, valve.PointStatusInfo.SetOutOfServiceOnDevice(true, false));

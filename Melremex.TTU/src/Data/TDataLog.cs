@@ -97,7 +97,7 @@ namespace Melremex.TTU.Data
                             INameForUri nameResolver =
                                 ((ISCDevice)m_device).GetUriNameResolver(PropertyURI);
 
-                            if (string.IsNullOrEmpty(nameResolver.FullName))
+                            if (nameResolver == null || string.IsNullOrEmpty(nameResolver.FullName))
                             {
                                 m_propertyName = m_propertyURI.Trim(new char[] {'/'}).Replace("/", ".");
                             }

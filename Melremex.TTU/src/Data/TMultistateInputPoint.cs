@@ -253,8 +253,7 @@ namespace Melremex.TTU.Data
                         BrokenRuleList.Clear();
 
                     ValidationEventArgs e = new ValidationEventArgs();
-                    // The rules run in subscription order: order check, then deadband check, which
-                    // can clear the state values.
+                    // The rules run in subscription order: order check, then deadband check.
                     validate(e);
 
                     base.Validate();
@@ -330,9 +329,6 @@ namespace Melremex.TTU.Data
                 {
                     brokenRuleList.Add(this, new [] { e.ErrorDescription });
                 }
-                // When the deadband check fails, the state values and their texts are cleared.
-                StateValue.Clear();
-                PointStatusInfo.StateText.Clear();
                 return false;
             }
             e.ErrorDescription = "No Error";

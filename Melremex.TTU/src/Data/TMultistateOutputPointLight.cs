@@ -165,13 +165,12 @@ namespace Melremex.TTU.Data
         {
             get
             {
-                // The default must parse as a short. Any value above 0 must be a key in StateText,
-                // or the indexer throws KeyNotFoundException. A value of 0 or below shows the
-                // fault text.
+                // The default must parse as a short. Any value above 0 gives its state text, or an
+                // empty string when it has none. A value of 0 or below shows the fault text.
                 int l_value = short.Parse(((IPointOverrideable)this).OverrideInfo.RelinquishDefaultValue);
                 if (l_value > 0)
                 {
-                    return this.StateText[l_value];
+                    return this.GetStateTextForValue(l_value);
                 }
                 else
                 {

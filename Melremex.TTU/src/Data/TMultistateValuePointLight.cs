@@ -116,13 +116,12 @@ namespace Melremex.TTU.Data
         {
             get
             {
-                // The default is parsed as a short. A positive index is looked up in StateText and
-                // throws if it is missing, while 0 or below shows the fault text. With an empty
-                // StateText, only 0 works.
+                // The default is parsed as a short. A positive index gives its state text, or an
+                // empty string when it has none, while 0 or below shows the fault text.
                 int l_value = short.Parse(((IPointOverrideable)this).OverrideInfo.RelinquishDefaultValue);
                 if (l_value > 0)
                 {
-                    return this.StateText[l_value];
+                    return this.GetStateTextForValue(l_value);
                 }
                 else
                 {

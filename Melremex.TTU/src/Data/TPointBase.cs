@@ -463,8 +463,8 @@ namespace Melremex.TTU.Data
         /// </summary>
         public virtual void SetHasRegisteredStateText()
         {
-            // Reading DataLog here can create and link a log when none exists.
-            if (DataLog != null)
+            // The index test comes first so that reading DataLog does not create a log.
+            if (AssociatedDataLogIndex > 0 && DataLog != null)
             {
                 IDataLogs _dataLogs = ((TDataLogs)ParentDevice.Datalogs);
                 if (DataLog.HasRegisteredStateText != _dataLogs.GetRegisteredStateText(DataLog.LogIndex))

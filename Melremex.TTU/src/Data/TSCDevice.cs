@@ -734,7 +734,8 @@ namespace Melremex.TTU.Data
 
         protected override string GetDeviceSpecificReferenceName(string a_referenceUri, TPointType a_pointType)
         {
-            return GetUriNameResolver(a_referenceUri).FullName;
+            INameForUri nameResolver = GetUriNameResolver(a_referenceUri);
+            return nameResolver == null ? string.Empty : nameResolver.FullName;
         }
 
         #endregion

@@ -26,13 +26,14 @@ namespace Melremex.TTU.Data
         /// <returns></returns>
         public TNameForUri GetNameForUri(string a_uri)
         {
-            // After a failed server call nothing is stored, so the indexer below throws
-            // KeyNotFoundException.
+            // After a failed server call nothing is stored, and null is returned.
             if (!m_nameForUriList.ContainsKey(a_uri))
             {
                 RetrieveNameForUri(a_uri);
             }
-            return m_nameForUriList[a_uri];
+            TNameForUri nameForUri;
+            m_nameForUriList.TryGetValue(a_uri, out nameForUri);
+            return nameForUri;
         }
 
         public void RefreshUriName(string a_uri)

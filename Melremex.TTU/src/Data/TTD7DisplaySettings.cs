@@ -127,13 +127,10 @@ namespace Melremex.TTU.Data
                     appRead.ServerAddress = m_serverAddress;
                     appRead.AddObject(uri);
                     l_status = appRead.Read(null, null);
-                    if (l_status == TStatus.TS_SUCCESS)
-                    {
-                        a_OutSv = appRead.GetObjectSmartValue(uri);
-                    }
+                    // a_OutSv is a field, so a failed read clears it rather than leave whatever
+                    // an earlier read or WriteDisplaySettingsToFile put in it.
+                    a_OutSv = l_status == TStatus.TS_SUCCESS ? appRead.GetObjectSmartValue(uri) : null;
 
-                    // a_OutSv is a field, so when the read above fails, this check sees whatever
-                    // an earlier read or WriteDisplaySettingsToFile left in it.
                     if (a_OutSv != null)
                     {
                         // Each key is optional. An absent key leaves its field unchanged, except
@@ -190,14 +187,10 @@ namespace Melremex.TTU.Data
                         }
 
                         
-                        // The method's return value comes from this second read, not from the
-                        // preferences read. A failure here is reported even when the preferences
-                        // themselves loaded.
+                        // When the preferences have loaded, the result is that of this second read,
+                        // so a failure here is reported even so.
                         l_status = appRead.Read(null, null);
-                        if (l_status == TStatus.TS_SUCCESS)
-                        {
-                            a_HomePageSv = appRead.GetObjectSmartValue(homePageUri);
-                        }
+                        a_HomePageSv = l_status == TStatus.TS_SUCCESS ? appRead.GetObjectSmartValue(homePageUri) : null;
 
                         if (a_HomePageSv != null)
                         {

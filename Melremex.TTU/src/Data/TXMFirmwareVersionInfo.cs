@@ -63,11 +63,16 @@ namespace Melremex.TTU.Data
                     TObjectModel.TObjectMgr.TSmartValue softwareMajorVersion = TControllerInfo.ReadController(m_myDevice.ConnectionInfo.Address, "/evox/imc/devices/" + m_deviceNumber + "/swRev/");
                     TObjectModel.TObjectMgr.TSmartValue softwareBuildNumber = TControllerInfo.ReadController(m_myDevice.ConnectionInfo.Address, "/evox/imc/devices/" + m_deviceNumber + "/swBuild/");
 
-                    // The swRev value parses into m_swMajorVersion only; m_swMinorVersion is never
-                    // assigned here and stays 0.
+                    // The swRev value reads as major.minor; a value with no minor part leaves
+                    // m_swMinorVersion at 0.
                     if ((softwareMajorVersion != null) && TControllerInfo.IsValidSmartValue(softwareMajorVersion))
                     {
-                        int.TryParse(softwareMajorVersion.GetValue().ToString(), out m_swMajorVersion);
+                        string[] l_swRev = softwareMajorVersion.GetValue().ToString().Split('.');
+                        int.TryParse(l_swRev[0], out m_swMajorVersion);
+                        if (l_swRev.Length > 1)
+                        {
+                            int.TryParse(l_swRev[1], out m_swMinorVersion);
+                        }
                         // True is returned if either value was valid, so a missing build still
                         // counts as a successful read.
                         ret = true;

@@ -16,9 +16,7 @@ namespace Melremex.TTU.TTUFramework
         public TOperatorDisplay_TD12(AboutOperatorDisplay about, TDevice parent)
             : base(about, parent)
         {
-            // The TD7 constructor has already registered this same address, so the manager gets it
-            // twice.
-            TConnectionManager.UniqueInstance.AddDevice(ConnectionInfo.Address);
+            // The TD7 constructor registers the address with the connection manager.
         }
 
         /// <summary>

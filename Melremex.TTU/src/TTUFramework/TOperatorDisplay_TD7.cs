@@ -27,8 +27,7 @@ namespace Melremex.TTU.TTUFramework
         public TOperatorDisplay_TD7(AboutOperatorDisplay about, TDevice parent)
             : base(about, parent)
         {
-            // Registers the display's address with the connection manager; a TD12 also runs this
-            // before its own registration.
+            // Registers the display's address with the connection manager, for a TD12 as well.
             TConnectionManager.UniqueInstance.AddDevice(ConnectionInfo.Address);
         }
 
