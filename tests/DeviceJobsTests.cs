@@ -235,7 +235,7 @@ namespace TTU.Tests
             settings.Unit = 2;
             settings.Language = "fr-FR";
             int counter = int.Parse(m_Fixture.Uc600.GetValue("/evox/config/displays/tags/uiData/"));
-            settings.PageName = "Zone";
+            settings.PageName = "Zone <A&B>";
             settings.Context = "/evox/point/av/1/";
             Assert.Equal(TStatus.OK, settings.WriteDisplaySettings());
             // The home page file and the preferences file: each change is counted.
@@ -247,7 +247,7 @@ namespace TTU.Tests
             Assert.Equal(TStatus.OK, read.ReadDisplaySettings());
             Assert.Equal(2, read.Unit);
             Assert.Equal("fr-FR", read.Language);
-            Assert.Equal("Zone", read.PageName);
+            Assert.Equal("Zone <A&B>", read.PageName);
 
             string file = TempPath("display.pts");
             File.Delete(file);
@@ -256,6 +256,14 @@ namespace TTU.Tests
             Assert.Equal(TStatus.OK, fromFile.ReadDisplaySettingsFromFile(file));
             Assert.Equal(2, fromFile.Unit);
             Assert.Equal("fr-FR", fromFile.Language);
+            // A file that isn't XML is refused, and nothing is thrown.
+            File.WriteAllText(file, "not xml");
+            Assert.Equal(TStatus.TS_BAD, read.WriteDisplaySettingsToFile(file));
+
+            // Asked for by another controller, the shared settings read that controller.
+            ITD7DisplaySettings other = TTD7DisplaySettings.CreateInstance(m_Fixture.Create(m_Fixture.Uc400));
+            Assert.Equal(TStatus.OK, other.ReadDisplaySettings());
+            Assert.Equal(0, other.Unit);
         }
 
         [Fact]

@@ -285,6 +285,11 @@ namespace TTU.Tests
 
             Assert.Equal(TStatus.OK, dataLog.DeleteDatalog(made));
             Assert.Null(m_Stub.Find(made));
+
+            // The short list leaves out a log whose point has been read in already.
+            Assert.Contains("1", dataLog.ReadAllLogsWithLimitedDetailsFromDevice().ConstituantSmartValueKeys);
+            Assert.Equal(TStatus.OK, dataLog.ReadAllLogsFromDevice());
+            Assert.DoesNotContain("1", dataLog.ReadAllLogsWithLimitedDetailsFromDevice().ConstituantSmartValueKeys);
         }
 
         [Fact]
@@ -345,6 +350,18 @@ namespace TTU.Tests
             Assert.True(alarm.AckRequired);
             Assert.Equal(AlarmSevierity.ServiceRequired, alarms.GetHighiestAlarm());
             Assert.Equal(1, alarms.GetActiveAlarmsCount());
+            // A read again lists the alarms of now alone.
+            Assert.Single(alarms.AlarmSummary);
+            m_Stub.SetValue("/evox/point/ai/2/eventState/", "0");
+            try
+            {
+                Assert.Equal(AlarmSevierity.None, alarms.GetHighiestAlarm());
+                Assert.Empty(alarms.AlarmSummary);
+            }
+            finally
+            {
+                m_Stub.SetValue("/evox/point/ai/2/eventState/", "2");
+            }
         }
 
         [Fact]

@@ -265,7 +265,9 @@ namespace TTU.Tests
                 // StackedDataGridView: one collapsable section per table under the shared header.
                 var grid = new StackedDataGridView { Size = new Size(500, 300) };
                 form.Controls.Add(grid);
-                grid.Columns.Add(new StackedDataGridColumn { ColumnHeading = "Name", BoundColumn = "Name", Width = 120 });
+                // A column named apart from its bound column, and a button column with no Name.
+                grid.Columns.Add(new StackedDataGridColumn { ColumnHeading = "Name", BoundColumn = "Name", Name = "PointName", Width = 120 });
+                grid.Columns.Add(new StackedDataGridColumn { ColumnHeading = "Edit", BoundColumn = "Command", ColumnType = StackedDataGridViewColumnTypes.Button, Width = 40 });
                 grid.Columns.Add(new StackedDataGridColumn { ColumnHeading = "Value", BoundColumn = "Value" });
                 var table = new DataTable();
                 table.Columns.Add("Name");
@@ -274,8 +276,12 @@ namespace TTU.Tests
                 table.Rows.Add("Flow", "3");
                 grid.Tables.Add(new StackedDataGridTable { DataTable = table, DataTableName = "Points" });
                 Application.DoEvents();
-                Assert.Equal(2, grid.HeaderGrid.Columns.Count);
+                Assert.Equal(3, grid.HeaderGrid.Columns.Count);
                 Assert.Single(grid.DataGrids);
+                Assert.Equal(120, grid.DataGrids[0].Columns["PointName"].Width);
+                // A header width change reaches the section's columns.
+                grid.HeaderGrid.Columns["Command"].Width = 60;
+                Assert.Equal(60, grid.DataGrids[0].Columns["Edit"].Width);
                 Assert.Equal(2, grid.DataGrids[0].Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
                 int rowSelects = 0;
                 grid.RowSelectChanged += (s, e) => rowSelects++;

@@ -135,6 +135,8 @@ namespace TTU.Tests
                 "<list name=\"names\" of=\"obix:str\"><str val=\"temp\"/><str val=\"x\"/></list>" +
                 "<obj name=\"child\"><enum val=\"auto\" name=\"mode\" range=\"/obix/range/\"/><ref name=\"link\" href=\"/obix/point/\"/></obj>" +
                 "<uri val=\"/obix/about/\" name=\"about\"/>" +
+                // More digits than a float holds.
+                "<real val=\"21.123456789\" name=\"exact\"/>" +
                 "<err name=\"fault\" display=\"bad\"/>" +
                 "</obj>";
             var doc = new XmlDocument();
@@ -147,6 +149,13 @@ namespace TTU.Tests
 
             var reader = new XmlBinObixReader(new MemoryStream(stream.ToArray()));
             Assert.Equal(Walk(XmlReader.Create(new StringReader(xml))), Walk(reader));
+
+            // A time before 1932 keeps its year.
+            var timeStream = new MemoryStream();
+            var time = new XmlDocument();
+            time.LoadXml("<abstime val=\"1900-01-01T00:00:00Z\"/>");
+            time.DocumentElement.WriteTo(new XmlBinObixWriter(timeStream));
+            Assert.Contains("1900", Walk(new XmlBinObixReader(new MemoryStream(timeStream.ToArray()))));
 
             // Written over a longer file, the file holds the new document alone.
             string file = Path.GetTempFileName();

@@ -296,7 +296,7 @@ namespace FenraNor
                     col.DividerWidth = 0;
                 }
                 else
-                   col.Width = dataGridViewHeaders.Columns[col.DataPropertyName].Width; 
+                   col.Width = dataGridViewHeaders.Columns[col.Name].Width; 
 
                 if (Columns[j].ColumnType == StackedDataGridViewColumnTypes.Override)
                 {
@@ -755,8 +755,9 @@ namespace FenraNor
         }
 
         /// <summary>
-        /// Copies every header column width to the column of the same name in each section, and
-        /// also to a column with that name plus "1" when one exists.
+        /// Copies every header column width to the column of the same name in each section (a
+        /// button column with no Name is named by its heading there), and also to a column with
+        /// that name plus "1" when one exists.
         /// </summary>
         private void dataGridViewHeaders_ColumnWidthChanged(object sender, DataGridViewColumnEventArgs e)
         {
@@ -765,7 +766,7 @@ namespace FenraNor
             {
                 for (int i = 0; i < dataGrids.Count; i++)
                 {
-                    dataGrids[i].Columns[col.Name].Width = col.Width;
+                    (dataGrids[i].Columns[col.Name] ?? dataGrids[i].Columns[col.HeaderText]).Width = col.Width;
                     if (dataGrids[i].Columns[col.Name + "1"] != null)
                         dataGrids[i].Columns[col.Name + "1"].Width = col.Width;                        
                 }

@@ -628,7 +628,8 @@ namespace TMetadata
 
         public int GetPropertyDimension(string a_DisplayId)
         {
-            string val = string.Empty;
+            // With no dimension rule the property is dimensionless (0).
+            string val = "0";
             if (!string.IsNullOrEmpty(a_DisplayId))
             {
                 TRule rule = GetUIPropertyRule(a_DisplayId, UIProperty.Dimension);

@@ -395,9 +395,7 @@ namespace Melremex.TTU.Data
                     m_ParentDevice.TTUConfiguration.UpdateUserCreatedTrends(lNewDataLogs, UserAction.ADD);
                 }
 
-                // Only the final status is kept from the writes below, so a failed
-                // display-settings write or custom-report write is masked when the header write
-                // succeeds.
+                // The first failed write below gives the status; the later writes still run.
                 if (m_ParentDevice.DeviceType == DeviceType.UC600 && TControllerInfo.isFileExists(m_ParentDevice.ConnectionInfo.Address, "/index.html"))
                 {
                     // Display settings cleared since Load are read again from the file before they
@@ -409,8 +407,12 @@ namespace Melremex.TTU.Data
                     }
 
                     operationStatus = ((IUC600Device)m_ParentDevice).TD7DisplaySettings.WriteDisplaySettings();
-                    operationStatus = m_appCustomReport.WriteAllCustomReportsToDevice();
-                    operationStatus = m_appCustomReport.WriteHeaderPointDataToDevice();
+                    TStatus writeStatus = m_appCustomReport.WriteAllCustomReportsToDevice();
+                    if (operationStatus.Equals(TStatus.OK))
+                        operationStatus = writeStatus;
+                    writeStatus = m_appCustomReport.WriteHeaderPointDataToDevice();
+                    if (operationStatus.Equals(TStatus.OK))
+                        operationStatus = writeStatus;
                 }
             }
             else

@@ -75,14 +75,14 @@ namespace Melremex.TTU.Data
         #region Public Static Methods
 
         /// <summary>
-        /// Builds the shared instance only once, so its server address comes from the first device
-        /// passed in. Later calls replace the static m_device used by the file writers, but not the
-        /// address. The static lists are created here on first use and then shared by every caller.
+        /// Builds the shared instance anew whenever the device's address differs from the one it
+        /// holds, so reads and writes go to the device passed in. The static lists are created here
+        /// on first use and then shared by every caller.
         /// </summary>
         public static TTD7DisplaySettings CreateInstance(IDevice a_deviceInstance)
         {
             m_device = a_deviceInstance;
-            if (m_displaySettingsInstance == null)
+            if (m_displaySettingsInstance == null || m_displaySettingsInstance.m_serverAddress != m_device.ConnectionInfo.Address)
             {
                 m_displaySettingsInstance = new TTD7DisplaySettings(m_device.ConnectionInfo.Address);
             }
@@ -373,7 +373,8 @@ namespace Melremex.TTU.Data
                 }
                 catch (Exception)
                 {
-                    fs_URI.Flush();
+                    if (fs_URI.CanWrite)
+                        fs_URI.Flush();
                     fs_URI.Close();
                     if (File.Exists(filePath))
                     {
@@ -435,14 +436,14 @@ namespace Melremex.TTU.Data
                     if (l_HomePagesv.ConstituantSmartValues.Contains("pageName")
                         && l_HomePagesv.ConstituantSmartValues["pageName"] != null)
                     {
-                        // Values are written as given; a null value here would throw in ToString
-                        // and end in TS_BAD.
-                        sb.Append("<str name=\"pageName\" val=\"" + l_HomePagesv.GetSmartValue("pageName").GetValue().ToString() + "\" is=\"obix:str\"/>\r\n");
+                        // Values are escaped for the attribute; a null value here would throw in
+                        // ToString and end in TS_BAD.
+                        sb.Append("<str name=\"pageName\" val=\"" + System.Security.SecurityElement.Escape(l_HomePagesv.GetSmartValue("pageName").GetValue().ToString()) + "\" is=\"obix:str\"/>\r\n");
                     }
                     if (l_HomePagesv.ConstituantSmartValues.Contains("context")
                         && l_HomePagesv.ConstituantSmartValues["context"] != null)
                     {
-                        sb.Append("<str name=\"context\" val=\"" + l_HomePagesv.GetSmartValue("context").GetValue().ToString() + "\" is=\"obix:str\"/>\r\n");
+                        sb.Append("<str name=\"context\" val=\"" + System.Security.SecurityElement.Escape(l_HomePagesv.GetSmartValue("context").GetValue().ToString()) + "\" is=\"obix:str\"/>\r\n");
                     }
                     sb.Append("</obj>");
 
@@ -475,7 +476,9 @@ namespace Melremex.TTU.Data
             }
             catch (Exception)
             {
-                fs_URI.Flush();
+                // The stream may be closed already when the failure came after it was written.
+                if (fs_URI.CanWrite)
+                    fs_URI.Flush();
                 fs_URI.Close();
                 if (File.Exists(filePath))
                 {
@@ -694,7 +697,9 @@ namespace Melremex.TTU.Data
             }
             catch (Exception)
             {
-                fs_URI.Flush();
+                // The stream may be closed already when the failure came after it was written.
+                if (fs_URI.CanWrite)
+                    fs_URI.Flush();
                 fs_URI.Close();
                 if (File.Exists(filePath))
                 {
@@ -790,7 +795,9 @@ namespace Melremex.TTU.Data
             }
             catch (Exception)
             {
-                fs_URI.Flush();
+                // The stream may be closed already when the failure came after it was written.
+                if (fs_URI.CanWrite)
+                    fs_URI.Flush();
                 fs_URI.Close();
                 if (File.Exists(filePath))
                 {

@@ -247,16 +247,13 @@ namespace Melremex.TTU.Data
         /// <returns></returns>
         internal TStatus SaveLogItemToDevice()
         {
-            // The result of the add is not checked, so this reports success even when the device
-            // rejects the item.
-            AddLogItemToDevice();
-            return TStatus.enGood;
+            return AddLogItemToDevice();
         }
 
         /// <summary>
         /// Add log item to device
         /// </summary>
-        private void AddLogItemToDevice()
+        private TStatus AddLogItemToDevice()
         {
             AppOperation addLogOperation = new AppOperation();
             addLogOperation.ServerAddress = this.ParentDevice.ConnectionInfo.Address;
@@ -267,7 +264,7 @@ namespace Melremex.TTU.Data
             TSmartValue logItemIn = this.CreateLogItemAsSmartValue();
             if (logItemIn == null)
             {
-                return;
+                return TStatus.eERR;
             }
             addLogOperation.InputValue = logItemIn;
             addLogOperation.OutputValue = dataLog;
@@ -275,7 +272,9 @@ namespace Melremex.TTU.Data
             if (status == TStatus.enGood && !addLogOperation.HasOutputError())
             {
                 TSmartValue newDataLog = addLogOperation.OutputValue;
+                return status;
             }
+            return TStatus.eERR;
         }
     }
 }

@@ -433,8 +433,10 @@ namespace Melremex.TTU.TTUFramework
                 Int32.TryParse(appVersion[1], out appMinorVersion);
             }
 
-            // A non-numeric build number, such as one carrying a dashed prefix, parses to 0.
-            Int32.TryParse(AboutDisplay.BuildNumber.Value.ToString(), out appBuildVersion);
+            // The build is the part after the last dash, so a dashed prefix such as "6200-0609-" is
+            // skipped; a non-numeric build parses to 0.
+            string buildNumber = AboutDisplay.BuildNumber.Value.ToString();
+            Int32.TryParse(buildNumber.Substring(buildNumber.LastIndexOf('-') + 1), out appBuildVersion);
 
             fileVersion = a_odVersionDetails.Split('.');
             if (fileVersion != null)

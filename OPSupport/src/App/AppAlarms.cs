@@ -59,8 +59,8 @@ namespace OPSupport.App
         }
 
         /// <summary>
-        /// Created lazily so callers never get null. Each ReadAlarmSummary call appends rows to
-        /// whatever is already here.
+        /// Created lazily so callers never get null. Each ReadAlarmSummary call that gets the
+        /// summary replaces the rows here.
         /// </summary>
         public List <AlarmPoint> AlarmSummary
         {
@@ -246,6 +246,9 @@ namespace OPSupport.App
                     if (outSV != null)
                     {
                         int sno = 0;
+                        // Each read lists the alarms of now alone.
+                        AlarmSummary.Clear();
+                        m_higestAlarm = AlarmSevierity.None;
 
                         ArrayList relativeURIList = new ArrayList();
                         foreach (TSmartValue sv in outSV.ConstituantSmartValues.Values)
@@ -272,9 +275,6 @@ namespace OPSupport.App
                                 TSmartValue pointSV = pointList.GetSmartValue(pointURI);
 
                                 AlarmPoint ap = new AlarmPoint();
-                                // sno restarts at 0 on every call, while AlarmSummary keeps rows
-                                // from earlier calls, so indexes start again at 1 for each call's
-                                // rows.
                                 ap.Index = ++sno;
                                 ap.PointURI = pointURI;
                                 ap.PointName = (string)GetValueFromConstituentSV(pointSV, "name");
@@ -344,8 +344,8 @@ namespace OPSupport.App
         }
 
         /// <summary>
-        /// Rereads the summary from the server before returning the stored severity, which appends
-        /// another set of rows to AlarmSummary.
+        /// Rereads the summary from the server before returning the stored severity, which replaces
+        /// the rows in AlarmSummary.
         /// </summary>
         public AlarmSevierity GetHighiestAlarm()
         {

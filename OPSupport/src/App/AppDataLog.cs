@@ -259,9 +259,10 @@ namespace OPSupport.App
                                     // Each entry in "instances" ends in a slash, so the last
                                     // character is dropped before parsing. For example,
                                     // "/evox/trend/log/3/" gives "3/" and then 3. Index 0 is never
-                                    // added to the result.
+                                    // added to the result, nor a log whose point is in m_LogsList.
                                     int loginstanceid = Convert.ToInt32(logIndexId.Remove(logIndexId.Length - 1));
-                                    if (loginstanceid > 0 && !m_LogsList.Contains(loginstanceid))
+                                    string trendedPointUri = innerLogData.Contains("property") ? Convert.ToString(innerLogData.GetSmartValue("property").GetValue()) : null;
+                                    if (loginstanceid > 0 && !m_LogsList.Contains(trendedPointUri))
                                     {
                                         logsData.AddSmartValue(loginstanceid.ToString(), innerLogData);
                                     }

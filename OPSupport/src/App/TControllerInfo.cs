@@ -727,8 +727,9 @@ namespace OPSupport.App
             }
 
             // One read object is reused for every poll. Exceptions from an unreachable unit are
-            // swallowed so the loop keeps retrying.
-            while (!resetStatus)
+            // swallowed so the loop keeps retrying, for at most 60 rounds.
+            int polls = 0;
+            while (!resetStatus && polls++ < 60)
             {
                 try
                 {
@@ -769,6 +770,10 @@ namespace OPSupport.App
                 // Each failed round waits 1 s, plus 2 s more when the unit answered but was not
                 // ready yet.
                 System.Threading.Thread.Sleep(1000);
+            }
+            if (!resetStatus)
+            {
+                throw new TimeoutException("The unit did not report ready after the reset.");
             }
             // Runs only after the unit reports ready, so the access level is set on the restarted
             // unit.

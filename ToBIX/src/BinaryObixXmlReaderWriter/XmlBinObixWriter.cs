@@ -768,7 +768,8 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.BinaryObixXmlReaderWriter
                 DateTime date = DateTime.Parse(oof.Value).ToUniversalTime();
                 //over 16 bits but less than 32 bits can be encoded using 32 bits
                 DateTime maxSeconds = DateTime.SpecifyKind(new DateTime(Int32.MaxValue * TimeSpan.TicksPerSecond + 630822816000000000).ToUniversalTime(), DateTimeKind.Utc);
-                if (date <= maxSeconds)
+                DateTime minSeconds = DateTime.SpecifyKind(new DateTime(Int32.MinValue * TimeSpan.TicksPerSecond + 630822816000000000), DateTimeKind.Utc);
+                if (date >= minSeconds && date <= maxSeconds)
                 {
                     outBytes = new byte[5];
                     int val = new Int32();
@@ -998,7 +999,8 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.BinaryObixXmlReaderWriter
                 // Check for the optimum encoding
                 bool isNot_A_Number = (double.IsNaN(realValue) || double.IsInfinity(realValue) || double.IsNegativeInfinity(realValue));
                 
-                if (((realValue >= -Single.MaxValue) & (realValue <= Single.MaxValue))| isNot_A_Number )
+                // A value that a float holds exactly takes 32 bits; any other takes 64.
+                if (((realValue >= -Single.MaxValue) & (realValue <= Single.MaxValue) & ((float)realValue == realValue))| isNot_A_Number )
                 {
                     outBytes = new byte[5];
                     // BitConverter gives bytes in host order, which here is assumed little-endian;
@@ -1009,7 +1011,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.BinaryObixXmlReaderWriter
                     outBytes[3] = floatToEncode[1];
                     outBytes[4] = floatToEncode[0];
                 }
-                else if ((((realValue >= Double.MinValue) & (realValue < -Single.MaxValue)) | (realValue > Single.MaxValue) & (realValue <= Double.MaxValue)))
+                else if ((((realValue >= Double.MinValue) & (realValue < -Single.MaxValue)) | (realValue > Single.MaxValue) & (realValue <= Double.MaxValue)) | ((float)realValue != realValue))
                 {
                     encodeOption = 1;
                     outBytes = new byte[9];
