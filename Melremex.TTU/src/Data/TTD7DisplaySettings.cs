@@ -373,8 +373,7 @@ namespace Melremex.TTU.Data
                 }
                 catch (Exception)
                 {
-                    if (fs_URI.CanWrite)
-                        fs_URI.Flush();
+                    // Close flushes an open stream, and does nothing on one closed already.
                     fs_URI.Close();
                     if (File.Exists(filePath))
                     {
@@ -476,9 +475,7 @@ namespace Melremex.TTU.Data
             }
             catch (Exception)
             {
-                // The stream may be closed already when the failure came after it was written.
-                if (fs_URI.CanWrite)
-                    fs_URI.Flush();
+                // Close flushes an open stream, and does nothing on one closed already.
                 fs_URI.Close();
                 if (File.Exists(filePath))
                 {
@@ -697,9 +694,7 @@ namespace Melremex.TTU.Data
             }
             catch (Exception)
             {
-                // The stream may be closed already when the failure came after it was written.
-                if (fs_URI.CanWrite)
-                    fs_URI.Flush();
+                // Close flushes an open stream, and does nothing on one closed already.
                 fs_URI.Close();
                 if (File.Exists(filePath))
                 {
@@ -795,9 +790,7 @@ namespace Melremex.TTU.Data
             }
             catch (Exception)
             {
-                // The stream may be closed already when the failure came after it was written.
-                if (fs_URI.CanWrite)
-                    fs_URI.Flush();
+                // Close flushes an open stream, and does nothing on one closed already.
                 fs_URI.Close();
                 if (File.Exists(filePath))
                 {

@@ -999,8 +999,9 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.BinaryObixXmlReaderWriter
                 // Check for the optimum encoding
                 bool isNot_A_Number = (double.IsNaN(realValue) || double.IsInfinity(realValue) || double.IsNegativeInfinity(realValue));
                 
-                // A value that a float holds exactly takes 32 bits; any other takes 64.
-                if (((realValue >= -Single.MaxValue) & (realValue <= Single.MaxValue) & ((float)realValue == realValue))| isNot_A_Number )
+                // A value that a float holds exactly takes 32 bits; any other takes 64. No value out
+                // of the float range is held exactly.
+                if (((float)realValue == realValue) | isNot_A_Number)
                 {
                     outBytes = new byte[5];
                     // BitConverter gives bytes in host order, which here is assumed little-endian;
@@ -1011,7 +1012,7 @@ namespace TOPKernel.TCommunicationMgr.TProtocols.ToBIX.BinaryObixXmlReaderWriter
                     outBytes[3] = floatToEncode[1];
                     outBytes[4] = floatToEncode[0];
                 }
-                else if ((((realValue >= Double.MinValue) & (realValue < -Single.MaxValue)) | (realValue > Single.MaxValue) & (realValue <= Double.MaxValue)) | ((float)realValue != realValue))
+                else
                 {
                     encodeOption = 1;
                     outBytes = new byte[9];
